@@ -1,0 +1,9 @@
+using UnityEngine;
+public class BackgroundColorIOS : MonoBehaviour
+{
+    [SerializeField]
+    private Camera camera;
+
+    [SerializeField]
+    private Color color;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Cross.Android
+{
+	[ExecuteInEditMode]
+	public class AndroidButtonDialogQuitCustom : AndroidButtonDialogQuit
+	{
+	
+		void Positive() 
+		{
+			MainManager.instance.ApplicationQuit();
+		}
+	}
+}

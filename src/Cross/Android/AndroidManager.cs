@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Cross.Android {
+    /// <summary>
+    /// Androidの管理するManagerクラス
+    /// </summary>
+    public class AndroidManager : SingletonDontDestroy<AndroidManager> {
+    }
+}

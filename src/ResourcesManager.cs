@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ResourcesManager : MonoBehaviour
+{
+
+    void Awake()
+    {
+        Resources.LoadStop = false;
+    }
+}
