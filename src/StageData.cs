@@ -130,6 +130,7 @@ public partial class StageData : MonoBehaviour {
         Limit4Tetrominoes,
         Limit2SyncroTetrominoes,
         Stage,
+        TouchTotal = 4,
     }
     void Start () {
 	}
