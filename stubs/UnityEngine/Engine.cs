@@ -39,7 +39,7 @@ namespace UnityEngine
 				RunCoroutines(typeof(WaitForFixedUpdate));
 			}
 			foreach (MonoBehaviour b in behaviours.ToArray())
-				if (!b.started && Runs(b)) { b.started = true; Messages.Call(b, "Start"); }
+				if (!b.started && !b.pendingDestroy && Runs(b)) { b.started = true; Messages.Call(b, "Start"); }
 			Each(true, "Update");
 			RunInvokes();
 			RunCoroutines(null);
@@ -90,7 +90,7 @@ namespace UnityEngine
 			Time.Reset();
 		}
 
-		static bool Runs(MonoBehaviour b) { return !b.destroyed && !b.pendingDestroy && b.enabledValue && b.gameObject.activeInHierarchy; }
+		static bool Runs(MonoBehaviour b) { return !b.destroyed && b.enabledValue && b.gameObject.activeInHierarchy; }
 
 		static void Each(bool startedOnly, string message, object value = null)
 		{
