@@ -1064,7 +1064,7 @@ public class BuyDiamondWindow : MonoBehaviour {
         return null;
     }
 
-    public static string SetSpriteName(UISprite sprite, Category category, int itemId)
+    public static string SetSpriteName(UISprite sprite, Category category, int itemId = 0)
     {
         string spriteName = string.Empty;
         bool failure = false;

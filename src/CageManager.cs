@@ -693,8 +693,8 @@ public class CageManager : MonoBehaviour
         if (CreateCatMax > SaveData.instance.data.catCapacityCurrent)
         {
             // This opens the purchase for the next capacity step. It relies on the CatCapacity
-            // enum values being consecutive: a current capacity of 3 gives CatCapacity1 + 2.
-            catSelectWindow.button.itemType = BuyDiamondButton.ItemType.CatCapacity1 + SaveData.instance.data.catCapacityCurrent - 1;
+            // enum values being consecutive: a current capacity of 3 gives CatCapacity2 + 2.
+            catSelectWindow.button.itemType = BuyDiamondButton.ItemType.CatCapacity2 + SaveData.instance.data.catCapacityCurrent - 1;
             catSelectWindow.button.OpenBuyWindow();
         }
         else

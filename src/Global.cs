@@ -8,4 +8,8 @@ public class Global : MonoBehaviour
 	public static string deviceId;
 	public static string country;
 
+	public enum NotificationType { Stamina, RestA, RestB, Delivery }
+	public enum CommerceType { Product }
+	public enum EeafCpaType { InAppPurchase = 9 }
+
 }

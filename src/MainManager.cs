@@ -259,6 +259,11 @@ public class MainManager : MonoBehaviour,IPurchaseListener {
     }
     #endregion
 
+    // サーバーに送るaction_category(100:ミックス 101:Tapjoy 105:シェア 106,107:動画)
+    public enum ActionLogType {
+        CatGiveUp = 102,
+    }
+
     #region ビデオマネージャー
     [SerializeField]
     GameObject _video;
@@ -2053,7 +2058,7 @@ public class MainManager : MonoBehaviour,IPurchaseListener {
              }
     };
 
-    public bool GetLanguageIsJapanese(bool buttonCheckFlag) {
+    public bool GetLanguageIsJapanese(bool buttonCheckFlag = false) {
         if ( buttonCheckFlag ) {
             return PlayerPrefs.GetInt(settingButtonLanguageKey) == languageJapanese ? true : false;
         }
@@ -2070,7 +2075,7 @@ public class MainManager : MonoBehaviour,IPurchaseListener {
         return GetLanguageIsJapanese(true) ? "つぶやく" : "Tweet";
     }
 
-    public static bool Japanese(bool buttonCheckFlag) {
+    public static bool Japanese(bool buttonCheckFlag = false) {
         if ( buttonCheckFlag ) {
             return PlayerPrefs.GetInt(settingButtonLanguageKey) == languageJapanese ? true : false;
         }

@@ -259,8 +259,8 @@ public class RouletteManager : MonoBehaviour {
 	}
 
 	private void GetItem(bool sceneLoadFlag) {
-		if (!(((int)categoryList[targetNo].category >= (int)BuyDiamondWindow.Category.Category31 && 
-		       (int)categoryList[targetNo].category <= (int)BuyDiamondWindow.Category.Category69) == sceneLoadFlag)) {
+		if (!(((int)categoryList[targetNo].category >= (int)BuyDiamondWindow.Category.StageUnlock && 
+		       (int)categoryList[targetNo].category <= (int)BuyDiamondWindow.Category.FurnitureMax) == sceneLoadFlag)) {
 			return ;
 		}
 		int nokori = BuyDiamondWindow.GetItem(

@@ -824,7 +824,7 @@ public class SaveData : MonoBehaviour
         }
     }
 
-    public void InitCouplingCat(float minusTime, bool zeroFlag)
+    public void InitCouplingCat(float minusTime = 0f, bool zeroFlag = true)
     {
         for (int i = couplingCatList.Count - 1; i >= 0; i--)
         {

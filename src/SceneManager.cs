@@ -180,4 +180,14 @@ public class SceneManager : MonoBehaviour
 
     private GameObject current = null;
     //最後に選んだシーン.
+
+    public static UnityEngine.SceneManagement.Scene GetActiveScene()
+    {
+        return UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+    }
+
+    public static void LoadScene(string sceneName, UnityEngine.SceneManagement.LoadSceneMode mode)
+    {
+        UnityEngine.SceneManagement.SceneManager.LoadScene(sceneName, mode);
+    }
 }

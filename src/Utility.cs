@@ -224,4 +224,13 @@ public static class Utility
 	}
 
 	#endregion
+
+	/// <summary>
+	/// NGUIのルートオブジェクト
+	/// </summary>
+	public static GameObject GetRootObject()
+	{
+		UIRoot root = Object.FindObjectOfType<UIRoot>();
+		return root != null ? root.gameObject : null;
+	}
 }

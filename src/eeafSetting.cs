@@ -29,7 +29,7 @@ public class eeafSetting : MonoBehaviour {
         init = true;
     }
 
-    public static void CPA(int cp, string sales) {
+    public static void CPA(int cp, string sales = "") {
         if (cp < 1 || 9 < cp) return;
     }
 

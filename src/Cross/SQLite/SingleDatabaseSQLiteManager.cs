@@ -62,7 +62,7 @@ namespace Cross.SQLite {
             // filename appears only in the error message. The file actually opened is named after
             // databaseFile.
             if(databaseFile == null) {
-                Debug.Log("データベースが設定されていません。");
+                UnityEngine.Debug.Log("データベースが設定されていません。");
                 return;
             }
 
