@@ -259,7 +259,7 @@ public class MainManager : MonoBehaviour,IPurchaseListener {
     }
     #endregion
 
-    // サーバーに送るaction_category(100:ミックス 101:Tapjoy 105:シェア 106,107:動画)
+    // サーバーに送るaction_category
     public enum ActionLogType {
         CatGiveUp = 102,
     }
