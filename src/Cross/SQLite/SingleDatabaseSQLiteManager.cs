@@ -62,7 +62,7 @@ namespace Cross.SQLite {
             // filename appears only in the error message. The file actually opened is named after
             // databaseFile.
             if(databaseFile == null) {
-                Debug.Log("データベースが設定されていません。");
+                UnityEngine.Debug.Log("データベースが設定されていません。");
                 return;
             }
 
@@ -74,7 +74,12 @@ namespace Cross.SQLite {
             // Means "no copy yet, or overwriting allowed". With overwriteIfExists set, every Open
             // replaces the persisted file and discards changes written to it.
             if (!hasDB || (hasDB && overwriteIfExists)) {
-                File.Copy(path, copyPath, true);
+                if (File.Exists(path)) {
+                    File.Copy(path, copyPath, true);
+                } else {
+                    // .dbが無ければ同じ名前の.sql(スキーマとデータ)から作る
+                    CreateFromSql(Path.ChangeExtension(path, ".sql"), copyPath);
+                }
             }
 
             // Open Database
@@ -82,6 +87,20 @@ namespace Cross.SQLite {
                 // Leaves db null so a later Open is allowed.
                 db = null;
                 throw new IOException("Error with opening database " + filename + " !");
+            }
+        }
+
+        private static void CreateFromSql(string sqlPath, string copyPath) {
+            File.Delete(copyPath);
+            Sqlite3.sqlite3 work;
+            int result = Sqlite3.sqlite3_open(copyPath, out work);
+            if (result == Sqlite3.SQLITE_OK) {
+                result = Sqlite3.sqlite3_exec(work, File.ReadAllText(sqlPath), 0, 0, 0);
+            }
+            Sqlite3.sqlite3_close(work);
+            if (result != Sqlite3.SQLITE_OK) {
+                File.Delete(copyPath);
+                throw new IOException("Error with creating database from " + sqlPath + " !");
             }
         }
 
