@@ -248,15 +248,15 @@ public class ORMAccess : MonoBehaviour
 	#endregion
 
 	#region tbl_user_stage
-	// modeは0が通常、UserStageStarsType
-	public List<Tbl_User_Stage> GetDataStage(int mode)
+	// game_modeは0が通常、ほかはUserStageStarsType
+	public List<Tbl_User_Stage> GetStage()
 	{
-		return dbManager.Query<Tbl_User_Stage>("SELECT * FROM tbl_user_stage WHERE mode = ? ORDER BY stage_no", mode);
+		return dbManager.Query<Tbl_User_Stage>("SELECT * FROM tbl_user_stage ORDER BY game_mode, stage");
 	}
 
-	public void UpdateStage(int mode, int stage, int stars)
+	public void UpdateStage(int gameMode, int stage, int data)
 	{
-		dbManager.Execute("INSERT OR REPLACE INTO tbl_user_stage (mode, stage_no, stars) VALUES (?, ?, ?)", mode, stage, stars);
+		dbManager.Execute("INSERT OR REPLACE INTO tbl_user_stage (game_mode, stage, data) VALUES (?, ?, ?)", gameMode, stage, data);
 	}
 
 	public void DeleteStage()
@@ -264,9 +264,9 @@ public class ORMAccess : MonoBehaviour
 		dbManager.Execute("DELETE FROM tbl_user_stage");
 	}
 
-	public void DeleteStageType(int mode)
+	public void DeleteStageType(int gameMode)
 	{
-		dbManager.Execute("DELETE FROM tbl_user_stage WHERE mode = ?", mode);
+		dbManager.Execute("DELETE FROM tbl_user_stage WHERE game_mode = ?", gameMode);
 	}
 	#endregion
 

@@ -1,8 +1,9 @@
 /// <summary>
-/// tbl_user_stageの行(ステージごとの星の数)
+/// tbl_user_stageの行(dataはステージの星の数)
 /// </summary>
 public class Tbl_User_Stage
 {
-	public int stage_no;
-	public int stars;
+	public int game_mode;
+	public int stage;
+	public int data;
 }
