@@ -1,0 +1,143 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Cross.SQLite;
+using UnityEngine;
+using Xunit;
+
+public class DataLayerTests
+{
+	// The data layer as the Start scene holds it: each ORM component beside the SingleDatabaseSQLiteManager
+	// of its database (the user's kept, the master's made again on every open).
+	public static T Database<T>(string name, bool overwriteIfExists) where T : Component
+	{
+		GameObject gameObject = new GameObject(typeof(T).Name);
+		SingleDatabaseSQLiteManager manager = gameObject.AddComponent<SingleDatabaseSQLiteManager>();
+		manager.databaseFile = new Object { name = name };
+		manager.overwriteIfExists = overwriteIfExists;
+		return gameObject.AddComponent<T>();
+	}
+
+	public static ORMAccess NewUserDatabase()
+	{
+		File.Delete(Path.Combine(Application.persistentDataPath, "user.db"));
+		return Database<ORMAccess>("user", false);
+	}
+
+	// SaveData wired as the Start scene would, woken with its databases open; newSave starts from an empty user database.
+	public static SaveData NewSaveData(bool newSave)
+	{
+		ORMAccess oRMAccess = newSave ? NewUserDatabase() : Database<ORMAccess>("user", false);
+		GameObject mainObject = new GameObject("MainManager");
+		mainObject.SetActive(false);
+		GameObject saveObject = new GameObject("SaveData");
+		saveObject.SetActive(false);
+		SaveData saveData = saveObject.AddComponent<SaveData>();
+		typeof(SaveData).GetField("mainManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(saveData, mainObject.AddComponent<MainManager>());
+		saveData.oRMAccess = oRMAccess;
+		saveData.oRMAccessMst = Database<ORMAccessMst>("master", true);
+		typeof(SaveData).GetField("initFlag", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		SaveData.instance = null;
+		saveObject.SetActive(true);
+		return saveData;
+	}
+
+	[Fact]
+	public void SaveDataSavesThePlayersStateAndANewSaveDataLoadsIt()
+	{
+		SaveData first = NewSaveData(true);
+		first.data.diamondPoint = 42;
+		first.data.chancePoint = 3;
+		first.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, 22, 0, 0, 0, 100, 0, ORMAccess.UseFlagType.Get);
+		first.UpdateItemUseFlag(ORMAccess.CategoryType.Cat, 22, 0, ORMAccess.UseFlagType.Cage1);
+		first.GetDressItem(DressUp.Type.head, 2);
+		first.Save();
+
+		SaveData second = NewSaveData(false);
+
+		Assert.Equal(42, second.data.diamondPoint);
+		Assert.Equal(3, second.data.chancePoint);
+		Assert.Contains(second.tbl_user_catList, cat => cat.item_id == 22 && cat.use_flag == (int)ORMAccess.UseFlagType.Cage1);
+		Assert.Equal((int)SaveData.UseFlag.Have, second.GetDress(DressUp.Type.head, 2));
+	}
+
+	[Fact]
+	public void ANewSavePutsItemOneOfEachRoomKindInTheCageOnce()
+	{
+		ORMAccess oRMAccess = NewUserDatabase();
+		oRMAccess.InsertDataItem(ORMAccess.CategoryType.Bed, 3, 0, 0, 0, 0, 0, ORMAccess.UseFlagType.Use);
+
+		NewSaveData(false);
+		SaveData saveData = NewSaveData(false);
+
+		Assert.Equal(1, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Food, ORMAccess.UseFlagType.Cage1).item_id);
+		Assert.Single(saveData.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Window));
+		Assert.Empty(saveData.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Board));
+		// a kind that already has an item in use gets item 1 only to keep
+		Assert.Equal((int)ORMAccess.UseFlagType.Have, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Bed, 1, 0).use_flag);
+	}
+
+	[Fact]
+	public void TheLevelIsTheLastOneTheTotalStarsReach()
+	{
+		SaveData saveData = NewSaveData(true);
+		saveData.data.stageStars = new List<int> { 3, 3, 3, 3, 2 };
+		saveData.SetLevelFromStar(false);
+		Assert.Equal(2, saveData.data.level);
+
+		saveData.data.stageStars.Add(1);
+		saveData.SetLevelFromStar(false);
+		Assert.Equal(3, saveData.data.level);
+		Assert.Equal(27, saveData.nextLevel.star);
+
+		saveData.data.stageStars = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Repeat(3, 80));
+		saveData.SetLevelFromStar(false);
+		Assert.Equal(12, saveData.data.level);
+		Assert.True(saveData.levelMax);
+	}
+
+	// Save inserts or updates each value by walking the stored rows, which must come back in Id order.
+	[Fact]
+	public void SavingOverAnOlderSaveKeepsEveryValue()
+	{
+		ORMAccess oRMAccess = NewUserDatabase();
+		oRMAccess.InsertDataInt2((int)SaveData.tbl_data_int_index.diamondPoint, 7);
+		oRMAccess.InsertDataInt2((int)SaveData.tbl_data_int_index.chancePoint, 1);
+		oRMAccess.InsertDataStr2((int)SaveData.tbl_data_str_index.userName, "tama");
+
+		SaveData saveData = NewSaveData(false);
+		saveData.data.hammerPoint = 2;
+		saveData.Save();
+
+		List<Tbl_Data_Int> ints = saveData.oRMAccess.GetDataInt();
+		Assert.Equal((int)SaveData.tbl_data_int_index.total, ints.Count);
+		Assert.Equal(7, ints[(int)SaveData.tbl_data_int_index.diamondPoint].Data);
+		Assert.Equal(2, ints[(int)SaveData.tbl_data_int_index.hammerPoint].Data);
+		Assert.Equal("tama", saveData.oRMAccess.GetDataStr()[(int)SaveData.tbl_data_str_index.userName].Data);
+	}
+
+	[Fact]
+	public void DataRowsComeBackInIdOrder()
+	{
+		ORMAccess oRMAccess = NewUserDatabase();
+		oRMAccess.InsertDataInt2(12, 7);
+		oRMAccess.InsertDataInt2(2, 1);
+		oRMAccess.InsertDataStr2(4, "b");
+		oRMAccess.InsertDataStr2(1, "a");
+
+		Assert.Equal(new List<int> { 2, 12 }, oRMAccess.GetDataInt().ConvertAll(row => row.Id));
+		Assert.Equal(new List<int> { 1, 4 }, oRMAccess.GetDataStr().ConvertAll(row => row.Id));
+	}
+
+	// CatManager shows the total a stroke returns; the stroke belongs to one cat of its kind only.
+	[Fact]
+	public void AStrokeCountsForThatCatOnlyAndReturnsItsTotal()
+	{
+		ORMAccess oRMAccess = NewUserDatabase();
+		oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, 3, 10, 0, 0, 100, 0, ORMAccess.UseFlagType.Cage1);
+		oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, 3, 20, 0, 1, 100, 0, ORMAccess.UseFlagType.Cage1);
+
+		Assert.Equal(11, oRMAccess.AddDataState(ORMAccess.CategoryType.Cat, 3, 0, (int)ORMAccess.Cat2Type.StrokeNum, 1));
+		Assert.Equal(20, oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 3, 1).state01);
+	}
+}
