@@ -1,0 +1,105 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The server's jobs through the start chain (MainManager, SaveData) and the takeover screen.
+public class ServerJobTests
+{
+	public ServerJobTests()
+	{
+		Engine.Reset();
+		ServerTests.StartServer();
+		SceneManager.LoadScene("Start");
+		Engine.Step();
+	}
+
+	// A phone that has started once (its status is saved, not loaded), with empty data; the server knows it by deviceId.
+	static MainManager Device(string deviceId)
+	{
+		PlayerPrefs.DeleteAll();
+		SaveData saveData = DataLayerTests.NewSaveData(true);
+		Global.deviceId = deviceId;
+		Global.country = "JP";
+		MainManager mainManager = (MainManager)typeof(SaveData).GetField("mainManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(saveData);
+		typeof(MainManager).GetProperty("instance").SetValue(null, mainManager);
+		mainManager.LoadUserStatusFirst = false;
+		return mainManager;
+	}
+
+	static DeviceChangeCode TakeoverScreen()
+	{
+		GameObject gameObject = new GameObject("DeviceChangeCode");
+		DeviceChangeCode screen = gameObject.AddComponent<DeviceChangeCode>();
+		screen.changeWindow = new GameObject("ChangeWindow").AddComponent<MessageWindow>();
+		screen.codeWindow = new GameObject("CodeWindow").AddComponent<MessageWindow>();
+		screen.errorWindow = new GameObject("ErrorWindow").AddComponent<MessageWindow>();
+		return screen;
+	}
+
+	[Fact]
+	public void ACloudSaveIsRestoredOntoTheWipedPhone()
+	{
+		MainManager device = Device("cloud-save");
+		SaveData.instance.data.stageStars.AddRange(new[] { 3, 2, 1 });
+		SaveData.instance.data.diamondPoint = 42;
+		SaveData.instance.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, 5, 7, 0, 0, 100, 0, ORMAccess.UseFlagType.Cage1);
+		device.SaveUserStatus();
+		Assert.True(ServerTests.Frames(() => GameServer.Received("UpdateJoinStatus").Exists(f => f["device_id"] == "cloud-save")));
+
+		device = Device("cloud-save");
+		device.LoadUserStatusFirst = true;
+		device.InitUserStatus();
+		Assert.True(ServerTests.Frames(() => !device.LoadUserStatusFirst));
+
+		Assert.Equal(new[] { 3, 2, 1 }, SaveData.instance.data.stageStars);
+		Assert.Equal(42, SaveData.instance.data.diamondPoint);
+		Assert.Equal(7, SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 5, 0).state01);
+	}
+
+	[Fact]
+	public void AChangeCodeCarriesTheDataToAnotherPhone()
+	{
+		Device("change-from");
+		SaveData.instance.data.stageStars.AddRange(new[] { 3, 3 });
+		DeviceChangeCode screen = TakeoverScreen();
+		screen.DeviceLoadChangeCode();
+		Assert.True(ServerTests.Frames(() => !string.IsNullOrEmpty(screen.changeCodeLabel.text)));
+		string changeCode = screen.changeCodeLabel.text, invitationCode = screen.invitationCodeLabel.text;
+
+		Device("change-to");
+		screen = TakeoverScreen();
+		screen.uiInputChangeCode.text = changeCode;
+		screen.uiInputInvitationCode.text = invitationCode;
+		screen.DeviceExecuteDeviceChange();
+
+		Assert.True(ServerTests.Frames(() => SaveData.instance.data.stageStars.Count == 2));
+		Assert.Equal(invitationCode, SaveData.instance.data.resisteredId);
+		Assert.Equal("change-to", Global.deviceId);
+	}
+
+	[Fact]
+	public void TheServersDeleteFlagWipesAndRestoresTheLocalData()
+	{
+		MainManager device = Device("flag-from");
+		SaveData.instance.data.stageStars.AddRange(new[] { 1, 1, 1 });
+		string code = null;
+		device.SaveUserStatus(jo =>
+		{
+			device.SaveUserStatusFinish(jo);
+			Service.DeviceLoadChangeCode(c => code = c.GetJson<DeviceChangeCode.ChangeCode>().newDeviceChangeCode, null, null, "flag-from");
+		}, null);
+		Assert.True(ServerTests.Frames(() => code != null));
+		bool moved = false;
+		Service.DeviceExecuteDeviceChange(jo => moved = jo.GetJson<DeviceChangeCode.IsComplete>().isComplete, null, null, "flag-to", SaveData.instance.data.resisteredId, code);
+		Assert.True(ServerTests.Frames(() => moved));
+
+		// the phone the data was moved to saves its own progress: the server's flag makes it wipe and restore
+		device = Device("flag-to");
+		SaveData.instance.data.stageStars.Add(3);
+		device.SaveUserStatus();
+
+		Assert.True(ServerTests.Frames(() => GameServer.Received("UpdateUserStatus").Exists(f => f["device_id"] == "flag-to" && f.ContainsKey("delete_flg"))));
+		Assert.Equal(new[] { 1, 1, 1 }, SaveData.instance.data.stageStars);
+	}
+}
