@@ -61,7 +61,7 @@ namespace UnityEngine
 	public partial class MonoBehaviour : Behaviour
 	{
 		// lifecycle state kept by Engine
-		internal bool awoken, started, enableCalled, pendingDestroy;
+		internal bool awoken, started, enableCalled, pendingDestroy; // pendingDestroy: destroyed at the end of this frame, so Start is skipped
 
 		public static void print(object message) { Debug.Log(message); }
 

@@ -171,12 +171,9 @@ namespace UnityEngine
 
 		static void RunDestroys()
 		{
-			foreach (var d in destroys.ToArray())
-			{
-				if (d.Value > Time.time) continue;
-				destroys.Remove(d);
-				if (d.Key) DestroyNow(d.Key);
-			}
+			var due = destroys.FindAll(d => d.Value <= Time.time);
+			destroys.RemoveAll(d => d.Value <= Time.time);
+			foreach (var d in due) if (d.Key) DestroyNow(d.Key);
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -186,22 +183,22 @@ namespace UnityEngine
 				var tree = new List<GameObject>();
 				Collect(go, tree);
 				foreach (GameObject g in tree) foreach (Component c in g.components.ToArray()) if (c is MonoBehaviour b && !b.destroyed) Disable(b);
-				foreach (GameObject g in tree) foreach (Component c in g.components.ToArray()) RemoveComponent(c);
+				if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
 				foreach (GameObject g in tree)
 				{
-					g.destroyed = true;
 					GameObject.all.Remove(g);
+					foreach (Component c in g.components.ToArray()) RemoveComponent(c);
+					g.destroyed = true;
 					if (g.placeholders != null) foreach (GameObject p in g.placeholders) if (p) DestroyNow(p);
 				}
-				if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
 			}
 			else if (obj is Transform)
 				Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
 			else if (obj is Component c)
 			{
 				if (c is MonoBehaviour b) Disable(b);
-				RemoveComponent(c);
 				c.gameObject.components.Remove(c);
+				RemoveComponent(c);
 			}
 			else obj.destroyed = true;
 		}

@@ -154,7 +154,7 @@ namespace UnityEngine
 		{
 			float d = (float)(radians * 180.0 / Math.PI);
 			if (d < 0f) d += 360f;
-			return d >= 360f ? d - 360f : d;
+			return d >= 360f ? d - 360f : d + 0f;
 		}
 	}
 }
