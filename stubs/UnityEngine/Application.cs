@@ -113,6 +113,13 @@ namespace UnityEngine
 			openedUrls.Add(url);
 			Debug.Log("Application.OpenURL: " + url);
 		}
+
+		/// <summary>Ends the frame loop after this frame (Engine.quitRequested); PlayerPrefs are written as Unity does on quit.</summary>
+		public static void Quit()
+		{
+			PlayerPrefs.Save();
+			Engine.quitRequested = true;
+		}
 	}
 
 	public static partial class Screen
