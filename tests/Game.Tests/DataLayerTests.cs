@@ -7,6 +7,11 @@ using Xunit;
 
 public class DataLayerTests
 {
+	static DataLayerTests()
+	{
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests");
+	}
+
 	// The data layer as the Start scene holds it: each ORM component beside the SingleDatabaseSQLiteManager
 	// of its database (the user's kept, the master's made again on every open).
 	public static T Database<T>(string name, bool overwriteIfExists) where T : Component
@@ -20,9 +25,14 @@ public class DataLayerTests
 
 	public static ORMAccess NewUserDatabase()
 	{
+		Engine.Reset();
 		File.Delete(Path.Combine(Application.persistentDataPath, "user.db"));
 		return Database<ORMAccess>("user", false);
 	}
+
+#if SAVEDATA
+	// SaveData waits in src/Game.csproj's Compile Remove list for classes of other areas (MainManager's,
+	// DressUp, WorldManager, JsonOperation...): these tests build once it is in and this #if is gone.
 
 	// SaveData wired as the Start scene would, woken with its databases open; newSave starts from an empty user database.
 	public static SaveData NewSaveData(bool newSave)
@@ -115,6 +125,8 @@ public class DataLayerTests
 		Assert.Equal(2, ints[(int)SaveData.tbl_data_int_index.hammerPoint].Data);
 		Assert.Equal("tama", saveData.oRMAccess.GetDataStr()[(int)SaveData.tbl_data_str_index.userName].Data);
 	}
+
+#endif
 
 	[Fact]
 	public void DataRowsComeBackInIdOrder()
