@@ -1,0 +1,6 @@
+/// <summary>
+/// DataEventHandlerFunctionに渡すイベント
+/// </summary>
+public class CEvent
+{
+}

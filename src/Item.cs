@@ -1,0 +1,22 @@
+/// <summary>
+/// 家具の取り消し種別(state05)とその対象
+/// </summary>
+public static class Item
+{
+	public enum CancelType
+	{
+		None,
+		Old,
+		Keep,
+	}
+
+	public enum CancelNo
+	{
+		Bed = 1,
+	}
+
+	public enum IdentityNo
+	{
+		Four = 4,
+	}
+}
