@@ -16,7 +16,6 @@ public class MessageWindow : MonoBehaviour
     public List<Cross.CallMethod> closeFinishMethodList = new List<Cross.CallMethod>();
 
     private bool _openFlag = false;
-    private bool tweenFinish = true;
 
     public bool openFlag
     {
@@ -56,7 +55,6 @@ public class MessageWindow : MonoBehaviour
             return;
         }
         _openFlag = true;
-        tweenFinish = false;
 
         window.SetActive(true);
         window.transform.localScale = new Vector3(1f, 0.00001f, 1f);
@@ -65,14 +63,7 @@ public class MessageWindow : MonoBehaviour
         hash.Add("time", openCloseTime);
         hash.Add("islocal", true);
         hash.Add("easetype", iTween.EaseType.linear);
-        hash.Add("oncomplete", "OpenTweenFinish");
-        hash.Add("oncompletetarget", this.gameObject);
         iTween.ScaleTo(window, hash);
-    }
-
-    private void OpenTweenFinish()
-    {
-        tweenFinish = true;
     }
 
     public void Close()
@@ -82,7 +73,6 @@ public class MessageWindow : MonoBehaviour
             return;
         }
         _openFlag = false;
-        tweenFinish = false;
 
         Hashtable hash = new Hashtable();
         hash.Add("y", 0.00001f);
@@ -97,7 +87,6 @@ public class MessageWindow : MonoBehaviour
     private void CloseTweenFinish()
     {
         window.SetActive(false);
-        tweenFinish = true;
         for (int i = 0; i < closeFinishMethodList.Count; i++)
         {
             closeFinishMethodList[i].Call();
