@@ -21,7 +21,6 @@ public class Heart : MonoBehaviour {
 			SaveData.instance.data.chancePoint--;
 			SaveData.instance.Save ();
 		}
-		MainManager.instance.PlaySound (MainManager.SoundType.TouchToStart);
 		heartObject.transform.position = button.transform.position;
 		heartObject.transform.localScale = Vector3.zero;
 		heartObject.SetActive (true);

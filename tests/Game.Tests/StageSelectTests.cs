@@ -72,7 +72,8 @@ public class StageSelectTests
 		stageSelect.playLockWindow = Window("PlayLockWindow");
 		stageSelect.playLockTextWindow = Window("PlayLockTextWindow");
 		stageSelect.noLifeWindow = new GameObject("NoLifeWindow").AddComponent<NoLifeWindow>();
-		stageSelect.noLifeWindow.noLifeWindow = Window("NoLife");
+		stageSelect.noLifeWindow.noLifeWindow = new GameObject("NoLife");
+		stageSelect.noLifeWindow.noLifeWindow.SetActive(false);
 		stageSelect.heart = new GameObject("Heart").AddComponent<Heart>();
 		stageSelect.rainbowBlock = Item(BuyDiamondButton.ItemType.Rainbow, BuyDiamondButton.ItemType.RainbowOne);
 		stageSelect.bombBlock = Item(BuyDiamondButton.ItemType.Bomb, BuyDiamondButton.ItemType.BombOne);
@@ -182,7 +183,7 @@ public class StageSelectTests
 		saveData.data.chancePoint = 0;
 		OpenStageSelect();
 
-		Assert.True(stageSelect.noLifeWindow.noLifeWindow.openFlag);
+		Assert.True(stageSelect.noLifeWindow.noLifeWindow.activeSelf);
 
 		TapStage(1);
 		stageSelect.SendMessage("Play");
