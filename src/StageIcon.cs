@@ -42,7 +42,7 @@ public class StageIcon : MonoBehaviour {
 		}
 		catNo = mstCat.image_id;
 		openFlag = SaveData.instance.oRMAccess.GetDataItemOne (ORMAccess.CategoryType.Cat, catNo, 0) != null;
-		descriptionText = MainManager.instance.GetLanguageIsJapanese (false) ? "クリアするとなかまになるよ！" : "Clear to get this cat!";
+		descriptionText = MainManager.instance.GetLanguageIsJapanese (false) ? mstCat.description : mstCat.description_en;
 	}
 
 	void OnClick(){
