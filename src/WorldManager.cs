@@ -36,6 +36,8 @@ public static class WorldManager
 	public static void SetWorld(Mode mode){
 		prevWorldMode = worldMode;
 		worldMode = mode;
+		// イベントマップは旧マップ（StageMapOld）で遊ぶ
+		StageData.OldMapEventFlag = mode == Mode.Event1;
 		SceneManager2.instance.Load ("StageSelect000");
 	}
 
