@@ -34,7 +34,8 @@ public class ORMAccess : MonoBehaviour
 		TailDress,
 	}
 
-	// サーバーには+1して送る(-1は持っていない)
+	// use_flag。サーバーには+1して送る(-1は持っていない)
+	// 0: 檻1にいる・使っている、-1: 持っている、-2: サーバーへ送る前、-3/-4: ミックス中/ミックス終わり、-5: 手放した
 	public enum UseFlagType
 	{
 		Sell = -5,

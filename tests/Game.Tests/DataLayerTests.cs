@@ -126,8 +126,8 @@ public class DataLayerTests
 		Assert.Equal("tama", saveData.oRMAccess.GetDataStr()[(int)SaveData.tbl_data_str_index.userName].Data);
 	}
 
-#endif
-
+#else
+	// until then, the rule SavingOverAnOlderSaveKeepsEveryValue rests on
 	[Fact]
 	public void DataRowsComeBackInIdOrder()
 	{
@@ -140,6 +140,7 @@ public class DataLayerTests
 		Assert.Equal(new List<int> { 2, 12 }, oRMAccess.GetDataInt().ConvertAll(row => row.Id));
 		Assert.Equal(new List<int> { 1, 4 }, oRMAccess.GetDataStr().ConvertAll(row => row.Id));
 	}
+#endif
 
 	// CatManager shows the total a stroke returns; the stroke belongs to one cat of its kind only.
 	[Fact]
