@@ -1047,7 +1047,7 @@ public class MainManager : MonoBehaviour,IPurchaseListener {
     }
 
     void LoadItemAsServer(int itemNo, int useFlagType, ORMAccess.CategoryType categoryType, int x, int y, int f) {
-        BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)((int)BuyDiamondWindow.Category.Bed + (int)categoryType - 1);
+        BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)((int)BuyDiamondWindow.Category.Cat + (int)categoryType - 1);
         int num = BuyDiamondWindow.GetItemNum(category, true);
         if ( f == (int)Item.CancelType.Old && useFlagType - 1 == (int)ORMAccess.UseFlagType.Cage1 ) {
         }
@@ -1109,7 +1109,7 @@ public class MainManager : MonoBehaviour,IPurchaseListener {
     }
 
     public void GetCatGift(ORMAccess.CategoryType category, int itemNo, int scale) {
-        int num = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + (int)BuyDiamondWindow.Category.Bed - 1), true);
+        int num = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + (int)BuyDiamondWindow.Category.Cat - 1), true);
         if ( category == ORMAccess.CategoryType.Cat ) {
             num = Cat.RawCatNum;
         }
@@ -1138,7 +1138,7 @@ public class MainManager : MonoBehaviour,IPurchaseListener {
 
     public int GetIdentityNo(ORMAccess.CategoryType category, int itemNo) {
         int identityNo = 0;
-        int num = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + (int)BuyDiamondWindow.Category.Bed - 1), true);
+        int num = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + (int)BuyDiamondWindow.Category.Cat - 1), true);
         if ( category == ORMAccess.CategoryType.Cat ) {
             num = Cat.RawCatNum;
         }
@@ -1343,7 +1343,7 @@ public class MainManager : MonoBehaviour,IPurchaseListener {
     void UpdateItemStatus(ORMAccess.CategoryType categoryType, string url, bool posUpdate, bool pack, ref List<string> paramsRef, string postName) {
         List<Tbl_User_Item> dataList = SaveData.instance.oRMAccess.GetDataItemList(categoryType);
         if ( dataList != null && dataList.Count > 0 ) {
-            BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)((int)BuyDiamondWindow.Category.Bed + (int)categoryType - 1);
+            BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)((int)BuyDiamondWindow.Category.Cat + (int)categoryType - 1);
             int num = BuyDiamondWindow.GetItemNum(category, true);
             string itemPost = BuyDiamondWindow.GetItemPost(category);
 

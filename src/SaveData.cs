@@ -1474,7 +1474,7 @@ public class SaveData : MonoBehaviour
 	
 	private void CheckSendGetCatData()
 	{
-		for (int i = (int)ORMAccess.CategoryType.Bed, iMax = (int)ORMAccess.CategoryType.Cat; i < iMax; i++)
+		for (int i = (int)ORMAccess.CategoryType.Bed, iMax = (int)ORMAccess.CategoryType.Sale; i < iMax; i++)
 		{
 			CheckSendGetItemData((ORMAccess.CategoryType)i);
 		}

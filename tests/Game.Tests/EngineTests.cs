@@ -119,7 +119,7 @@ public class EngineTests
 		Object.DontDestroyOnLoad(kept.gameObject);
 		Probe dropped = Make("dropped");
 		Engine.RegisterScene("Title", () => Make("title"));
-		AsyncOperation op = SceneManager.LoadSceneAsync("Title");
+		AsyncOperation op = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Title");
 		op.allowSceneActivation = false;
 		Engine.Run(0.1f);
 		Assert.False(op.isDone);
