@@ -50,7 +50,7 @@ public class ServerTests
 	public void ARepliesFieldsAreReadAsOftenAsAsked()
 	{
 		JsonOperation reply = null;
-		JsonManager.Create(URL.GetMstProduct, jo => reply = jo, null, null, "deviceId", "server-tests", "categoryId", "1").Start();
+		JsonManager.Create(URL.GetMstProduct, jo => reply = jo, jo => jo.DebugLog(), null, "deviceId", "server-tests", "categoryId", "1").Start();
 		Assert.True(Frames(() => reply != null));
 
 		MstProductJson first = reply.GetJson<MstProductJson>(), second = reply.GetJson<MstProductJson>();
@@ -66,7 +66,7 @@ public class ServerTests
 	public void AnUnreadableReplyGivesNull()
 	{
 		JsonOperation reply = null;
-		JsonManager.Create(JALNEDOR.Url.User("NoSuchEndpoint"), null, jo => reply = jo, null, "device_id", "server-tests").Start();
+		JsonManager.Create(JALNEDOR.Url.User("NoSuchEndpoint"), jo => { }, jo => reply = jo, null, "device_id", "server-tests").Start();
 		Assert.True(Frames(() => reply != null));
 
 		Assert.Null(reply.GetJson<Cross.UtilityJsonObject>());
