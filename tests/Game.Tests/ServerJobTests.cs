@@ -73,8 +73,9 @@ public class ServerJobTests
 		screen.uiInputInvitationCode.text = invitationCode;
 		screen.DeviceExecuteDeviceChange();
 
-		Assert.True(ServerTests.Frames(() => SaveData.instance.data.stageStars.Count == 2));
-		Assert.Equal(invitationCode, SaveData.instance.data.resisteredId);
+		// restored, then saved under this phone's id with the account's invitation code
+		Assert.True(ServerTests.Frames(() => SaveData.instance.data.resisteredId == invitationCode));
+		Assert.Equal(new[] { 3, 3 }, SaveData.instance.data.stageStars);
 		Assert.Equal("change-to", Global.deviceId);
 	}
 
