@@ -174,13 +174,14 @@ public class iTween : MonoBehaviour
 
 	void TweenComplete ()
 	{
+		Hashtable args = tweenArguments;
 		percentage = 1f;
 		Apply();
 		Dispose();
-		if (tweenArguments.Contains("oncomplete"))
+		if (args.Contains("oncomplete"))
 		{
-			GameObject target = tweenArguments.Contains("oncompletetarget") ? (GameObject)tweenArguments["oncompletetarget"] : gameObject;
-			target.SendMessage((string)tweenArguments["oncomplete"], tweenArguments["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
+			GameObject target = args.Contains("oncompletetarget") ? (GameObject)args["oncompletetarget"] : gameObject;
+			target.SendMessage((string)args["oncomplete"], args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
