@@ -173,6 +173,7 @@ namespace UnityEngine.Purchasing
 					}
 					else if (!BillingStandIn.Paid)
 					{
+						SdkRecord.Add("Unity IAP purchase cancelled " + product.definition.id);
 						listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
 					}
 					else
