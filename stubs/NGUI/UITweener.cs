@@ -32,9 +32,6 @@ public abstract class UITweener : MonoBehaviour
 
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-	public GameObject eventReceiver;
-	public string callWhenFinished;
-
 	bool mStarted = false;
 	float mStartTime = 0f;
 	float mDuration = 0f;
@@ -112,9 +109,6 @@ public abstract class UITweener : MonoBehaviour
 				{
 					if (finished[i] != null && !finished[i].oneShot) EventDelegate.Add(onFinished, finished[i], false);
 				}
-
-				if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-					eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 
 				current = before;
 			}
