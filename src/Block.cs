@@ -168,11 +168,6 @@ public class Block : MonoBehaviour
 
 	//--------------------------------------------------
 	#region イベント
-	void Awake()
-	{
-		this.nadareMoveList = new List<Vector3>();
-	}
-
 	void Update()
 	{
 		// 落下

@@ -49,12 +49,4 @@ public class LockDoor : MonoBehaviour
 	[HideInInspector]
 	public List<UISprite> lockFieldSpriteList;
 	public UISprite lockFieldSpriteBase;
-
-	void Awake()
-	{
-		// 複製ごとに自分のリストを持つ
-		this.effectBlockList = new List<Block>();
-		this.doorBlockList = new List<Block>();
-		this.lockFieldSpriteList = new List<UISprite>();
-	}
 }
