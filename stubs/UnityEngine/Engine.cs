@@ -46,6 +46,7 @@ namespace UnityEngine
 			Each(true, "LateUpdate");
 			RunDestroys();
 			RunCoroutines(typeof(WaitForEndOfFrame));
+			Input.EndFrame();
 			RunLoads();
 			if (quitRequested && !quitSent)
 			{

@@ -34,6 +34,15 @@ public class BoardTests : System.IDisposable
 	}
 
 	// MainManager (its sounds) without its start chain, and SaveData with the player's data
+	// a particle system with its renderer, as Unity gives it
+	static ParticleSystem Particle(GameObject parent)
+	{
+		var go = new GameObject("Particle");
+		go.transform.parent = parent.transform;
+		go.AddComponent<Renderer>();
+		return go.AddComponent<ParticleSystem>();
+	}
+
 	static void Managers()
 	{
 		Engine.Reset();
@@ -68,7 +77,15 @@ public class BoardTests : System.IDisposable
 		block.background = new GameObject("BlockBackground");
 		block.background.transform.parent = prefab.transform;
 		new GameObject("Background").AddComponent<UISprite>().transform.parent = block.background.transform;
+		block.particle = Particle(prefab);
+		block.bonusParticle = Particle(prefab);
+		block.bigParticle = Particle(prefab);
+		block.plateExplosion = Particle(prefab);
 		board.blockBase = block;
+		board.eyeCamera = Make<Camera>("EyeCamera");
+		board.eyeCamera.orthographic = true;
+		board.eyeCamera.orthographicSize = 400f;
+		board.eyeCamera.transform.position = new Vector3(0f, 0f, -100f);
 
 		board.stageModeManager = root.AddComponent<StageModeManager>();
 		board.missionWindowWindow = new GameObject("MissionWindow");
@@ -77,7 +94,7 @@ public class BoardTests : System.IDisposable
 		board.particleMaterials = new List<Material>();
 		for (int n = 0; n < 6; n++)
 		{
-			board.particleMaterials.Add(new Material(Shader.Find("Particles/Additive")));
+			board.particleMaterials.Add(new Material());
 		}
 		board.releaseEffect = Make<ReleaseEffect>("ReleaseEffect");
 		board.typeChangeEffect = Make<TypeChangeEffect>("TypeChangeEffect");
