@@ -1,0 +1,13 @@
+namespace ZPlayerData
+{
+	/// <summary>
+	/// アクションログに送るアイテムの種類
+	/// </summary>
+	public class GameItem
+	{
+		public enum EggCategoryType
+		{
+			Animal,
+		}
+	}
+}
