@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using JALNEDOR;
 using UnityEngine;
 using Xunit;
 
@@ -31,34 +32,39 @@ public class Engine2Tests
 		return true;
 	}
 
-	// A new run of the game reads what the last one saved: the prefs come back from their file.
+	// The notifications scheduled in one run are cancelled in the next: their ids come back from the prefs file.
 	[Fact]
-	public void PlayerPrefsSurviveAReloadFromTheirFile()
+	public void PlayerPrefsComeBackFromTheirFileInTheNextRun()
 	{
 		string kept = Application.persistentDataPath, dir = Path.Combine(Path.GetTempPath(), "Engine2Tests-" + Guid.NewGuid().ToString("N"));
 		try
 		{
 			Application.persistentDataPath = dir;
-			PlayerPrefs.SetInt("IronSouceVideoParcentKey", 30);
-			PlayerPrefs.SetFloat("RouletteTimerKey", 12.5f);
-			PlayerPrefs.SetString("DeviceIdKey", "device-1");
-			PlayerPrefs.Save();
-			PlayerPrefs.SetInt("unsaved", 1);
+			LocalNotification.SetNotificationAndroid(3, "Cat Life", "Hearts are full", "", "", 600, true);
+			LocalNotification.SetNotificationAndroid(5, "Cat Life", "A cat is waiting", "", "", 3600, true);
 
 			Application.persistentDataPath = Path.Combine(dir, "other");
-			Assert.False(PlayerPrefs.HasKey("IronSouceVideoParcentKey"));
+			Assert.False(PlayerPrefs.HasKey("JALNEDOR.LocalNotification.IdsKey"));
 
 			Application.persistentDataPath = dir;
-			Assert.Equal(30, PlayerPrefs.GetInt("IronSouceVideoParcentKey"));
-			Assert.Equal(12.5f, PlayerPrefs.GetFloat("RouletteTimerKey"));
-			Assert.Equal("device-1", PlayerPrefs.GetString("DeviceIdKey"));
-			Assert.False(PlayerPrefs.HasKey("unsaved"));
+			LocalNotification.CancelAllLocalNotifications();
+			AndroidJavaObject.JavaCall cancel = AndroidJavaObject.calls[AndroidJavaObject.calls.Count - 1];
+			Assert.Equal("cancelNotification", cancel.methodName);
+			Assert.Equal(new[] { 3, 5 }, cancel.args[0]);
 		}
 		finally
 		{
 			Application.persistentDataPath = kept;
 			Directory.Delete(dir, true);
 		}
+	}
+
+	// The server's address is the Url asset: a ScriptableObject read from Assets/Resources/Url.json.
+	[Fact]
+	public void TheServerAddressIsReadFromTheUrlAsset()
+	{
+		Assert.Matches(@"^http://127\.0\.0\.1:\d+/InsertUserAction$", Url.User("InsertUserAction"));
+		Assert.Matches(@"^http://127\.0\.0\.1:\d+/purchase/Verify$", Url.Purchase("Verify"));
 	}
 
 	// What the game's server calls rest on: a form POST reaches the address and its reply is read; a refused
