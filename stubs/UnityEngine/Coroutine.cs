@@ -49,7 +49,6 @@ namespace UnityEngine
 		internal bool done;
 		internal float progressValue;
 		public bool allowSceneActivation = true;
-		public int priority;
 
 		public bool isDone { get { return done; } }
 		public float progress { get { return progressValue; } }

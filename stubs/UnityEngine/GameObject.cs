@@ -46,8 +46,6 @@ namespace UnityEngine
 		public bool activeSelf { get { return activeSelfValue; } }
 		public bool activeInHierarchy { get { return activeSelfValue && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); } }
 
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-
 		public void SetActive(bool value)
 		{
 			if (activeSelfValue == value) return;
@@ -55,8 +53,6 @@ namespace UnityEngine
 			activeSelfValue = value;
 			if (was != activeInHierarchy) Engine.ActiveChanged(this, !was);
 		}
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -84,7 +80,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>() { return (T[])(object)GetComponents(typeof(T)); }
+		public T[] GetComponents<T>() { return (T[])Typed(typeof(T), Gather(typeof(T), false, false)); }
 		public Component[] GetComponents(Type type) { return ToArray(type, Gather(type, false, false)); }
 
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
@@ -95,7 +91,7 @@ namespace UnityEngine
 			return list.Count > 0 ? list[0] : null;
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return (T[])(object)GetComponentsInChildren(typeof(T), includeInactive); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return (T[])Typed(typeof(T), Gather(typeof(T), true, includeInactive)); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return ToArray(type, Gather(type, true, includeInactive)); }
 
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
@@ -111,14 +107,16 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return (T[])(object)GetComponentsInParent(typeof(T), includeInactive); }
+		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return (T[])Typed(typeof(T), Parents(typeof(T), includeInactive)); }
 
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
+		public Component[] GetComponentsInParent(Type type, bool includeInactive = false) { return ToArray(type, Parents(type, includeInactive)); }
+
+		List<Component> Parents(Type type, bool includeInactive)
 		{
 			var list = new List<Component>();
 			for (Transform t = m_Transform; t != null; t = t.parent)
 				if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.Gather(type, false, true));
-			return ToArray(type, list);
+			return list;
 		}
 
 		List<Component> Gather(Type type, bool children, bool includeInactive)
@@ -131,12 +129,15 @@ namespace UnityEngine
 			return list;
 		}
 
-		static Component[] ToArray(Type type, List<Component> list)
+		// an array whose element type is the asked type, as Unity gives
+		static Array Typed(Type type, IList list)
 		{
 			Array a = Array.CreateInstance(type, list.Count);
-			for (int i = 0; i < list.Count; i++) a.SetValue(list[i], i);
-			return a as Component[] ?? list.ToArray();
+			list.CopyTo(a, 0);
+			return a;
 		}
+
+		static Component[] ToArray(Type type, List<Component> list) { return Typed(type, list) as Component[] ?? list.ToArray(); }
 
 		// the components (or GameObjects) of the scenes assignable to type; activeOnly leaves out inactive objects
 		internal static Object[] Collect(Type type, bool activeOnly)
@@ -148,9 +149,7 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(go)) list.Add(go);
 				foreach (Component c in go.components) if (type.IsInstanceOfType(c) && !c.destroyed) list.Add(c);
 			}
-			Array a = Array.CreateInstance(type, list.Count);
-			for (int i = 0; i < list.Count; i++) a.SetValue(list[i], i);
-			return (Object[])a;
+			return (Object[])Typed(type, list);
 		}
 
 		// an active object by name, or by a path from a root ("Root/Child")

@@ -31,7 +31,6 @@ namespace UnityEngine
 
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public int GetInstanceID() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		// Unity destroys at the end of the frame; t > 0 waits that many seconds of game time

@@ -6,8 +6,6 @@ namespace UnityEngine.SceneManagement
 	public partial struct Scene
 	{
 		public string name { get; internal set; }
-		public bool isLoaded { get { return true; } }
-		public bool IsValid() { return !string.IsNullOrEmpty(name); }
 	}
 
 	// a load happens at the end of the frame: Single unloads what isn't DontDestroyOnLoad first

@@ -11,7 +11,7 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
-		public static float fixedTime { get; internal set; }
+		internal static float fixedTime { get; set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : m_DeltaTime; } }

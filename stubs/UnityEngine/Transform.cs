@@ -84,15 +84,6 @@ namespace UnityEngine
 			m_Parent.children.Insert(Math.Max(0, Math.Min(index, m_Parent.children.Count)), this);
 		}
 
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.m_Parent) if (t == parent) return true;
-			return false;
-		}
-
 		// a child by name, or a path of names ("A/B")
 		public Transform Find(string n)
 		{
