@@ -12,7 +12,7 @@ namespace UnityEngine
 		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		const int MaxDepth = 7;
 
-		// engine, NGUI and SDK stand-ins: their missing scene objects get placeholders and Instantiate copies all their fields
+		// engine, NGUI and SDK stand-ins (by assembly name): their missing scene objects get placeholders
 		internal static bool IsEngineType(Type t)
 		{
 			string a = t.Assembly.GetName().Name;
@@ -145,12 +145,12 @@ namespace UnityEngine
 			return go;
 		}
 
-		// the game's classes copy what Unity serializes; the stand-ins' classes copy all their fields
+		// what Unity serializes is copied; the engine's own classes keep their state in plain fields, as Unity's native side does, so all of theirs
 		static void CopyFields(object from, object to, Dictionary<object, object> map, int depth = 0)
 		{
 			for (Type t = from.GetType(); !IsCore(t); t = t.BaseType)
 			{
-				bool all = IsEngineType(t);
+				bool all = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(Flags))
 					if (all ? !f.IsStatic && !f.IsLiteral : IsSerialized(f)) f.SetValue(to, Copy(f.GetValue(from), map, depth));
 			}
