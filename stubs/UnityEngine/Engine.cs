@@ -52,6 +52,7 @@ namespace UnityEngine
 				quitSent = true;
 				Each(false, "OnApplicationQuit");
 			}
+			Input.EndFrame();
 		}
 
 		public static void Run(float seconds)
