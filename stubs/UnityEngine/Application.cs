@@ -68,7 +68,7 @@ namespace UnityEngine
 					{
 						root = Path.GetTempPath();
 					}
-					persistent = Path.Combine(root, "CatLife", "sdcard", "Android", "data", "com.obveza.catlife", "files");
+					persistent = Path.Combine(root, "Game", "files");
 				}
 				Directory.CreateDirectory(persistent);
 				return persistent;
