@@ -228,10 +228,14 @@ public class Block : MonoBehaviour
 			this.timeBombCount = attribute.timeBombCount;
 			this.changeTypeTemp = 0;
 		}
-		// 色が決まっている種類
+		// 色が決まっている種類、色の数だけ絵のない種類（パーティクルのマテリアルも色で引く）
 		if (attribute.onlyColor != -1)
 		{
 			this.blockColor = attribute.onlyColor;
+		}
+		else if (this.blockColor >= attribute.spriteNames.Count)
+		{
+			this.blockColor = 0;
 		}
 		if (!spriteChange)
 		{

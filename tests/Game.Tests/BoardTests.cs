@@ -204,6 +204,8 @@ public class BoardTests : System.IDisposable
 		Swap(At(0, 0), At(1, 0));
 		Assert.Equal(Block.Status.Swap, At(0, 0).status);
 		Assert.Equal(2, board.swapTotal);
+		Engine.Run(0.15f);
+		Assert.True(At(0, 0).sprite.transform.localPosition.x > 30f);
 		Settle();
 
 		Assert.Equal(0, At(0, 0).blockColor);
