@@ -33,7 +33,6 @@ public class BoardTests : System.IDisposable
 		return new GameObject(name).AddComponent<T>();
 	}
 
-	// MainManager (its sounds) without its start chain, and SaveData with the player's data
 	// a particle system with its renderer, as Unity gives it
 	static ParticleSystem Particle(GameObject parent)
 	{
@@ -43,6 +42,7 @@ public class BoardTests : System.IDisposable
 		return go.AddComponent<ParticleSystem>();
 	}
 
+	// MainManager (its sounds) without its start chain, and SaveData with the player's data
 	static void Managers()
 	{
 		Engine.Reset();
@@ -61,7 +61,7 @@ public class BoardTests : System.IDisposable
 		Managers();
 		StageData.EndlessEventFlag = true;
 		StageData.SetEventStageData(5, 60, 9, 9);
-		StageData.endlessEventStageData[16] = layout.Replace("\n", "");
+		StageData.endlessEventStageData[16] = layout;
 
 		var root = new GameObject("BoardRoot");
 		root.SetActive(false);
