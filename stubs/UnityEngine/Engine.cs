@@ -53,7 +53,6 @@ namespace UnityEngine
 				quitSent = true;
 				Each(false, "OnApplicationQuit");
 			}
-			Input.EndFrame();
 		}
 
 		public static void Run(float seconds)
