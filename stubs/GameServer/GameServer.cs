@@ -266,6 +266,10 @@ public static class GameServer
 				user.entries.Add(new Entry { kind = kind, key = Int(form, "type") });
 				return new JsonObject { ["count"] = user.entries.Count(e => e.kind == kind && e.key == Int(form, "type") && e.time.Date == DateTime.Today) };
 			case "ReflectPurchase": return Status(ReceiptsValid);
+			case "LoadCollectionRoulette": return new JsonObject { ["roulette_list"] = data["rouletteList"].DeepClone() };
+			// The purchase server (Url.Purchase) of JALNEDOR.Purchase.PurchaseManager: the store's products, and the receipt check.
+			case "LoadProductList": return new JsonObject { ["productList"] = data["productList"].DeepClone(), ["eof"] = true };
+			case "VerifyReceipt": return ReceiptsValid ? new JsonObject { ["productId"] = Get(form, "productId"), ["transactionId"] = Get(form, "transactionId"), ["eof"] = true } : new JsonObject { ["error"] = "receipt not valid", ["eof"] = true };
 		}
 		return null;
 	}

@@ -39,5 +39,6 @@ namespace ObveZa.MonoBehaviour.WWW.Json
         public static string LoadMstSale { get { return JALNEDOR.Url.User("LoadMstSale"); } }
         public static string GetMstProduct { get { return JALNEDOR.Url.User("GetMstProduct"); } }
         public static string LoadProductInfo { get { return JALNEDOR.Url.User("LoadProductInfo"); } }
+        public static string LoadCollectionRoulette { get { return JALNEDOR.Url.User("LoadCollectionRoulette"); } }
     }
 }
