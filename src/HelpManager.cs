@@ -17,9 +17,9 @@ public class HelpManager : MonoBehaviour {
     string paperName;
     public List<HelpStatus> helpStatusList = new List<HelpStatus>();
 
-    [System.SerializeField]
+    [SerializeField]
     private Color tabColorOn = Color.white;
-    [System.SerializeField]
+    [SerializeField]
     private Color tabColorOff = Color.white;
 
     public string HelpFlagKey = "HelpFlagKey";

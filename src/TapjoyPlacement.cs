@@ -157,7 +157,7 @@ public class TapjoyPlacement : MonoBehaviour
 	public void HandleSpendCurrencyResponse (string currencyName, int balance)
 	{
 		Debug.Log ("C#: HandleSpendCurrencyResponse: currencyName: " + currencyName + ", balance: " + balance);
-		Exchange = true;
+		Exchange = false;
 	}
 	
 	public void HandleSpendCurrencyResponseFailure (string error)

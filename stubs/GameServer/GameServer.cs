@@ -254,6 +254,7 @@ public static class GameServer
 			case "LoadIncentiveFlgResource":
 				int dispType = Int(form, "disp_type");
 				return new JsonObject { ["incentive_list"] = new JsonArray(data["incentiveList"].AsArray().Where(i => (int)i["dispType"] == dispType).Select(i => i.DeepClone()).ToArray()) };
+			case "LoadAdTable": return new JsonObject { ["list"] = data["adTable"].DeepClone(), ["status"] = true, ["eof"] = true };
 			case "LoadAdReferrerType": return new JsonObject { ["referrerTypeList"] = data["referrerTypeList"].DeepClone() };
 			case "LoadMstSale": return new JsonObject { ["mstSaleList"] = data["mstSaleList"].DeepClone(), ["insertTime"] = Format(user == null ? DateTime.Now : user.insertTime), ["nowTime"] = Format(DateTime.Now) };
 			case "GetMstProduct": return new JsonObject { ["nowTime"] = Format(DateTime.Now), ["mstProduct"] = data["mstProduct"].DeepClone() };

@@ -72,7 +72,7 @@ namespace UnityEngine
 		static readonly string[] classes = {
 			"com.obveza.utility.UserData", "com.obveza.utility.Dialog", "com.obveza.utility.ProgressDialog", "com.obveza.utility.UrlScheme",
 			"com.obveza.utility.MenuActivity", "com.obveza.analytics.AnalyticsManager", "com.syvero.referrer.ReferrerReceiver",
-			"com.obveza.notification.local.LocalNotification", "com.unity3d.player.UnityPlayer", "android.media.MediaScannerConnection",
+			"com.obveza.notification.local.LocalNotification", "com.obveza.utility.Twitter", "com.obveza.utility.Line", "com.unity3d.player.UnityPlayer", "android.media.MediaScannerConnection",
 			"android.os.Environment",
 		};
 
@@ -164,6 +164,12 @@ namespace UnityEngine
 				case "com.obveza.utility.Dialog.show":
 					Record(methodName, args);
 					lastDialog = new Dialog { title = (string)args[1], message = (string)args[2], buttons = new[] { (string)args[3], (string)args[7], (string)args[11] }, args = args };
+					return null;
+				case "com.obveza.utility.Twitter.tweet":
+				case "com.obveza.utility.Line.sendMessage":
+					// the player posts it; the plug-in answers with the activity's result, RESULT_OK
+					Record(methodName, args);
+					UnitySendMessage((string)args[1], (string)args[2], "-1");
 					return null;
 				case "com.obveza.utility.ProgressDialog.show":
 				case "com.obveza.utility.ProgressDialog.close":

@@ -1,0 +1,225 @@
+#if ADS_TESTS
+// MainManager, SaveData and the ads' own classes wait in src/Game.csproj's Compile Remove list for classes of
+// other areas (MainManager needs everyone's): these tests build once they are in and this #if is gone.
+using System.Diagnostics;
+using System.Reflection;
+using Cross.Android;
+using UnityEngine;
+using Xunit;
+
+// Ads, sharing and the phone: each job as a touch or the phone's key starts it.
+public class AdsTests
+{
+	public AdsTests()
+	{
+		Engine.Reset();
+		ServerTests.StartServer();
+	}
+
+	// A phone that has started once, with empty data: the game's MainManager and SaveData (as ServerJobTests' Device).
+	static MainManager Main(string deviceId)
+	{
+		PlayerPrefs.DeleteAll();
+		SaveData saveData = DataLayerTests.NewSaveData(true);
+		Global.deviceId = deviceId;
+		MainManager mainManager = (MainManager)typeof(SaveData).GetField("mainManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(saveData);
+		typeof(MainManager).GetProperty("instance").SetValue(null, mainManager);
+		return mainManager;
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		for (System.Type t = target.GetType(); ; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+			if (f != null)
+			{
+				f.SetValue(target, value);
+				return;
+			}
+		}
+	}
+
+	// Frames for half a second of real time: the server's replies to what was sent are read.
+	static void Replies()
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		ServerTests.Frames(() => watch.ElapsedMilliseconds > 500);
+	}
+
+	[Fact]
+	public void AVideoFillsTheHeartMeterAndAFullMeterGivesALife()
+	{
+		MainManager main = Main("ads-video");
+		DiamondShop.unityAdsType = DiamondShop.UnityAdsType.Daily;
+		new GameObject("IronSourceManager").AddComponent<IronSourceManager>();
+		main.admobVideoMediationManager = new GameObject("Video").AddComponent<AdmobVideoMediationManager>();
+		UnityAdsButton button = new GameObject("UnityAdsButton").AddComponent<UnityAdsButton>();
+		Set(button, "infoWindow", new GameObject("InfoWindow").AddComponent<MessageWindow>());
+		UISprite heart = new GameObject("Heart").AddComponent<UISprite>();
+		heart.transform.parent = new GameObject("HeartButton").transform;
+		Set(button, "heartSprite", heart);
+		Engine.Step();
+		int lives = SaveData.instance.data.chancePoint;
+
+		button.SendMessage("OnClick");
+
+		Assert.True(Engine.RunUntil(() => heart.fillAmount > 0.5f, 2));
+		Assert.Equal(lives, SaveData.instance.data.chancePoint);
+		Assert.True(Engine.RunUntil(() => SaveData.instance.data.chancePoint == lives + 1, 3));
+		Assert.Equal(0, SaveData.instance.data.unityAdsHeartNum);
+		Assert.True(ServerTests.Frames(() => GameServer.Received("InsertUserAction").Exists(f => f["device_id"] == "ads-video" && f["action_category"] == "700")));
+	}
+
+	[Fact]
+	public void ATweetWithinTheServersCountGivesALifeAndOnePastItNone()
+	{
+		Main("ads-tweet");
+		AndroidJavaObject.installedPackages.Add("com.twitter.android");
+		TweetButtonCustom button = new GameObject("TweetButton").AddComponent<TweetButtonCustom>();
+		Set(button, "limit", 1);
+		Set(button, "type", (int)ObveZa.MonoBehaviour.WWW.Json.TWEET_TYPE.HOME);
+		int lives = SaveData.instance.data.chancePoint;
+
+		button.SendMessage("OnClick");
+		Assert.True(ServerTests.Frames(() => SaveData.instance.data.chancePoint == lives + 1));
+		button.SendMessage("OnClick");
+		Assert.True(ServerTests.Frames(() => GameServer.Received("Tweet").FindAll(f => f["device_id"] == "ads-tweet").Count == 2));
+		Replies();
+
+		Assert.Equal(lives + 1, SaveData.instance.data.chancePoint);
+	}
+
+	[Fact]
+	public void TapjoysBalanceBecomesDiamondsOnce()
+	{
+		MainManager main = Main("ads-tapjoy");
+		main.tapJoyMessageWindow = new GameObject("TapJoyMessage").AddComponent<MessageWindow>();
+		new GameObject("Tapjoy").AddComponent<TapjoyPlacement>();
+		GameObject offer = new GameObject("Offer");
+		offer.AddComponent<TapjoyShowOfferButton>();
+		Engine.Step();
+		int diamonds = SaveData.instance.data.diamondPoint;
+
+		offer.SendMessage("OnClick");
+		Assert.True(Engine.RunUntil(() => SaveData.instance.data.diamondPoint == diamonds + 1, 1));
+		Engine.Run(1);
+		Assert.Equal(diamonds + 1, SaveData.instance.data.diamondPoint);
+		// a later offer's points are exchanged too
+		offer.SendMessage("OnClick");
+		Assert.True(Engine.RunUntil(() => SaveData.instance.data.diamondPoint == diamonds + 2, 1));
+		Assert.Equal(2, SaveData.instance.data.tapJoyPoints);
+	}
+
+	[Fact]
+	public void TheBackKeyInRankingGoesToStageSelect()
+	{
+		Main("ads-back");
+		new GameObject("SceneManager2").AddComponent<SceneManager2>();
+		Engine.RegisterScene("Ranking", () => new GameObject("AndroidBackButton").AddComponent<AndroidBackButtonCustom>());
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Ranking");
+		Engine.Step();
+
+		Input.PressKey(KeyCode.Escape);
+
+		Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "StageSelect000", 3));
+	}
+
+	[Fact]
+	public void TheExitDialogsYesQuits()
+	{
+		Main("ads-quit");
+		new GameObject("AndroidManager").AddComponent<AlertDialog>();
+		GameObject quit = new GameObject("AndroidButtonDialogQuit");
+		AndroidButtonDialogQuit button = quit.AddComponent<AndroidButtonDialogQuit>();
+		// the key and the dialogs as the scene keeps them (the editor builds them)
+		Set(button, "keyCode", KeyCode.Escape);
+		foreach (string language in new[] { "jp", "us" })
+		{
+			Set(button, language, new AlertDialog.Paramater(R.drawable.ic_dialog_alert, "Check", "App Exit?",
+				new AlertDialog.Paramater.Button("Yes", quit, "Positive", string.Empty), null,
+				new AlertDialog.Paramater.Button("No", quit, "Negative", string.Empty)));
+		}
+		Engine.Step();
+
+		Input.PressKey(KeyCode.Escape);
+		Engine.Step();
+		Assert.False(Engine.quitRequested);
+		AndroidJavaObject.lastDialog.Press(0);
+
+		Assert.True(Engine.quitRequested);
+	}
+
+	[Fact]
+	public void TheAspectFitterBoxesA3By4Screen()
+	{
+		int width = Screen.width, height = Screen.height;
+		Screen.width = 1536;
+		Screen.height = 2048;
+		try
+		{
+			GameObject eye = new GameObject("Camera");
+			eye.SetActive(false);
+			Camera camera = eye.AddComponent<Camera>();
+			// the editor's Reset set the camera beside it
+			eye.AddComponent<Cross.AdjustAspect>().target = camera;
+
+			eye.SetActive(true);
+
+			Assert.Equal(new Rect(0.125f, 0f, 0.75f, 1f), camera.rect);
+		}
+		finally
+		{
+			Screen.width = width;
+			Screen.height = height;
+		}
+	}
+
+	// The help window with its page loader, as the scene holds them.
+	static HelpManager Help()
+	{
+		HelpManager help = new GameObject("HelpManager").AddComponent<HelpManager>();
+		help.helpStatusList.Add(new HelpManager.HelpStatus { tabSpriteList = new System.Collections.Generic.List<UISprite>(), tabLabelList = new System.Collections.Generic.List<UILabel>() });
+		help.resourcesBytesLoader = Page("");
+		return help;
+	}
+
+	static ResourcesBytesLoader Page(string assetName)
+	{
+		GameObject page = new GameObject("Page");
+		page.AddComponent<Renderer>();
+		ResourcesBytesLoader loader = page.AddComponent<ResourcesBytesLoader>();
+		loader.material = new Material();
+		loader.assetName = assetName;
+		loader.init = assetName.Length > 0;
+		return loader;
+	}
+
+	[Fact]
+	public void AHelpPageTurns()
+	{
+		Main("ads-help");
+		HelpManager help = Help();
+		help.OpenHelp();
+		Assert.Equal("1/8", help.pageIndexLabel.text);
+
+		help.SendMessage("NextPaper");
+
+		Assert.Equal("2/8", help.pageIndexLabel.text);
+		Assert.Equal("help_jp_2", help.resourcesBytesLoader.assetName);
+		Assert.True(help.prevPaperButton.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ABytesImageLoadsIntoItsTexture()
+	{
+		ResourcesBytesLoader loader = Page("help_jp_1");
+
+		Engine.Step();
+
+		Texture texture = loader.GetComponent<Renderer>().sharedMaterial.mainTexture;
+		Assert.Equal(320, texture.width);
+		Assert.Equal(480, texture.height);
+	}
+}
+#endif
