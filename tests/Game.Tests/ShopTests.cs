@@ -1,0 +1,343 @@
+#if SHOP_TESTS
+// The shop's jobs build on MainManager, SaveData, Header and CageManager, which wait in src/Game.csproj's
+// Compile Remove list for classes of other areas: these tests build once those are in and this #if is gone.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class ShopTests : IDisposable
+{
+	SaveData saveData;
+	MainManager mainManager;
+
+	public ShopTests()
+	{
+		Engine.Reset();
+		ServerTests.StartServer();
+		saveData = DataLayerTests.NewSaveData(true);
+		mainManager = (MainManager)Field(typeof(SaveData), "mainManager").GetValue(saveData);
+		mainManager.enabled = false;
+		mainManager.catAtlasList = mainManager.gameObject.AddComponent<CatAtlasList>();
+		mainManager.gameObject.SetActive(true);
+		Global.country = "JP";
+	}
+
+	public void Dispose()
+	{
+		BillingStandIn.Paid = false;
+		GameServer.ReceiptsValid = false;
+	}
+
+	static FieldInfo Field(Type type, string name)
+	{
+		return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+	}
+
+	// A component on its own object, or under parent so that a clone of the parent gets its own.
+	static T Part<T>(string name, GameObject parent = null) where T : Component
+	{
+		GameObject gameObject = new GameObject(name);
+		if (parent != null)
+		{
+			gameObject.transform.parent = parent.transform;
+		}
+		return gameObject.AddComponent<T>();
+	}
+
+	// The Start scene's objects stay while the Cage scene loads.
+	void InCage()
+	{
+		foreach (Component part in new Component[] { saveData, mainManager, saveData.oRMAccess, saveData.oRMAccessMst })
+		{
+			UnityEngine.Object.DontDestroyOnLoad(part.gameObject);
+		}
+		SceneManager.LoadScene("Cage");
+		Engine.Step();
+	}
+
+	// The diamond shop window with its row template (a real-money buy button on each row).
+	DiamondShop DiamondShop()
+	{
+		DiamondShop shop = Part<DiamondShop>("DiamondShop");
+		Field(typeof(DiamondShop), "messageWindow").SetValue(shop, Part<MessageWindow>("DiamondShopWindow"));
+		DiamondShopItem row = Part<DiamondShopItem>("DiamondShopItem", shop.gameObject);
+		row.billingControllerCustom = row.gameObject.AddComponent<Cross.Android.BillingControllerCustom>();
+		Field(typeof(Cross.Android.BillingController), "onClick").SetValue(row.billingControllerCustom, true);
+		row.buyButtonController = row.gameObject.AddComponent<BuyButtonController>();
+		row.itemSprite = Part<UISprite>("Sprite", row.gameObject);
+		row.saleSprite = Part<UISprite>("Sale", row.gameObject);
+		row.velueLabel = Part<UILabel>("Value", row.gameObject);
+		row.addNumLabel = Part<UILabel>("AddNum", row.gameObject);
+		row.descriptionLabel = Part<UILabel>("Description", row.gameObject);
+		shop.diamondShopItemBase = row;
+		return shop;
+	}
+
+	// Frames while replies on their way arrive.
+	static void Settle()
+	{
+		for (int i = 0; i < 30; i++)
+		{
+			System.Threading.Thread.Sleep(10);
+			Engine.Step();
+		}
+	}
+
+	static bool Opened(DiamondShop shop)
+	{
+		return ((MessageWindow)Field(typeof(DiamondShop), "messageWindow").GetValue(shop)).openFlag;
+	}
+
+	// The furniture shop on the bed tab: a row template with its buy button, the buy window whose plus
+	// button opens the diamond shop.
+	ShopWindow BedShop(DiamondShop diamondShop)
+	{
+		GameObject shopObject = new GameObject("ShopWindow");
+		shopObject.SetActive(false);
+		ShopWindow shop = shopObject.AddComponent<ShopWindow>();
+		shop.baseCategory = BuyDiamondWindow.Category.Bed;
+		shop.nonTab = true;
+		BuyDiamondWindow buyWindow = Part<BuyDiamondWindow>("BuyDiamondWindow");
+		buyWindow.window = Part<MessageWindow>("BuyWindow");
+		buyWindow.plusButton = new GameObject("PlusButton");
+		buyWindow.plusButton.AddComponent<TouchMessage>().sendObjects.Add(new TouchMessage.SendObject { sendObject = diamondShop.gameObject, methodName = "OpenOrConnect" });
+		ShopItem row = Part<ShopItem>("ShopItem", shopObject);
+		row.shopWindow = shop;
+		row.buyDiamondButton = Part<BuyDiamondButton>("BuyButton", row.gameObject);
+		row.buyDiamondButton.buyDiamondWindow = buyWindow;
+		shop.shopItemBase = row;
+		shopObject.SetActive(true);
+		Engine.Step();
+		return shop;
+	}
+
+	static ShopItem Row(ShopWindow shop, BuyDiamondButton.ItemType itemType)
+	{
+		return shop.shopItemList.First(row => row.itemType == itemType);
+	}
+
+	bool HasBed(int id)
+	{
+		return saveData.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Bed).Any(item => item.item_id == id);
+	}
+
+	[Fact]
+	public void BuyingAnItemWithEnoughDiamondsTakesThePriceAndAddsTheItem()
+	{
+		saveData.data.diamondPoint = 20;
+		ShopWindow shop = BedShop(DiamondShop());
+		ShopItem bed2 = Row(shop, BuyDiamondButton.ItemType.Bed2);
+		Assert.True(bed2.buyDiamondButton.gameObject.activeSelf);
+
+		bed2.buyDiamondButton.SendMessage("OnClick");
+		BuyDiamondWindow buyWindow = bed2.buyDiamondButton.buyDiamondWindow;
+		Assert.True(buyWindow.window.openFlag);
+		buyWindow.SendMessage("OnClick");
+
+		Assert.Equal(20 - BuyDiamondButton.GetPrice(BuyDiamondButton.ItemType.Bed2), saveData.data.diamondPoint);
+		Assert.True(HasBed(2));
+	}
+
+	[Fact]
+	public void BuyingWithTooFewDiamondsOpensTheDiamondShopAndTakesNothing()
+	{
+		saveData.data.diamondPoint = 1;
+		DiamondShop diamondShop = DiamondShop();
+		ShopItem bed2 = Row(BedShop(diamondShop), BuyDiamondButton.ItemType.Bed2);
+
+		bed2.buyDiamondButton.SendMessage("OnClick");
+		bed2.buyDiamondButton.buyDiamondWindow.SendMessage("OnClick");
+
+		Assert.True(ServerTests.Frames(() => Opened(diamondShop)));
+		Assert.Equal(1, saveData.data.diamondPoint);
+		Assert.False(HasBed(2));
+	}
+
+	[Fact]
+	public void TheDiamondShopListsTheServersProducts()
+	{
+		global::DiamondShop.diamondInfoList.Clear();
+		DiamondShop shop = DiamondShop();
+
+		shop.OpenOrConnect();
+
+		Assert.True(ServerTests.Frames(() => Opened(shop)));
+		DiamondShopItem[] rows = shop.GetComponentsInChildren<DiamondShopItem>().Where(row => row.name.StartsWith("DiamondShopItem_")).ToArray();
+		Assert.Equal(new[] { "x10", "x55", "x120" }, rows.Select(row => row.addNumLabel.text));
+		Assert.Equal(new[] { "￥120", "￥600", "￥1200" }, rows.Select(row => row.velueLabel.text));
+		Assert.Equal(BillingProductId.diamond2, rows[1].billingControllerCustom.BillingProductId);
+	}
+
+	// A row of the diamond shop is touched: the store answers unpaid unless the test pays, and the server
+	// takes the receipt only when the test lets it.
+	[Theory]
+	[InlineData(false, false, 0)]
+	[InlineData(true, false, 0)]
+	[InlineData(true, true, 10)]
+	public void ADiamondPurchaseGrantsTheDiamondsOnlyWhenPaid(bool paid, bool receiptValid, int granted)
+	{
+		saveData.data.diamondPoint = 5;
+		DiamondShop shop = DiamondShop();
+		shop.OpenOrConnect();
+		Assert.True(ServerTests.Frames(() => Opened(shop)));
+		BillingStandIn.Paid = paid;
+		GameServer.ReceiptsValid = receiptValid;
+		int cancelled = SdkRecord.Calls.Count(call => call.StartsWith("Unity IAP purchase cancelled"));
+		int verified = GameServer.Received("VerifyReceipt").Count;
+
+		GameObject.Find("DiamondShopItem_1").SendMessage("OnClick");
+
+		Assert.True(ServerTests.Frames(() => paid ? GameServer.Received("VerifyReceipt").Count > verified : SdkRecord.Calls.Count(call => call.StartsWith("Unity IAP purchase cancelled")) > cancelled));
+		Assert.True(ServerTests.Frames(() => saveData.data.diamondPoint == 5 + granted));
+		Settle();
+		Assert.Equal(5 + granted, saveData.data.diamondPoint);
+	}
+
+	[Fact]
+	public void AnEligibleSaleShowsAndItsPurchaseGrantsTheBundle()
+	{
+		saveData.data.stageStars = Enumerable.Repeat(3, 15).ToList();
+		saveData.SetLevelFromStar(false);
+		mainManager.InitPurchase(null);
+		InCage();
+		GameObject saleObject = new GameObject("SaleManager");
+		saleObject.SetActive(false);
+		SaleManager sale = saleObject.AddComponent<SaleManager>();
+		foreach (string window in new[] { "messageWindow", "successWindow" })
+		{
+			Field(typeof(SaleManager), window).SetValue(sale, Part<MessageWindow>(window));
+		}
+		Field(typeof(SaleManager), "buyDiamondWindow").SetValue(sale, Part<BuyDiamondWindow>("BuyDiamondWindow"));
+		Field(typeof(SaleManager), "buyDiamondButtonDummy").SetValue(sale, Part<BuyDiamondButton>("BuyDiamondButtonDummy"));
+		Field(typeof(SaleManager), "diamondShop").SetValue(sale, DiamondShop());
+		saleObject.SetActive(true);
+		GameObject saleButton = (GameObject)Field(typeof(SaleManager), "saleButton").GetValue(sale);
+
+		Assert.True(ServerTests.Frames(() => saleButton.activeSelf && GameServer.Received("GetMstProduct").Count > 0));
+
+		int coins = saveData.data.coinNum;
+		BillingStandIn.Paid = true;
+		GameServer.ReceiptsValid = true;
+		sale.SendMessage("Buy");
+
+		Assert.True(ServerTests.Frames(() => saveData.data.coinNum == coins + 3000));
+		Assert.True(((MessageWindow)Field(typeof(SaleManager), "successWindow").GetValue(sale)).openFlag);
+		Assert.Equal(1, saveData.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Sale).Single(row => row.item_id == 1).use_flag);
+	}
+
+	static int Held(SaveData.Data data, BuyDiamondWindow.Category category)
+	{
+		switch (category)
+		{
+			case BuyDiamondWindow.Category.Coin: return data.coinNum;
+			case BuyDiamondWindow.Category.Hammer: return data.hammerPoint;
+			case BuyDiamondWindow.Category.LifeUp: return data.chancePoint;
+			case BuyDiamondWindow.Category.Diamond: return data.diamondPoint;
+			case BuyDiamondWindow.Category.Bomb: return data.bombPoint;
+		}
+		throw new ArgumentException(category.ToString());
+	}
+
+	[Fact]
+	public void ARouletteSpinGivesItsPrizeAndStartsTheWait()
+	{
+		RouletteManager.roulette_list = new List<RouletteManager.RouletteList>();
+		GachaTest.LoadCollectionRoulette();
+		Assert.True(ServerTests.Frames(() => RouletteManager.roulette_list.Count > 0));
+		RouletteManager.RouletteBonusCount = 2;
+		RouletteManager.RouletteTimer = 0f;
+		GameObject rouletteObject = new GameObject("RouletteManager");
+		rouletteObject.SetActive(false);
+		RouletteManager roulette = rouletteObject.AddComponent<RouletteManager>();
+		roulette.getItemWindow = Part<MessageWindow>("GetItemWindow");
+		roulette.getItemWindowfirst = Part<MessageWindow>("GetItemWindowFirst");
+		roulette.loginWindow = Part<MessageWindow>("LoginWindow");
+		roulette.rewardsuccessWindow = Part<MessageWindow>("RewardSuccessWindow");
+		roulette.board = new GameObject("Board");
+		roulette.targetBase = Part<RouletteTarget>("Target", roulette.board);
+		roulette.targetBase.itemObject = new GameObject("Item");
+		roulette.targetBase.itemObject.transform.parent = roulette.targetBase.transform;
+		roulette.targetBase.itemSprite = Part<UISprite>("ItemSprite", roulette.targetBase.itemObject);
+		roulette.targetBase.itemNum = Part<UILabel>("ItemNum", roulette.targetBase.itemObject);
+		roulette.targetBase.frameSprite = roulette.targetBase.gameObject.AddComponent<UISprite>();
+		rouletteObject.SetActive(true);
+		Engine.Step();
+
+		roulette.SendMessage("TouchStart");
+		Assert.True(Engine.RunUntil(() => roulette.rouletteOkFlag, 5f));
+		SaveData.Data before = saveData.data;
+		int[] held = roulette.categoryList.Select(slot => Held(before, slot.category)).ToArray();
+		roulette.SendMessage("CatStart");
+		Assert.True(Engine.RunUntil(() => !roulette.rouletteFlag, 30f));
+
+		RouletteManager.Category prize = roulette.categoryList[roulette.targetNo];
+		Assert.Equal(held[roulette.targetNo] + prize.itemNum, Held(saveData.data, prize.category));
+		Assert.True(roulette.getItemWindow.openFlag);
+		Assert.Equal(1, RouletteManager.RouletteBonusCount);
+		Assert.True(RouletteManager.RouletteTimer > 5 * 3600 - 60);
+	}
+
+	[Fact]
+	public void AReachedAchievementCanBeClaimedOnce()
+	{
+		saveData.data.totalLoginDay = 3;
+		int lives = saveData.data.chancePoint;
+		InCage();
+		GameObject managerObject = new GameObject("AchieveManager");
+		managerObject.SetActive(false);
+		AchieveManager manager = managerObject.AddComponent<AchieveManager>();
+		manager.achieveWindow = Part<MessageWindow>("AchieveWindow");
+		manager.getItemWindow = Part<MessageWindow>("GetItemWindow");
+		manager.achieveBase = Part<AchieveBase>("AchieveBase", managerObject);
+		manager.achieveBase.achieveManager = manager;
+		manager.achieveBase.getButton = new GameObject("GetButton");
+		manager.achieveBase.getButton.transform.parent = manager.achieveBase.transform;
+		manager.achieveBase.getButton.AddComponent<TouchMessage>().sendObjects.Add(new TouchMessage.SendObject { sendObject = manager.achieveBase.gameObject, methodName = "GetItem" });
+		managerObject.SetActive(true);
+		Engine.Step();
+
+		AchieveBase frame = manager.achieveFrameList.Single(f => f.achieve.achieveType == AchieveManager.AchieveType.LoginDay);
+		Assert.True(frame.getButton.activeSelf);
+		frame.getButton.SendMessage("OnClick");
+		frame.getButton.SendMessage("OnClick");
+
+		Assert.Equal(lives + 3, saveData.data.chancePoint);
+		Assert.Equal(1, saveData.data.loginDayAchieveId);
+		Assert.True(manager.getItemWindow.openFlag);
+		Assert.DoesNotContain(manager.achieveFrameList, f => f.getButton.activeSelf);
+	}
+
+	[Fact]
+	public void TheTopBarShowsTheLivesAndDiamondsOfSaveData()
+	{
+		InCage();
+		GameObject headerObject = new GameObject("Header");
+		headerObject.SetActive(false);
+		Header header = headerObject.AddComponent<Header>();
+		header.saleWindow = Part<MessageWindow>("SaleWindow");
+		header.circleRotation = Part<CircleRotation>("CircleRotation");
+		header.circleRotation.gameObject.SetActive(false);
+		header.helpManager = Part<HelpManager>("HelpManager");
+		header.catHelpManager = Part<HelpManager>("CatHelpManager");
+		header.eventRankingManager = Part<EventRankingManager>("EventRankingManager");
+		header.weeklyEventRankingManager = Part<WeeklyEventRankingManager>("WeeklyEventRankingManager");
+		header.battleEventRankingManager = Part<BattleEventRankingManager>("BattleEventRankingManager");
+		saveData.data.chancePoint = 7;
+		saveData.data.diamondPoint = 42;
+		headerObject.SetActive(true);
+
+		Engine.Step();
+		Assert.Equal("+2", header.timerLabel.text);
+		Assert.Equal("42", header.diamondNum.text);
+
+		saveData.data.chancePoint = 3;
+		saveData.data.addChanceTimer = 125;
+		Engine.Step();
+		Assert.Equal("02:05", header.timerLabel.text);
+	}
+}
+#endif
