@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class ShopTests : IDisposable
@@ -23,6 +22,7 @@ public class ShopTests : IDisposable
 		mainManager.enabled = false;
 		mainManager.catAtlasList = mainManager.gameObject.AddComponent<CatAtlasList>();
 		mainManager.gameObject.SetActive(true);
+		mainManager.catAtlasList.normalSprite.atlas = Atlas();
 		Global.country = "JP";
 	}
 
@@ -37,6 +37,12 @@ public class ShopTests : IDisposable
 		return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
 	}
 
+	// Art as the scene holds it: a sprite shows an atlas.
+	static UIAtlas Atlas()
+	{
+		return new GameObject("Atlas").AddComponent<UIAtlas>();
+	}
+
 	// A component on its own object, or under parent so that a clone of the parent gets its own.
 	static T Part<T>(string name, GameObject parent = null) where T : Component
 	{
@@ -48,6 +54,14 @@ public class ShopTests : IDisposable
 		return gameObject.AddComponent<T>();
 	}
 
+	// A part the test only hands to the one it tests, asleep.
+	static T Idle<T>(string name) where T : Component
+	{
+		GameObject gameObject = new GameObject(name);
+		gameObject.SetActive(false);
+		return gameObject.AddComponent<T>();
+	}
+
 	// The Start scene's objects stay while the Cage scene loads.
 	void InCage()
 	{
@@ -55,7 +69,7 @@ public class ShopTests : IDisposable
 		{
 			UnityEngine.Object.DontDestroyOnLoad(part.gameObject);
 		}
-		SceneManager.LoadScene("Cage");
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Cage");
 		Engine.Step();
 	}
 
@@ -216,8 +230,10 @@ public class ShopTests : IDisposable
 		Field(typeof(SaleManager), "diamondShop").SetValue(sale, DiamondShop());
 		saleObject.SetActive(true);
 		GameObject saleButton = (GameObject)Field(typeof(SaleManager), "saleButton").GetValue(sale);
+		UILabel offLabel = (UILabel)Field(typeof(SaleManager), "offLabel").GetValue(sale);
 
-		Assert.True(ServerTests.Frames(() => saleButton.activeSelf && GameServer.Received("GetMstProduct").Count > 0));
+		// the server's level-5 sale: 600 for 300, in real money (the starter pack)
+		Assert.True(ServerTests.Frames(() => offLabel.text == "50%OFF" && saleButton.activeSelf));
 
 		int coins = saveData.data.coinNum;
 		BillingStandIn.Paid = true;
@@ -257,11 +273,14 @@ public class ShopTests : IDisposable
 		roulette.getItemWindowfirst = Part<MessageWindow>("GetItemWindowFirst");
 		roulette.loginWindow = Part<MessageWindow>("LoginWindow");
 		roulette.rewardsuccessWindow = Part<MessageWindow>("RewardSuccessWindow");
+		roulette.getItemSprite = Part<UISprite>("GetItemSprite");
+		roulette.getItemSprite.atlas = Atlas();
 		roulette.board = new GameObject("Board");
 		roulette.targetBase = Part<RouletteTarget>("Target", roulette.board);
 		roulette.targetBase.itemObject = new GameObject("Item");
 		roulette.targetBase.itemObject.transform.parent = roulette.targetBase.transform;
 		roulette.targetBase.itemSprite = Part<UISprite>("ItemSprite", roulette.targetBase.itemObject);
+		roulette.targetBase.itemSprite.atlas = Atlas();
 		roulette.targetBase.itemNum = Part<UILabel>("ItemNum", roulette.targetBase.itemObject);
 		roulette.targetBase.frameSprite = roulette.targetBase.gameObject.AddComponent<UISprite>();
 		rouletteObject.SetActive(true);
@@ -278,7 +297,7 @@ public class ShopTests : IDisposable
 		Assert.Equal(held[roulette.targetNo] + prize.itemNum, Held(saveData.data, prize.category));
 		Assert.True(roulette.getItemWindow.openFlag);
 		Assert.Equal(1, RouletteManager.RouletteBonusCount);
-		Assert.True(RouletteManager.RouletteTimer > 5 * 3600 - 60);
+		Assert.Equal(5 * 3600f, RouletteManager.RouletteTimer);
 	}
 
 	[Fact]
@@ -292,8 +311,12 @@ public class ShopTests : IDisposable
 		AchieveManager manager = managerObject.AddComponent<AchieveManager>();
 		manager.achieveWindow = Part<MessageWindow>("AchieveWindow");
 		manager.getItemWindow = Part<MessageWindow>("GetItemWindow");
+		manager.getItemSprite = Part<UISprite>("GetItemSprite");
+		manager.getItemSprite.atlas = Atlas();
 		manager.achieveBase = Part<AchieveBase>("AchieveBase", managerObject);
 		manager.achieveBase.achieveManager = manager;
+		manager.achieveBase.itemSprite = Part<UISprite>("ItemSprite", manager.achieveBase.gameObject);
+		manager.achieveBase.itemSprite.atlas = Atlas();
 		manager.achieveBase.getButton = new GameObject("GetButton");
 		manager.achieveBase.getButton.transform.parent = manager.achieveBase.transform;
 		manager.achieveBase.getButton.AddComponent<TouchMessage>().sendObjects.Add(new TouchMessage.SendObject { sendObject = manager.achieveBase.gameObject, methodName = "GetItem" });
@@ -319,13 +342,12 @@ public class ShopTests : IDisposable
 		headerObject.SetActive(false);
 		Header header = headerObject.AddComponent<Header>();
 		header.saleWindow = Part<MessageWindow>("SaleWindow");
-		header.circleRotation = Part<CircleRotation>("CircleRotation");
-		header.circleRotation.gameObject.SetActive(false);
-		header.helpManager = Part<HelpManager>("HelpManager");
-		header.catHelpManager = Part<HelpManager>("CatHelpManager");
-		header.eventRankingManager = Part<EventRankingManager>("EventRankingManager");
-		header.weeklyEventRankingManager = Part<WeeklyEventRankingManager>("WeeklyEventRankingManager");
-		header.battleEventRankingManager = Part<BattleEventRankingManager>("BattleEventRankingManager");
+		header.circleRotation = Idle<CircleRotation>("CircleRotation");
+		header.helpManager = Idle<HelpManager>("HelpManager");
+		header.catHelpManager = Idle<HelpManager>("CatHelpManager");
+		header.eventRankingManager = Idle<EventRankingManager>("EventRankingManager");
+		header.weeklyEventRankingManager = Idle<WeeklyEventRankingManager>("WeeklyEventRankingManager");
+		header.battleEventRankingManager = Idle<BattleEventRankingManager>("BattleEventRankingManager");
 		saveData.data.chancePoint = 7;
 		saveData.data.diamondPoint = 42;
 		headerObject.SetActive(true);
