@@ -103,6 +103,15 @@ public static class GameServer
 		}
 	}
 
+	/// <summary>Changes what GameServer.json gave (the events, the feature flags...) until the next Start after a Stop.</summary>
+	public static void Change(Action<JsonObject> change)
+	{
+		lock (gate)
+		{
+			change(data);
+		}
+	}
+
 	/// <summary>The forms received at an endpoint, oldest first.</summary>
 	public static List<Dictionary<string, string>> Received(string endpoint)
 	{

@@ -1,0 +1,212 @@
+#if RANKING_TESTS
+// MainManager, SaveData, Header, CageManager, BuyDiamondWindow, DiamondShop and DataLayerTests.NewSaveData wait
+// for classes of other areas: these tests build once they are in and this #if is gone.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using ObveZa.MonoBehaviour.WWW.Json;
+using UnityEngine;
+using Xunit;
+
+public class RankingTests : IDisposable
+{
+	SaveData saveData;
+
+	public RankingTests()
+	{
+		Engine.Reset();
+		ServerTests.StartServer();
+		saveData = DataLayerTests.NewSaveData(true);
+		MainManager mainManager = Field<MainManager>(saveData, "mainManager");
+		mainManager.enabled = false;
+		mainManager.gameObject.SetActive(true);
+		Global.deviceId = "ranking-tests";
+		WorldManager.worldMode = WorldManager.Mode.Normal;
+	}
+
+	// what a test changed in the server's data file is read again; the play mode is left as found
+	public void Dispose()
+	{
+		StageModeManager.AccumulationEventFlag = false;
+		GameServer.Stop();
+		ServerTests.StartServer();
+	}
+
+	static T Field<T>(object target, string name)
+	{
+		return (T)target.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+	}
+
+	// The window as its scene holds it: the game's own objects wired, the engine's and NGUI's come as placeholders.
+	static T Open<T>() where T : MonoBehaviour
+	{
+		GameObject root = new GameObject(typeof(T).Name);
+		root.SetActive(false);
+		T window = root.AddComponent<T>();
+		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+		{
+			if (f.FieldType == typeof(MessageWindow) || f.FieldType == typeof(RankingIndex) || f.FieldType == typeof(RewardIndex) || f.FieldType == typeof(BreathMove))
+			{
+				f.SetValue(window, new GameObject(f.Name).AddComponent(f.FieldType));
+			}
+		}
+		root.SetActive(true);
+		return window;
+	}
+
+	static void Send(string url, params string[] keyValues)
+	{
+		bool done = false;
+		JsonManager.Create(url, jo => done = true, jo => done = true, null, keyValues).Start();
+		Assert.True(ServerTests.Frames(() => done));
+	}
+
+	static RankingManager OpenRanking()
+	{
+		// the stars go up once a run: this is a new run
+		typeof(RankingManager).GetField("NormalStarSave", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		int uploads = GameServer.Received("UpdateUserScore2").Count;
+		RankingManager ranking = Open<RankingManager>();
+		Assert.True(ServerTests.Frames(() => GameServer.Received("UpdateUserScore2").Count > uploads));
+		return ranking;
+	}
+
+	[Fact]
+	public void TheStarRankingListsThePlayersInOrderWithThePlayersOwnRank()
+	{
+		Send(URL.UpdateUserStatus, "device_id", "ranking-tora", "user_name", "Tora");
+		Send(URL.UpdateUserScore2, "device_id", "ranking-tora", "category_id", "2", "user_score", "1000", "user_score2", "340");
+		Send(URL.UpdateUserStatus, "device_id", "ranking-mike", "user_name", "Mike");
+		Send(URL.UpdateUserScore2, "device_id", "ranking-mike", "category_id", "2", "user_score", "800", "user_score2", "290");
+		Send(URL.UpdateUserStatus, "device_id", Global.deviceId, "user_name", "Tama");
+		saveData.data.stageStars = Enumerable.Repeat(3, 300).ToList();
+		RankingManager ranking = OpenRanking();
+
+		ranking.SendMessage("SetRanking");
+		Assert.True(ServerTests.Frames(() => ranking.messageWindowPanel.openFlag));
+
+		List<RankingIndex> rows = Field<List<RankingIndex>>(ranking, "indexList");
+		Assert.Equal(new[] { "Tora", "Tama", "Mike" }, rows.Take(3).Select(row => row.playerName.text));
+		Assert.Equal(new[] { "★1000", "★900", "★800" }, rows.Take(3).Select(row => row.point.text));
+		Assert.Equal("現在の順位 : [2222FF]2位", ranking.selfRankLabel.text);
+	}
+
+	[Fact]
+	public void TheBadgeRankingKeepsTheHigherBadgeCount()
+	{
+		saveData.data.badgeNum = 2;
+		RankingManager ranking = OpenRanking();
+		foreach (string serverBadges in new[] { "5", "3" })
+		{
+			Send(URL.UpdateUserStatus, "device_id", Global.deviceId, "user_state09", serverBadges);
+			RankingManager.badgeRankList = null;
+			ranking.messageWindowPanel.openFlag = false;
+			ranking.SendMessage("SetBadgeRanking");
+			Assert.True(ServerTests.Frames(() => ranking.messageWindowPanel.openFlag));
+
+			Assert.Equal(serverBadges, ranking.selfScoreLabel.text);
+			Assert.Equal(5, saveData.data.badgeNum);
+		}
+	}
+
+	[Fact]
+	public void ARunningWeeklyEventUnlocksItsButtonAtLevel9AndNotBelow()
+	{
+		saveData.data.newUser = 1;
+		foreach (int level in new[] { 8, 9 })
+		{
+			saveData.data.level = level;
+			WeeklyEventRankingManager weekly = Open<WeeklyEventRankingManager>();
+			Assert.True(ServerTests.Frames(() => weekly.eventButtonCollider));
+
+			Assert.False(weekly.eventButtonLockSprite.gameObject.activeSelf);
+			Assert.Equal(level < 9, weekly.eventButtonLevelLockSprite.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void TheEventRewardListShowsTheServersRewards()
+	{
+		EventRankingManager events = Open<EventRankingManager>();
+		List<RewardIndex> rows = Field<List<RewardIndex>>(events, "rewardIndexList");
+		Assert.True(ServerTests.Frames(() => rows.Count > 0));
+
+		Assert.Equal(new[] { "にふだ", "コイン" }, rows.Select(row => row.itemNameLabel.text));
+		Assert.Equal(new[] { "3", "500" }, rows.Select(row => row.getCountLabel.text));
+		Assert.Equal(new[] { "1位 ～ 10位", "11位 ～ 100位" }, rows.Select(row => row.getRankLabel.text));
+	}
+
+	[Fact]
+	public void AnEventScoreUploadReachesTheServerAndAFailedOneIsSentAgain()
+	{
+		Action accumulate = () => GameServer.Change(data => data["event"]["info"]["rankingType02"] = 2);
+		accumulate();
+		EventRankingManager events = Open<EventRankingManager>();
+		Assert.True(ServerTests.Frames(() => events.eventButtonCollider));
+		events.SendMessage("SetEventData");
+
+		EventRankingManager.SaveUserEventData(40);
+		Assert.True(ServerTests.Frames(() => EventRankingManager.SaveSuccess));
+		Assert.Equal("40", GameServer.Received("InsertEventUserScore").Last()["user_value01"]);
+
+		saveData.data.eventScore = 30;
+		GameServer.Stop();
+		try
+		{
+			EventRankingManager.SaveUserEventData(30);
+			bool failed = false;
+			JsonManager.Create(URL.LoadCurrentEvent, jo => { }, jo => failed = true, null, "device_id", Global.deviceId).Start();
+			Assert.True(ServerTests.Frames(() => failed));
+		}
+		finally
+		{
+			ServerTests.StartServer();
+		}
+		Assert.False(EventRankingManager.SaveSuccess);
+
+		accumulate();
+		Open<EventRankingManager>();
+		Assert.True(ServerTests.Frames(() => EventRankingManager.SaveSuccess));
+		Assert.Equal("30", GameServer.Received("InsertEventUserScore").Last()["user_value01"]);
+	}
+
+	[Fact]
+	public void ANameTypedInTheNameWindowIsSaved()
+	{
+		PlayerPrefs.DeleteKey("AlreadyNameInputFlag");
+		MainManager.instance.catFlag = false;
+		NameInputWindow nameWindow = Open<NameInputWindow>();
+		Engine.Step();
+		Assert.True(nameWindow.window.openFlag);
+
+		nameWindow.inputName.value = "たまのおうち";
+		nameWindow.SendMessage("SaveUserName");
+
+		Assert.Equal("たまのおうち", DataLayerTests.NewSaveData(false).data.userName);
+		Assert.True(NameInputWindow.AlreadyNameInputFlag);
+	}
+
+	[Fact]
+	public void TheContactButtonShowsOnlyWhenTheServersFlagIsOn()
+	{
+		ContactManager.ContactFlag = false;
+		ContactManager contact = Open<ContactManager>();
+		GameObject contactButton = Field<GameObject>(contact, "contactButton");
+		Engine.Step();
+		Assert.False(contactButton.activeSelf);
+
+		DiamondShop.LoadProductInfo();
+		Assert.True(ServerTests.Frames(() => contactButton.activeSelf));
+
+		GameServer.Change(data =>
+		{
+			JsonArray others = data["othersList"].AsArray();
+			others.Remove(others.First(other => (int)other["id"] == 121));
+		});
+		DiamondShop.LoadProductInfo();
+		Assert.True(ServerTests.Frames(() => !contactButton.activeSelf));
+	}
+}
+#endif
