@@ -107,14 +107,18 @@ public class ShopTests : IDisposable
 	}
 
 	// The furniture shop on the bed tab: a row template with its buy button, the buy window whose plus
-	// button opens the diamond shop.
-	ShopWindow BedShop(DiamondShop diamondShop)
+	// button opens the diamond shop, and the tabs of the given categories (none: a shop without tabs).
+	ShopWindow BedShop(DiamondShop diamondShop, params BuyDiamondWindow.Category[] tabs)
 	{
 		GameObject shopObject = new GameObject("ShopWindow");
 		shopObject.SetActive(false);
 		ShopWindow shop = shopObject.AddComponent<ShopWindow>();
 		shop.baseCategory = BuyDiamondWindow.Category.Bed;
-		shop.nonTab = true;
+		shop.nonTab = tabs.Length == 0;
+		shop.tabCategoryList.AddRange(tabs);
+		shop.tabItemBase = Part<TabItem>("Tab", shopObject);
+		shop.tabItemBase.shopWindow = shop;
+		shop.tabItemBase.tabSprite = Part<UISprite>("TabSprite", shop.tabItemBase.gameObject);
 		BuyDiamondWindow buyWindow = Part<BuyDiamondWindow>("BuyDiamondWindow");
 		buyWindow.window = Part<MessageWindow>("BuyWindow");
 		buyWindow.plusButton = new GameObject("PlusButton");
@@ -154,6 +158,34 @@ public class ShopTests : IDisposable
 
 		Assert.Equal(20 - BuyDiamondButton.GetPrice(BuyDiamondButton.ItemType.Bed2), saveData.data.diamondPoint);
 		Assert.True(HasBed(2));
+	}
+
+	[Fact]
+	public void ATabShowsTheItemsOfItsCategory()
+	{
+		ShopWindow shop = BedShop(DiamondShop(), BuyDiamondWindow.Category.Bed, BuyDiamondWindow.Category.Bowl);
+		TabItem bowlTab = shop.tabItemList.Single(tab => tab.category == BuyDiamondWindow.Category.Bowl);
+
+		bowlTab.SendMessage("OnClick");
+
+		IEnumerable<BuyDiamondButton.ItemType> bowls = Enumerable.Range((int)BuyDiamondButton.ItemType.Bowl1, BuyDiamondWindow.BowlMax).Select(i => (BuyDiamondButton.ItemType)i);
+		Assert.Equal(bowls, shop.shopItemList.Where(row => row.gameObject.activeSelf).Select(row => row.itemType));
+		Assert.Equal(Color.white, bowlTab.tabSprite.color);
+		Assert.Equal(Color.gray, shop.tabItemList.Single(tab => tab.category == BuyDiamondWindow.Category.Bed).tabSprite.color);
+	}
+
+	[Fact]
+	public void PlacingOwnedFurnitureTakesTheOneInUseOut()
+	{
+		saveData.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Bed, 2, 0, 0, 0, 0, 0, ORMAccess.UseFlagType.Get);
+		ShopWindow shop = BedShop(DiamondShop());
+		Assert.True(Row(shop, BuyDiamondButton.ItemType.Bed1).useFlag);
+
+		Row(shop, BuyDiamondButton.ItemType.Bed2).SendMessage("Click");
+
+		Assert.True(Row(shop, BuyDiamondButton.ItemType.Bed2).useFlag);
+		Assert.False(Row(shop, BuyDiamondButton.ItemType.Bed1).useFlag);
+		Assert.Equal((int)ORMAccess.UseFlagType.Use, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Bed, 2).use_flag);
 	}
 
 	[Fact]
@@ -206,6 +238,31 @@ public class ShopTests : IDisposable
 		GameObject.Find("DiamondShopItem_1").SendMessage("OnClick");
 
 		Assert.True(ServerTests.Frames(() => paid ? GameServer.Received("VerifyReceipt").Count > verified : SdkRecord.Calls.Count(call => call.StartsWith("Unity IAP purchase cancelled")) > cancelled));
+		Assert.True(ServerTests.Frames(() => saveData.data.diamondPoint == 5 + granted));
+		Settle();
+		Assert.Equal(5 + granted, saveData.data.diamondPoint);
+	}
+
+	// The Prime31 buy button (reached from a UI event): the plug-in is paid here, the server checks the receipt.
+	[Theory]
+	[InlineData(false, 0)]
+	[InlineData(true, 10)]
+	public void APrime31PurchaseGrantsOnlyWhatTheServerTakes(bool receiptValid, int granted)
+	{
+		saveData.data.diamondPoint = 5;
+		DiamondShop shop = DiamondShop();
+		shop.OpenOrConnect();
+		Assert.True(ServerTests.Frames(() => Opened(shop)));
+		Part<Cross.Android.BillingManager>("BillingManager");
+		Cross.Android.BillingControllerCustom button = Part<Cross.Android.BillingControllerCustom>("BuyButton");
+		button.BillingProductId = BillingProductId.diamond1;
+		BillingStandIn.Paid = true;
+		GameServer.ReceiptsValid = receiptValid;
+		int reflected = GameServer.Received("ReflectPurchase").Count;
+
+		button.Purchase();
+
+		Assert.True(ServerTests.Frames(() => GameServer.Received("ReflectPurchase").Count > reflected));
 		Assert.True(ServerTests.Frames(() => saveData.data.diamondPoint == 5 + granted));
 		Settle();
 		Assert.Equal(5 + granted, saveData.data.diamondPoint);
