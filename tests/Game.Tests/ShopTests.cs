@@ -54,7 +54,7 @@ public class ShopTests : IDisposable
 		return gameObject.AddComponent<T>();
 	}
 
-	// A part the test only hands to the one it tests, asleep.
+	// A part that is only handed to the object under test, kept inactive.
 	static T Idle<T>(string name) where T : Component
 	{
 		GameObject gameObject = new GameObject(name);
@@ -74,7 +74,7 @@ public class ShopTests : IDisposable
 	}
 
 	// The diamond shop window with its row template (a real-money buy button on each row).
-	DiamondShop DiamondShop()
+	DiamondShop NewDiamondShop()
 	{
 		DiamondShop shop = Part<DiamondShop>("DiamondShop");
 		Field(typeof(DiamondShop), "messageWindow").SetValue(shop, Part<MessageWindow>("DiamondShopWindow"));
@@ -147,7 +147,7 @@ public class ShopTests : IDisposable
 	public void BuyingAnItemWithEnoughDiamondsTakesThePriceAndAddsTheItem()
 	{
 		saveData.data.diamondPoint = 20;
-		ShopWindow shop = BedShop(DiamondShop());
+		ShopWindow shop = BedShop(NewDiamondShop());
 		ShopItem bed2 = Row(shop, BuyDiamondButton.ItemType.Bed2);
 		Assert.True(bed2.buyDiamondButton.gameObject.activeSelf);
 
@@ -163,7 +163,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void ATabShowsTheItemsOfItsCategory()
 	{
-		ShopWindow shop = BedShop(DiamondShop(), BuyDiamondWindow.Category.Bed, BuyDiamondWindow.Category.Bowl);
+		ShopWindow shop = BedShop(NewDiamondShop(), BuyDiamondWindow.Category.Bed, BuyDiamondWindow.Category.Bowl);
 		TabItem bowlTab = shop.tabItemList.Single(tab => tab.category == BuyDiamondWindow.Category.Bowl);
 
 		bowlTab.SendMessage("OnClick");
@@ -178,7 +178,7 @@ public class ShopTests : IDisposable
 	public void PlacingOwnedFurnitureTakesTheOneInUseOut()
 	{
 		saveData.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Bed, 2, 0, 0, 0, 0, 0, ORMAccess.UseFlagType.Get);
-		ShopWindow shop = BedShop(DiamondShop());
+		ShopWindow shop = BedShop(NewDiamondShop());
 		Assert.True(Row(shop, BuyDiamondButton.ItemType.Bed1).useFlag);
 
 		Row(shop, BuyDiamondButton.ItemType.Bed2).SendMessage("Click");
@@ -192,7 +192,7 @@ public class ShopTests : IDisposable
 	public void BuyingWithTooFewDiamondsOpensTheDiamondShopAndTakesNothing()
 	{
 		saveData.data.diamondPoint = 1;
-		DiamondShop diamondShop = DiamondShop();
+		DiamondShop diamondShop = NewDiamondShop();
 		ShopItem bed2 = Row(BedShop(diamondShop), BuyDiamondButton.ItemType.Bed2);
 
 		bed2.buyDiamondButton.SendMessage("OnClick");
@@ -206,8 +206,8 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void TheDiamondShopListsTheServersProducts()
 	{
-		global::DiamondShop.diamondInfoList.Clear();
-		DiamondShop shop = DiamondShop();
+		DiamondShop.diamondInfoList.Clear();
+		DiamondShop shop = NewDiamondShop();
 
 		shop.OpenOrConnect();
 
@@ -227,7 +227,7 @@ public class ShopTests : IDisposable
 	public void ADiamondPurchaseGrantsTheDiamondsOnlyWhenPaid(bool paid, bool receiptValid, int granted)
 	{
 		saveData.data.diamondPoint = 5;
-		DiamondShop shop = DiamondShop();
+		DiamondShop shop = NewDiamondShop();
 		shop.OpenOrConnect();
 		Assert.True(ServerTests.Frames(() => Opened(shop)));
 		BillingStandIn.Paid = paid;
@@ -250,7 +250,7 @@ public class ShopTests : IDisposable
 	public void APrime31PurchaseGrantsOnlyWhatTheServerTakes(bool receiptValid, int granted)
 	{
 		saveData.data.diamondPoint = 5;
-		DiamondShop shop = DiamondShop();
+		DiamondShop shop = NewDiamondShop();
 		shop.OpenOrConnect();
 		Assert.True(ServerTests.Frames(() => Opened(shop)));
 		Part<Cross.Android.BillingManager>("BillingManager");
@@ -284,7 +284,7 @@ public class ShopTests : IDisposable
 		}
 		Field(typeof(SaleManager), "buyDiamondWindow").SetValue(sale, Part<BuyDiamondWindow>("BuyDiamondWindow"));
 		Field(typeof(SaleManager), "buyDiamondButtonDummy").SetValue(sale, Part<BuyDiamondButton>("BuyDiamondButtonDummy"));
-		Field(typeof(SaleManager), "diamondShop").SetValue(sale, DiamondShop());
+		Field(typeof(SaleManager), "diamondShop").SetValue(sale, NewDiamondShop());
 		saleObject.SetActive(true);
 		GameObject saleButton = (GameObject)Field(typeof(SaleManager), "saleButton").GetValue(sale);
 		UILabel offLabel = (UILabel)Field(typeof(SaleManager), "offLabel").GetValue(sale);
@@ -345,8 +345,7 @@ public class ShopTests : IDisposable
 
 		roulette.SendMessage("TouchStart");
 		Assert.True(Engine.RunUntil(() => roulette.rouletteOkFlag, 5f));
-		SaveData.Data before = saveData.data;
-		int[] held = roulette.categoryList.Select(slot => Held(before, slot.category)).ToArray();
+		int[] held = roulette.categoryList.Select(slot => Held(saveData.data, slot.category)).ToArray();
 		roulette.SendMessage("CatStart");
 		Assert.True(Engine.RunUntil(() => !roulette.rouletteFlag, 30f));
 
