@@ -75,7 +75,7 @@ public class FurnitureManager : MonoBehaviour
 		}
 
 		Vector3 pos = transform.localPosition;
-		SaveData.instance.oRMAccess.UpdateDataItem(itemType, itemNo, (int)ORMAccess.UseFlagType.Cage1, ORMAccess.UseFlagType.Cage1, (int)pos.x, (int)pos.y, (int)Item.CancelType.Old);
+		SaveData.instance.oRMAccess.UpdateDataItem(itemType, itemNo, (int)ORMAccess.UseFlagType.Cage1, ORMAccess.UseFlagType.Cage1, Mathf.RoundToInt(pos.x), Mathf.RoundToInt(pos.y), (int)Item.CancelType.Old);
 	}
 
 	public void ChangeSprite(int itemNo)

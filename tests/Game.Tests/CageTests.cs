@@ -1,0 +1,439 @@
+#if CAGE_TESTS
+// The cat room's jobs build on CageManager, CatManager, SaveData, MainManager and the room's windows, which wait
+// in src/Game.csproj's Compile Remove list (as DataLayerTests.NewSaveData waits behind SAVEDATA): these tests
+// build once those are in and this #if is gone.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class CageTests
+{
+	SaveData saveData;
+	MainManager mainManager;
+
+	public CageTests()
+	{
+		ServerTests.StartServer();
+		PlayerPrefs.SetInt("CatTutorialFlagKey", 1);
+		PlayerPrefs.SetInt("HelpFlagKey", 1);
+		PlayerPrefs.SetInt("DressTutorialFlagKey", -1);
+		Load(true);
+	}
+
+	// The Start scene's objects (SaveData with its databases, MainManager) made again, kept while the Cage scene loads.
+	void Load(bool newSave)
+	{
+		Engine.Reset();
+		saveData = DataLayerTests.NewSaveData(newSave);
+		mainManager = (MainManager)typeof(SaveData).GetField("mainManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(saveData);
+		mainManager.enabled = false;
+		mainManager.catAtlasList = mainManager.gameObject.AddComponent<CatAtlasList>();
+		mainManager.gameObject.SetActive(true);
+		mainManager.catAtlasList.normalSprite.atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+		foreach (Component part in new Component[] { saveData, mainManager, saveData.oRMAccess, saveData.oRMAccessMst })
+		{
+			UnityEngine.Object.DontDestroyOnLoad(part.gameObject);
+		}
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Cage");
+		Engine.Step();
+	}
+
+	static T Part<T>(string name, GameObject parent) where T : Component
+	{
+		GameObject gameObject = new GameObject(name);
+		gameObject.transform.parent = parent.transform;
+		return gameObject.AddComponent<T>();
+	}
+
+	// A window as the scene holds it: closed.
+	static MessageWindow Window(string name, GameObject parent)
+	{
+		MessageWindow window = Part<MessageWindow>(name, parent);
+		window.window = new GameObject(name + "Panel");
+		window.window.transform.parent = window.transform;
+		window.window.SetActive(false);
+		window.textMesh = Part<UILabel>("Text", window.window);
+		return window;
+	}
+
+	// A cat with its own sprite, heart, panel and collider (so that a clone gets its own).
+	static CatManager Cat(CageManager cage, GameObject parent, string name, bool iconFlag)
+	{
+		CatManager cat = Part<CatManager>(name, parent);
+		cat.cageManager = cage;
+		cat.iconFlag = iconFlag;
+		cat.catSprite = Part<UISprite>("Sprite", cat.gameObject);
+		cat.heartSprite = Part<UISprite>("Heart", cat.gameObject);
+		cat.panel = cat.gameObject.AddComponent<UIPanel>();
+		cat.boxCollider = cat.gameObject.AddComponent<BoxCollider>();
+		cat.boxCollider.size = new Vector3(100f, 100f, 0f);
+		cat.camera = cage.catCamera;
+		return cat;
+	}
+
+	static T Furniture<T>(CageManager cage, ORMAccess.CategoryType itemType, Vector3 position, bool movable) where T : FurnitureManager
+	{
+		T item = Part<T>(itemType.ToString(), cage.gameObject);
+		item.transform.localPosition = position;
+		item.itemType = itemType;
+		item.itemSprite = Part<UISprite>("Sprite", item.gameObject);
+		item.boxCollider = item.gameObject.AddComponent<BoxCollider>();
+		item.boxCollider.size = new Vector3(80f, 80f, 0f);
+		if (movable)
+		{
+			item.stationaryMove = item.gameObject.AddComponent<StationaryMove>();
+			item.stationaryMove.furnitureManager = item;
+			item.stationaryMove.boxCollider = item.boxCollider;
+			item.stationaryMove.camera = cage.catCamera;
+		}
+		return item;
+	}
+
+	// The Cage scene: its camera (screen centre at the room's origin, one pixel a unit), the cat template, the
+	// furniture, the windows, the cat picker with its mixing window and the profile window, woken together.
+	CageManager NewCage()
+	{
+		GameObject root = new GameObject("CageManager");
+		root.SetActive(false);
+		CageManager cage = root.AddComponent<CageManager>();
+		cage.catCamera = Part<Camera>("CatCamera", root);
+		cage.catCamera.orthographic = true;
+		cage.catCamera.orthographicSize = Screen.height / 2f;
+		cage.catBase = Cat(cage, new GameObject("Cats"), "CatBase", false);
+
+		cage.bowl = Furniture<BowlManager>(cage, ORMAccess.CategoryType.Bowl, new Vector3(150f, -200f, 0f), true);
+		cage.bowl.cageManager = cage;
+		cage.bowl.bowlObject = cage.bowl.gameObject;
+		cage.bowl.foodSprite = Part<UISprite>("Food", cage.bowl.gameObject);
+		cage.bed = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Bed, new Vector3(-150f, -200f, 0f), true);
+		cage.board = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Board, new Vector3(150f, 150f, 0f), true);
+		cage.mat = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Mat, Vector3.zero, true);
+		cage.ball = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Ball, Vector3.zero, true);
+		cage.stand = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Stand, Vector3.zero, true);
+		cage.sofa = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Sofa, Vector3.zero, true);
+		cage.slide = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Slide, Vector3.zero, true);
+		cage.dangleToy = Furniture<DangleToyManager>(cage, ORMAccess.CategoryType.Dangle, Vector3.zero, true);
+		cage.dangleToy.dangleToyObject = cage.dangleToy.gameObject;
+		cage.dangleToy.rotCenterObject = new GameObject("RotCenter");
+		cage.dangleToy.rotCenterObject.transform.parent = cage.dangleToy.transform;
+		cage.dangleToy.toySprite = Part<UISprite>("Toy", cage.dangleToy.rotCenterObject);
+		cage.floor = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Floor, Vector3.zero, false);
+		cage.curtain = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Curtain, Vector3.zero, false);
+		cage.wall = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Wall, Vector3.zero, false);
+		cage.window = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Window, Vector3.zero, false);
+
+		cage.emptyCollision = Part<EmptyCollision>("EmptyCollision", root);
+		cage.emptyCollision.cageManager = cage;
+		cage.catOverWindow = Window("CatOverWindow", root);
+		cage.menuWindow = Window("MenuWindow", root);
+		cage.userTiredWindow = Window("UserTiredWindow", root);
+		cage.userTiredMaxWindow = Window("UserTiredMaxWindow", root);
+		cage.unlockManager = Part<UnlockManager>("UnlockManager", root);
+		cage.unlockManager.unlockWindow = Window("UnlockWindow", root);
+		cage.catHelpManager = Part<HelpManager>("CatHelpManager", root);
+		cage.catHelpManager.enabled = false;
+
+		CatSelectWindow select = Part<CatSelectWindow>("CatSelectWindow", root);
+		cage.catSelectWindow = select;
+		select.cageManager = cage;
+		select.header = Part<Header>("Header", root);
+		select.header.gameObject.SetActive(false);
+		select.catSelectWindow = Window("CatSelect", root);
+		select.diamondButton = Part<BuyDiamondButton>("DiamondButton", root);
+		select.catLeftIcon = Cat(cage, root, "CatLeft", true);
+		select.catRightIcon = Cat(cage, root, "CatRight", true);
+		CatIcon icon = Part<CatIcon>("CatIcon", select.gameObject);
+		icon.cageManager = cage;
+		icon.catManager = Cat(cage, icon.gameObject, "IconCat", true);
+		icon.dragContents = Part<UIDragScrollView>("Drag", icon.gameObject);
+		icon.iconSprite = Part<UISprite>("Icon", icon.gameObject);
+		// the badges are off until the picker shows them
+		foreach (string badge in new[] { "checkSprite", "heartSprite", "lockSprite", "babySprite", "loveSprite" })
+		{
+			UISprite sprite = Part<UISprite>(badge, icon.gameObject);
+			sprite.gameObject.SetActive(false);
+			typeof(CatIcon).GetField(badge).SetValue(icon, sprite);
+		}
+		icon.nameLabel = Part<UILabel>("Name", icon.gameObject);
+		select.catIconBase = icon;
+		CouplingCheckWindow coupling = Part<CouplingCheckWindow>("CouplingCheckWindow", root);
+		coupling.window = Window("CouplingWindow", root);
+		coupling.catLeftIcon = Cat(cage, root, "CouplingLeft", true);
+		coupling.catRightIcon = Cat(cage, root, "CouplingRight", true);
+		coupling.babyIcon = Cat(cage, root, "Baby", true);
+		select.couplingCheckWindow = coupling;
+
+		CatStatusWindow status = Part<CatStatusWindow>("CatStatusWindow", root);
+		cage.catStatusWindow = status;
+		status.cageManager = cage;
+		status.catStatusWindow = Window("StatusWindow", root);
+		status.checkWindow = Window("CheckWindow", root);
+		status.goodByeWindow = Window("GoodByeWindow", root);
+		status.iconSprite = Cat(cage, root, "StatusCat", true);
+		status.babySprite = Cat(cage, root, "GoodByeCat", true);
+		status.catNameInputWindow = Part<NameInputWindow>("CatNameInputWindow", root);
+		status.catNameInputWindow.catNameFlag = true;
+		status.catNameInputWindow.window = Window("NameWindow", root);
+		cage.nameInputWindow = status.catNameInputWindow;
+
+		root.SetActive(true);
+		Engine.Step();
+		return cage;
+	}
+
+	void Own(int catNo, int identityNo, int scale, ORMAccess.UseFlagType useFlag)
+	{
+		saveData.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, catNo, 0, 0, identityNo, scale, 0, useFlag);
+		saveData.LoadUserCat();
+	}
+
+	static List<CatManager> ActiveCats(CageManager cage)
+	{
+		return cage.catList.Where(cat => cat.gameObject.activeSelf).ToList();
+	}
+
+	static CatIcon Icon(CageManager cage, int catNo)
+	{
+		return cage.catSelectWindow.catIconList.Single(icon => icon.catManager.catNo == catNo);
+	}
+
+	// Where a spot of the room is on the screen.
+	static Vector2 At(Vector3 roomPosition)
+	{
+		return new Vector2(Screen.width / 2f + roomPosition.x, Screen.height / 2f + roomPosition.y);
+	}
+
+	// A finger held still on a spot: the touch camera tells what it is on each frame.
+	static void Hold(Component target, Vector2 screen, float seconds)
+	{
+		for (float t = 0f; t < seconds; t += 1f / 60f)
+		{
+			Input.SetTouches(new Touch { position = screen, phase = TouchPhase.Stationary });
+			target.SendMessage("TouchEventStationary");
+			Engine.Step();
+		}
+	}
+
+	static void Finger(Vector2 screen, TouchPhase phase)
+	{
+		Input.SetTouches(new Touch { position = screen, phase = phase });
+		Engine.Step();
+	}
+
+	[Fact]
+	public void TheRoomBuildsWithTheSavedCatsAndFurniture()
+	{
+		saveData.data.catCapacityCurrent = 2;
+		Own(3, 0, 80, ORMAccess.UseFlagType.Cage1);
+		Own(7, 0, 100, ORMAccess.UseFlagType.Get);
+		Own(5, 0, 100, ORMAccess.UseFlagType.Cage1);
+		Own(9, 0, 100, ORMAccess.UseFlagType.Cage1);
+		saveData.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Board, 2, -100, 120, 0, 0, (int)Item.CancelType.Old, ORMAccess.UseFlagType.Use);
+
+		CageManager cage = NewCage();
+
+		Assert.Equal(CageManager.CreateCatMax, cage.catList.Count);
+		Assert.Equal(new[] { 3, 5 }, ActiveCats(cage).Select(cat => cat.catNo));
+		Assert.Equal(0.8f, ActiveCats(cage)[0].scale);
+		Assert.Equal(2, CageManager.catNum);
+		Assert.Equal("bed_1", cage.bed.itemSprite.spriteName);
+		Assert.Equal("bowl_1", cage.bowl.itemSprite.spriteName);
+		Assert.Equal("board_2", cage.board.itemSprite.spriteName);
+		Assert.Equal(new Vector3(-100f, 120f, 0f), cage.board.transform.localPosition);
+		Assert.False(cage.ball.gameObject.activeSelf);
+		Assert.Contains(cage.bed.stationaryMove, cage.moveItemList);
+	}
+
+	[Fact]
+	public void StrokingACatCountsInTheDatabase()
+	{
+		saveData.data.catCapacityCurrent = 1;
+		Own(3, 0, 100, ORMAccess.UseFlagType.Cage1);
+		CageManager cage = NewCage();
+		CatManager cat = ActiveCats(cage).Single();
+		cat.ChangeMotion(CatManager.MotionType.None);
+
+		cat.SendMessage("TouchEventDown");
+
+		Assert.Equal(CatManager.MotionType.Stroke, cat.motionType);
+		Assert.Equal(1, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 3, 0).state01);
+		Assert.Equal(1, CatManager.StrokeNum);
+		Assert.Equal(1, saveData.loginStrokeNum);
+	}
+
+	[Fact]
+	public void AFurnitureDragSavesItsNewPosition()
+	{
+		CageManager cage = NewCage();
+		Vector3 from = cage.bed.transform.localPosition;
+		Vector3 to = new Vector3(-120f, 100f, from.z);
+
+		Hold(cage.bed, At(from), 0.7f);
+		Assert.True(cage.bed.stationaryMove.catchFlag);
+		Finger(At(to), TouchPhase.Moved);
+		Finger(At(to), TouchPhase.Ended);
+		Engine.Step();
+
+		Assert.False(cage.bed.stationaryMove.catchFlag);
+		Tbl_User_Item bed = saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Bed, 1, 0);
+		Assert.Equal(new[] { -120, 100, (int)Item.CancelType.Old }, new[] { bed.state01, bed.state02, bed.state05 });
+		Assert.True(mainManager.updateUserOuchiInfo);
+
+		Load(false);
+		Assert.Equal(to, NewCage().bed.transform.localPosition);
+	}
+
+	[Fact]
+	public void FeedingFillsTheBowlAndACatEats()
+	{
+		saveData.data.catCapacityCurrent = 1;
+		Own(3, 0, 100, ORMAccess.UseFlagType.Cage1);
+		CageManager cage = NewCage();
+		CatManager cat = ActiveCats(cage).Single();
+
+		cage.bowl.SendMessage("TouchEventDown");
+		Assert.Equal("food_1_2", cage.bowl.foodSprite.spriteName);
+
+		// the cat stays by the bowl until, done with what it does, it takes to the food
+		Assert.True(Engine.RunUntil(() =>
+		{
+			cat.transform.localPosition = cage.bowl.transform.localPosition;
+			return cat.motionType == CatManager.MotionType.Eat;
+		}, 120f));
+		Assert.Equal("food_1_3", cage.bowl.foodSprite.spriteName);
+		Assert.Equal(1, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 3, 0).state02);
+	}
+
+	[Fact]
+	public void TwoCatsMixedGiveAKittenAfterTheWait()
+	{
+		Own(3, 0, 100, ORMAccess.UseFlagType.Get);
+		Own(5, 0, 100, ORMAccess.UseFlagType.Get);
+		CageManager cage = NewCage();
+		CatSelectWindow select = cage.catSelectWindow;
+		CouplingCheckWindow coupling = select.couplingCheckWindow;
+
+		select.OpenCoupling();
+		Icon(cage, 3).SelectCat();
+		Icon(cage, 5).SelectCat();
+		select.SendMessage("OpenCouplingDes");
+		Assert.True(coupling.startButton.activeSelf);
+		Assert.False(coupling.shorteningButton.activeSelf);
+		select.SendMessage("StartCoupling");
+		Assert.Equal((int)ORMAccess.UseFlagType.Coupling, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 5, 0).use_flag);
+
+		Assert.True(Engine.RunUntil(() => coupling.window.openFlag, 2f));
+		Assert.True(coupling.shorteningButton.activeSelf);
+		Assert.False(coupling.finishButton.activeSelf);
+		Engine.Step(SaveData.CouplingTime);
+		Engine.Step();
+		Assert.True(coupling.finishButton.activeSelf);
+
+		select.SendMessage("FinishCoupling");
+
+		List<Tbl_User_Item> cats = saveData.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Cat);
+		Tbl_User_Item kitten = cats.Last();
+		Assert.Equal(3, cats.Count);
+		Assert.Contains(kitten.item_id, new[] { 3, 5, 18, 19, 20, 21 });
+		Assert.InRange(kitten.state04, 50, 100);
+		Assert.Equal(kitten.item_id, coupling.babyIcon.catNo);
+		Assert.All(cats.Take(2), parent => Assert.Equal((int)ORMAccess.UseFlagType.Get, parent.use_flag));
+	}
+
+	[Fact]
+	public void ARenamedCatKeepsItsNameAfterReload()
+	{
+		Own(3, 0, 100, ORMAccess.UseFlagType.Get);
+		CageManager cage = NewCage();
+		CatManager iconCat = Icon(cage, 3).catManager;
+
+		Hold(iconCat, Vector2.zero, 0.6f);
+		Assert.True(cage.catStatusWindow.catStatusWindow.openFlag);
+		cage.catStatusWindow.SendMessage("OpenCatNameInputWindow");
+		cage.catStatusWindow.catNameInputWindow.inputName.value = "Tama";
+		cage.catStatusWindow.catNameInputWindow.SendMessage("SaveUserName");
+
+		Load(false);
+		Assert.Equal("Tama", Icon(NewCage(), 3).nameLabel.text);
+	}
+
+	[Fact]
+	public void AHamsterPartEquippedIsSaved()
+	{
+		saveData.GetDressItem(DressUp.Type.head, 2);
+		CageManager cage = NewCage();
+		GameObject root = new GameObject("DressUp");
+		root.SetActive(false);
+		HamsterAnimation hamster = Hamster(cage, root);
+		DressUpWindow window = Part<DressUpWindow>("DressUpWindow", root);
+		window.hamsterAnimation = hamster;
+		DressUpItem item = Part<DressUpItem>("DressUpItem", window.gameObject);
+		item.cageManager = cage;
+		item.dressUpWindow = window;
+		item.hamsterAnimation = Hamster(cage, item.gameObject);
+		item.itemSprite = Part<UISprite>("ItemSprite", item.gameObject);
+		item.checkSprite = Part<UISprite>("Check", item.gameObject);
+		item.newSprite = new GameObject("New");
+		item.newSprite.transform.parent = item.transform;
+		window.dressUpItemBase = item;
+		root.SetActive(true);
+		Engine.Step();
+
+		window.dressUpItemList.Single(slot => slot.itemNo == 2).SendMessage("Click");
+		Engine.Step();
+
+		Assert.Equal((int)SaveData.UseFlag.Use, saveData.GetDress(DressUp.Type.head, 2));
+		Assert.Equal((int)SaveData.UseFlag.Use, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.HeadDress, 2).use_flag);
+		Assert.Equal("head_2", hamster.dressSpriteList[(int)DressUp.Type.head].spriteName);
+		Assert.True(hamster.dressSpriteList[(int)DressUp.Type.head].gameObject.activeSelf);
+		Assert.False(hamster.dressSpriteList[(int)DressUp.Type.tail].gameObject.activeSelf);
+		Assert.True(window.dressUpItemList.Single(slot => slot.itemNo == 2).checkSprite.gameObject.activeSelf);
+	}
+
+	// The hamster with a sprite for each part, under its own parent.
+	static HamsterAnimation Hamster(CageManager cage, GameObject parent)
+	{
+		GameObject holder = new GameObject("HamsterParent");
+		holder.transform.parent = parent.transform;
+		HamsterAnimation hamster = Part<HamsterAnimation>("Hamster", holder);
+		hamster.animationFlag = true;
+		hamster.cageManager = cage;
+		hamster.catSprite = Part<UISprite>("Sprite", hamster.gameObject);
+		hamster.boxCollider = hamster.gameObject.AddComponent<BoxCollider>();
+		for (int i = 0; i < (int)DressUp.Type.total; i++)
+		{
+			hamster.dressSpriteList.Add(Part<UISprite>(((DressUp.Type)i).ToString(), hamster.gameObject));
+		}
+		return hamster;
+	}
+
+	[Fact]
+	public void TheLevelUpPopupGivesItsDiamonds()
+	{
+		saveData.data.stageStars = Enumerable.Repeat(3, 9).ToList();
+		saveData.data.level = 3;
+		saveData.LoadLevel();
+		saveData.data.diamondPoint = 10;
+		saveData.data.chancePoint = 1;
+		NewCage();
+		GameObject levelUpObject = new GameObject("LevelUpManager");
+		LevelUpManager levelUp = levelUpObject.AddComponent<LevelUpManager>();
+		levelUp.levelUpWindow = Window("LevelUpWindow", levelUpObject);
+
+		levelUp.LevelUp();
+		levelUp.Open();
+
+		Assert.True(levelUp.levelUpWindow.openFlag);
+		Assert.Equal("3　→　4", levelUp.levelText.text);
+		Assert.Equal("x 2", levelUp.itemNumText.text);
+		Assert.Equal(12, saveData.data.diamondPoint);
+		Assert.Equal(5, saveData.data.chancePoint);
+		Assert.Equal(4, saveData.data.level);
+		Load(false);
+		Assert.Equal(12, saveData.data.diamondPoint);
+	}
+}
+#endif
