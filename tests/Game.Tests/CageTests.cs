@@ -328,6 +328,8 @@ public class CageTests
 		Assert.True(Engine.RunUntil(() => coupling.window.openFlag, 2f));
 		Assert.True(coupling.shorteningButton.activeSelf);
 		Assert.False(coupling.finishButton.activeSelf);
+		// twelve hours in one frame (and one fixed step)
+		Time.fixedDeltaTime = SaveData.CouplingTime;
 		Engine.Step(SaveData.CouplingTime);
 		Engine.Step();
 		Assert.True(coupling.finishButton.activeSelf);
