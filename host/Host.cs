@@ -1,0 +1,135 @@
+// Plays Unity's part: starts the server stand-in, loads the Start scene (built here, wired as the scene holds it) and runs the frames.
+using System.Diagnostics;
+using System.Globalization;
+using System.Reflection;
+using System.Threading;
+using Cross.Android.Ad;
+using Cross.SQLite;
+using ObveZa.MonoBehaviour.WWW.Json;
+using UnityEngine;
+
+public static class Host
+{
+	// dotnet run --project host -- [seconds]: runs until the game quits or the seconds are up; the log goes to the console
+	static void Main(string[] args)
+	{
+		double seconds = args.Length > 0 ? double.Parse(args[0], CultureInfo.InvariantCulture) : double.MaxValue;
+		GameServer.Start(new System.Uri(URL.UpdateUserStatus).Port);
+		LoadStart();
+		Stopwatch clock = Stopwatch.StartNew();
+		for (int frame = 1; !Engine.quitRequested && clock.Elapsed.TotalSeconds < seconds; frame++)
+		{
+			Engine.Step();
+			// frames keep to real time: the server answers in real time
+			int wait = (int)(frame * 1000L / 60 - clock.ElapsedMilliseconds);
+			if (wait > 0)
+			{
+				Thread.Sleep(wait);
+			}
+		}
+	}
+
+	/// <summary>Registers the scenes and loads Start, as Unity does when the app opens (built at the end of the next frame).</summary>
+	public static void LoadStart()
+	{
+		Engine.RegisterScene("Start", BuildStart);
+		Engine.RegisterScene("Title", BuildTitle);
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Start");
+	}
+
+	// The Start scene: the persistent root (SceneManager2 with its loading and fade objects, MainManager, SaveData and its
+	// databases, the ad managers), woken together once wired, and StartManager, which loads Title on its second frame.
+	static void BuildStart()
+	{
+		GameObject root = new GameObject("SceneManager2");
+		root.SetActive(false);
+		SceneManager2 sceneManager2 = root.AddComponent<SceneManager2>();
+		sceneManager2.loading = Child(root, "Loading");
+		sceneManager2.fadeSprite = Child(root, "Fade").AddComponent<UIPanel>();
+		sceneManager2.fadeTime = 0.5f;
+
+		ORMAccess oRMAccess = Database<ORMAccess>(root, "user", false);
+		ORMAccessMst oRMAccessMst = Database<ORMAccessMst>(root, "master", true);
+		Child(root, "IronSourceManager").AddComponent<IronSourceManager>();
+
+		GameObject main = Child(root, "MainManager");
+		MainManager mainManager = main.AddComponent<MainManager>();
+		mainManager.catAtlasList = main.AddComponent<CatAtlasList>();
+		GameObject sound = Child(main, "Sound");
+		for (int i = 0; i <= (int)MainManager.BgmType.BgmCage; i++)
+		{
+			mainManager.bgmList.Add(sound.AddComponent<AudioSource>());
+		}
+		for (int i = 0; i < (int)MainManager.SoundType.Max; i++)
+		{
+			mainManager.soundList.Add(sound.AddComponent<AudioSource>());
+		}
+		mainManager.referrerInterstitial = Child(main, "ReferrerInterstitial").AddComponent<AdController>();
+		Set(mainManager, "specialAd", Child(main, "SpecialAd").AddComponent<AdController>());
+		mainManager.admobVideoMediationManager = Child(main, "AdmobVideoMediationManager").AddComponent<AdmobVideoMediationManager>();
+		mainManager.tapJoyMessageObject = Child(main, "TapJoyMessage");
+		mainManager.tapJoyMessageWindow = mainManager.tapJoyMessageObject.AddComponent<MessageWindow>();
+
+		// the title's information dialog: OK (or, for the version check, OK that keeps it open), NG, and "hide for 3 days"
+		GameObject dialog = Child(main, "InformationDialog");
+		mainManager.informationDialog = dialog.AddComponent<MessageWindow>();
+		mainManager.informationDialogPositiveObject = Child(dialog, "Positive");
+		mainManager.positiveMessage = Button(mainManager.informationDialogPositiveObject, main, "InformationDialogPositive", dialog);
+		mainManager.positiveMessageVerCheck = Button(mainManager.informationDialogPositiveObject, main, "InformationDialogPositive", null);
+		mainManager.informationDialogNegativeObject = Child(dialog, "Negative");
+		Button(mainManager.informationDialogNegativeObject, main, "InformationDialogNegative", dialog);
+		GameObject check = Child(dialog, "Check");
+		Set(mainManager, "informationCheckObject", check);
+		Button(check, main, "CheckNewsLater", null);
+
+		SaveData saveData = Child(root, "SaveData").AddComponent<SaveData>();
+		Set(saveData, "mainManager", mainManager);
+		saveData.oRMAccess = oRMAccess;
+		saveData.oRMAccessMst = oRMAccessMst;
+		root.SetActive(true);
+
+		new GameObject("StartManager").AddComponent<StartManager>();
+	}
+
+	// Title: loading allowed again, and the screen's touch that starts the game
+	static void BuildTitle()
+	{
+		new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
+		new GameObject("TouchToStart").AddComponent<TouchMessage>().nextSceneName = "StageSelect000";
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		return child;
+	}
+
+	// a database as the scene holds it: its ORM component beside the SingleDatabaseSQLiteManager of the file
+	static T Database<T>(GameObject root, string name, bool overwriteIfExists) where T : Component
+	{
+		GameObject gameObject = Child(root, typeof(T).Name);
+		SingleDatabaseSQLiteManager manager = gameObject.AddComponent<SingleDatabaseSQLiteManager>();
+		manager.databaseFile = new Object { name = name };
+		manager.overwriteIfExists = overwriteIfExists;
+		return gameObject.AddComponent<T>();
+	}
+
+	// a button that sends method to target when touched, and closes the window if one is given
+	static TouchMessage Button(GameObject button, GameObject target, string method, GameObject window)
+	{
+		TouchMessage touchMessage = button.AddComponent<TouchMessage>();
+		touchMessage.sendObjects.Add(new TouchMessage.SendObject { sendObject = target, methodName = method });
+		if (window != null)
+		{
+			touchMessage.sendObjects.Add(new TouchMessage.SendObject { sendObject = window, methodName = "Close" });
+		}
+		return touchMessage;
+	}
+
+	// a private [SerializeField] reference, as the scene file sets it
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+	}
+}

@@ -1,0 +1,169 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+#if START_TESTS
+// MainManager, SaveData, SceneManager2 and StartManager wait in src/Game.csproj's Compile Remove list for other areas'
+// classes, and host/ with them: these tests build once they are in, the test project references host/ and this #if is gone.
+
+// The start as the host plays it: the Start scene, MainManager's start chain against the server stand-in, and its jobs.
+public class StartTests
+{
+	static StartTests()
+	{
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests");
+	}
+
+	// the app opened again (a new process: SaveData loads once per process), or for the first time on a wiped phone,
+	// until the save is restored from the server (the first time) and MainManager's start chain has begun
+	static MainManager Launch(bool firstTime)
+	{
+		Engine.Reset();
+		ServerTests.StartServer();
+		if (firstTime)
+		{
+			PlayerPrefs.DeleteAll();
+			File.Delete(Path.Combine(Application.persistentDataPath, "user.db"));
+		}
+		typeof(SaveData).GetField("initFlag", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		Host.LoadStart();
+		Engine.Step();
+		Engine.Step();
+		Assert.True(ServerTests.Frames(() => !MainManager.instance.LoadUserStatusFirst));
+		return MainManager.instance;
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+	}
+
+	static int Asked(string dispType)
+	{
+		return GameServer.Received("LoadIncentiveFlgResource").Count(f => f["disp_type"] == dispType);
+	}
+
+	// launched until the title's news is answered by the server: shown, or passed over for the rate dialog
+	static MainManager News(bool firstTime)
+	{
+		int news = Asked("4"), rate = Asked("0");
+		MainManager mainManager = Launch(firstTime);
+		Assert.True(ServerTests.Frames(() => Asked("4") > news && (mainManager.informationDialog.openFlag || Asked("0") > rate)));
+		return mainManager;
+	}
+
+	[Fact]
+	public void TheGameStartsAndReachesTitleWithTheServersAnswers()
+	{
+		MainManager mainManager = Launch(true);
+
+		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "Title" && SceneManager2.instance.fadeSprite.alpha <= 0f && SaveData.instance.data.user_id > 0 && mainManager.adList != null));
+		Assert.False(SceneManager2.instance.loading.activeSelf);
+		Assert.NotNull(GameObject.Find("TouchToStart"));
+		// the first start restores the save from the server, then uploads it and keeps the server's ids
+		Assert.Contains(GameServer.Received("LoadUserStatusJoin"), f => f["device_id"] == Global.deviceId);
+		Assert.Contains(GameServer.Received("UpdateUserStatus"), f => f["device_id"] == Global.deviceId);
+		Assert.Equal(Global.deviceId, SaveData.instance.data.deviceId);
+		Assert.Contains(GameServer.Received("LoadIncentiveFlgResource"), f => f["device_id"] == Global.deviceId && f["disp_type"] == "3");
+	}
+
+	[Fact]
+	public void LivesComeBackOnePerTwentyMinutesUpToTheMaximumAlsoWhileAway()
+	{
+		Launch(true);
+		SaveData.Data data = SaveData.instance.data;
+		data.chancePoint = 1;
+		data.addChanceTimer = 100f;
+		data.logoutTime = DateTime.Now.AddSeconds(-1400).Ticks;
+
+		// back after 1400 s away: one life after 100 s, the next 1200 s later
+		Engine.ApplicationPause(false);
+		Assert.Equal(3, data.chancePoint);
+		for (int i = 0; i < 100; i++) Engine.Step(10f);
+		Assert.Equal(3, data.chancePoint);
+		for (int i = 0; i < 20; i++) Engine.Step(10f);
+		Assert.Equal(4, data.chancePoint);
+
+		// back after ten hours: full, and no more
+		data.logoutTime = DateTime.Now.AddHours(-10).Ticks;
+		Engine.ApplicationPause(false);
+		Assert.Equal(5, data.chancePoint);
+	}
+
+	[Fact]
+	public void TheNewsAnswersDoWhatTheySay()
+	{
+		// NG: nothing granted, and the news comes again
+		MainManager mainManager = News(true);
+		int diamonds = SaveData.instance.data.diamondPoint;
+		mainManager.informationDialogNegativeObject.SendMessage("OnClick");
+		Assert.False(mainManager.informationDialog.openFlag);
+		Assert.Equal(diamonds, SaveData.instance.data.diamondPoint);
+
+		// "hide for 3 days", then NG: not shown at the next start
+		mainManager = News(false);
+		Assert.True(mainManager.informationDialog.openFlag);
+		GameObject.Find("Check").SendMessage("OnClick");
+		mainManager.informationDialogNegativeObject.SendMessage("OnClick");
+		mainManager = News(false);
+		Assert.False(mainManager.informationDialog.openFlag);
+
+		// OK: the news's reward and its page
+		mainManager = News(true);
+		diamonds = SaveData.instance.data.diamondPoint;
+		mainManager.informationDialogPositiveObject.SendMessage("OnClick");
+		Assert.Equal(diamonds + 5, SaveData.instance.data.diamondPoint);
+		Assert.Equal("https://app.example/news", Application.openedUrls.Last());
+		Assert.False(mainManager.informationDialog.openFlag);
+	}
+
+	[Fact]
+	public void SoundVolumesAndMuteAreKeptForTheNextStart()
+	{
+		MainManager mainManager = Launch(true);
+		Assert.True(mainManager.bgm.isPlaying);
+		mainManager.SetBGMVolume(0.25f);
+		mainManager.SetSEVolume(0.5f);
+		SaveData.instance.data.muteFlag = true;
+		SaveData.instance.data.muteSEFlag = true;
+		SaveData.instance.Save();
+
+		mainManager = Launch(false);
+		Assert.Equal(0.25f, mainManager.bgmList[0].volume);
+		Assert.Equal(0.5f, mainManager.soundList[0].volume);
+		Assert.False(mainManager.bgm.isPlaying);
+		mainManager.PlaySound(MainManager.SoundType.Dialog);
+		Assert.False(mainManager.soundList[(int)MainManager.SoundType.Dialog].isPlaying);
+	}
+
+	[Fact]
+	public void TheLanguageFollowsTheCountryAndTheSwitch()
+	{
+		MainManager mainManager = Launch(true);
+		GameObject labelObject = new GameObject("Label");
+		labelObject.SetActive(false);
+		UILabel label = labelObject.AddComponent<UILabel>();
+		LocalizeText localizeText = labelObject.AddComponent<LocalizeText>();
+		Set(localizeText, "targetUILabel", label);
+		Set(localizeText, "jpString", "スタート");
+		Set(localizeText, "usString", "Start");
+		labelObject.SetActive(true);
+		UISprite logo = new GameObject("Logo").AddComponent<UISprite>();
+		logo.spriteName = "logo_30_jp";
+
+		// the first scene sets the language from the country
+		Global.country = "US";
+		mainManager.AllSpriteTranslationInit();
+		Engine.Step();
+		Assert.Equal("Start", label.text);
+		Assert.Equal("logo_30", logo.spriteName);
+
+		PlayerPrefs.SetInt(MainManager.settingLanguageKey, MainManager.languageJapanese);
+		Engine.Step();
+		Assert.Equal("スタート", label.text);
+	}
+}
+#endif
