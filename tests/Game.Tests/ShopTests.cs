@@ -54,7 +54,7 @@ public class ShopTests : IDisposable
 		return gameObject.AddComponent<T>();
 	}
 
-	// A part the test only hands to the one it tests, asleep.
+	// A part that is only handed to the object under test, kept inactive.
 	static T Idle<T>(string name) where T : Component
 	{
 		GameObject gameObject = new GameObject(name);
@@ -74,7 +74,7 @@ public class ShopTests : IDisposable
 	}
 
 	// The diamond shop window with its row template (a real-money buy button on each row).
-	DiamondShop DiamondShop()
+	DiamondShop NewDiamondShop()
 	{
 		DiamondShop shop = Part<DiamondShop>("DiamondShop");
 		Field(typeof(DiamondShop), "messageWindow").SetValue(shop, Part<MessageWindow>("DiamondShopWindow"));
@@ -107,14 +107,18 @@ public class ShopTests : IDisposable
 	}
 
 	// The furniture shop on the bed tab: a row template with its buy button, the buy window whose plus
-	// button opens the diamond shop.
-	ShopWindow BedShop(DiamondShop diamondShop)
+	// button opens the diamond shop, and the tabs of the given categories (none: a shop without tabs).
+	ShopWindow BedShop(DiamondShop diamondShop, params BuyDiamondWindow.Category[] tabs)
 	{
 		GameObject shopObject = new GameObject("ShopWindow");
 		shopObject.SetActive(false);
 		ShopWindow shop = shopObject.AddComponent<ShopWindow>();
 		shop.baseCategory = BuyDiamondWindow.Category.Bed;
-		shop.nonTab = true;
+		shop.nonTab = tabs.Length == 0;
+		shop.tabCategoryList.AddRange(tabs);
+		shop.tabItemBase = Part<TabItem>("Tab", shopObject);
+		shop.tabItemBase.shopWindow = shop;
+		shop.tabItemBase.tabSprite = Part<UISprite>("TabSprite", shop.tabItemBase.gameObject);
 		BuyDiamondWindow buyWindow = Part<BuyDiamondWindow>("BuyDiamondWindow");
 		buyWindow.window = Part<MessageWindow>("BuyWindow");
 		buyWindow.plusButton = new GameObject("PlusButton");
@@ -143,7 +147,7 @@ public class ShopTests : IDisposable
 	public void BuyingAnItemWithEnoughDiamondsTakesThePriceAndAddsTheItem()
 	{
 		saveData.data.diamondPoint = 20;
-		ShopWindow shop = BedShop(DiamondShop());
+		ShopWindow shop = BedShop(NewDiamondShop());
 		ShopItem bed2 = Row(shop, BuyDiamondButton.ItemType.Bed2);
 		Assert.True(bed2.buyDiamondButton.gameObject.activeSelf);
 
@@ -157,10 +161,38 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
+	public void ATabShowsTheItemsOfItsCategory()
+	{
+		ShopWindow shop = BedShop(NewDiamondShop(), BuyDiamondWindow.Category.Bed, BuyDiamondWindow.Category.Bowl);
+		TabItem bowlTab = shop.tabItemList.Single(tab => tab.category == BuyDiamondWindow.Category.Bowl);
+
+		bowlTab.SendMessage("OnClick");
+
+		IEnumerable<BuyDiamondButton.ItemType> bowls = Enumerable.Range((int)BuyDiamondButton.ItemType.Bowl1, BuyDiamondWindow.BowlMax).Select(i => (BuyDiamondButton.ItemType)i);
+		Assert.Equal(bowls, shop.shopItemList.Where(row => row.gameObject.activeSelf).Select(row => row.itemType));
+		Assert.Equal(Color.white, bowlTab.tabSprite.color);
+		Assert.Equal(Color.gray, shop.tabItemList.Single(tab => tab.category == BuyDiamondWindow.Category.Bed).tabSprite.color);
+	}
+
+	[Fact]
+	public void PlacingOwnedFurnitureTakesTheOneInUseOut()
+	{
+		saveData.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Bed, 2, 0, 0, 0, 0, 0, ORMAccess.UseFlagType.Get);
+		ShopWindow shop = BedShop(NewDiamondShop());
+		Assert.True(Row(shop, BuyDiamondButton.ItemType.Bed1).useFlag);
+
+		Row(shop, BuyDiamondButton.ItemType.Bed2).SendMessage("Click");
+
+		Assert.True(Row(shop, BuyDiamondButton.ItemType.Bed2).useFlag);
+		Assert.False(Row(shop, BuyDiamondButton.ItemType.Bed1).useFlag);
+		Assert.Equal((int)ORMAccess.UseFlagType.Use, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Bed, 2).use_flag);
+	}
+
+	[Fact]
 	public void BuyingWithTooFewDiamondsOpensTheDiamondShopAndTakesNothing()
 	{
 		saveData.data.diamondPoint = 1;
-		DiamondShop diamondShop = DiamondShop();
+		DiamondShop diamondShop = NewDiamondShop();
 		ShopItem bed2 = Row(BedShop(diamondShop), BuyDiamondButton.ItemType.Bed2);
 
 		bed2.buyDiamondButton.SendMessage("OnClick");
@@ -174,8 +206,8 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void TheDiamondShopListsTheServersProducts()
 	{
-		global::DiamondShop.diamondInfoList.Clear();
-		DiamondShop shop = DiamondShop();
+		DiamondShop.diamondInfoList.Clear();
+		DiamondShop shop = NewDiamondShop();
 
 		shop.OpenOrConnect();
 
@@ -195,7 +227,7 @@ public class ShopTests : IDisposable
 	public void ADiamondPurchaseGrantsTheDiamondsOnlyWhenPaid(bool paid, bool receiptValid, int granted)
 	{
 		saveData.data.diamondPoint = 5;
-		DiamondShop shop = DiamondShop();
+		DiamondShop shop = NewDiamondShop();
 		shop.OpenOrConnect();
 		Assert.True(ServerTests.Frames(() => Opened(shop)));
 		BillingStandIn.Paid = paid;
@@ -206,6 +238,31 @@ public class ShopTests : IDisposable
 		GameObject.Find("DiamondShopItem_1").SendMessage("OnClick");
 
 		Assert.True(ServerTests.Frames(() => paid ? GameServer.Received("VerifyReceipt").Count > verified : SdkRecord.Calls.Count(call => call.StartsWith("Unity IAP purchase cancelled")) > cancelled));
+		Assert.True(ServerTests.Frames(() => saveData.data.diamondPoint == 5 + granted));
+		Settle();
+		Assert.Equal(5 + granted, saveData.data.diamondPoint);
+	}
+
+	// The Prime31 buy button (reached from a UI event): the plug-in is paid here, the server checks the receipt.
+	[Theory]
+	[InlineData(false, 0)]
+	[InlineData(true, 10)]
+	public void APrime31PurchaseGrantsOnlyWhatTheServerTakes(bool receiptValid, int granted)
+	{
+		saveData.data.diamondPoint = 5;
+		DiamondShop shop = NewDiamondShop();
+		shop.OpenOrConnect();
+		Assert.True(ServerTests.Frames(() => Opened(shop)));
+		Part<Cross.Android.BillingManager>("BillingManager");
+		Cross.Android.BillingControllerCustom button = Part<Cross.Android.BillingControllerCustom>("BuyButton");
+		button.BillingProductId = BillingProductId.diamond1;
+		BillingStandIn.Paid = true;
+		GameServer.ReceiptsValid = receiptValid;
+		int reflected = GameServer.Received("ReflectPurchase").Count;
+
+		button.Purchase();
+
+		Assert.True(ServerTests.Frames(() => GameServer.Received("ReflectPurchase").Count > reflected));
 		Assert.True(ServerTests.Frames(() => saveData.data.diamondPoint == 5 + granted));
 		Settle();
 		Assert.Equal(5 + granted, saveData.data.diamondPoint);
@@ -227,7 +284,7 @@ public class ShopTests : IDisposable
 		}
 		Field(typeof(SaleManager), "buyDiamondWindow").SetValue(sale, Part<BuyDiamondWindow>("BuyDiamondWindow"));
 		Field(typeof(SaleManager), "buyDiamondButtonDummy").SetValue(sale, Part<BuyDiamondButton>("BuyDiamondButtonDummy"));
-		Field(typeof(SaleManager), "diamondShop").SetValue(sale, DiamondShop());
+		Field(typeof(SaleManager), "diamondShop").SetValue(sale, NewDiamondShop());
 		saleObject.SetActive(true);
 		GameObject saleButton = (GameObject)Field(typeof(SaleManager), "saleButton").GetValue(sale);
 		UILabel offLabel = (UILabel)Field(typeof(SaleManager), "offLabel").GetValue(sale);
@@ -288,8 +345,7 @@ public class ShopTests : IDisposable
 
 		roulette.SendMessage("TouchStart");
 		Assert.True(Engine.RunUntil(() => roulette.rouletteOkFlag, 5f));
-		SaveData.Data before = saveData.data;
-		int[] held = roulette.categoryList.Select(slot => Held(before, slot.category)).ToArray();
+		int[] held = roulette.categoryList.Select(slot => Held(saveData.data, slot.category)).ToArray();
 		roulette.SendMessage("CatStart");
 		Assert.True(Engine.RunUntil(() => !roulette.rouletteFlag, 30f));
 
