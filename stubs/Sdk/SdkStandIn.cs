@@ -27,7 +27,8 @@ internal class SdkLoop : MonoBehaviour
 	static SdkLoop instance;
 	readonly Queue<Action> later = new Queue<Action>();
 
-	internal static void Later(Action action)
+	/// <summary>Queues the action; the loop answered is this run's (a new one after the engine is reset).</summary>
+	internal static SdkLoop Later(Action action)
 	{
 		if (instance == null)
 		{
@@ -36,6 +37,7 @@ internal class SdkLoop : MonoBehaviour
 			instance = go.AddComponent<SdkLoop>();
 		}
 		instance.later.Enqueue(action);
+		return instance;
 	}
 
 	void Update()

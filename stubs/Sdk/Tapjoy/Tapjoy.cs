@@ -1,4 +1,4 @@
-// Stands in for the Tapjoy SDK (TapjoyUnity): it connects on the next frame; each view of its offer wall completes one offer worth one point.
+// Stands in for the Tapjoy SDK (TapjoyUnity): it connects once a run; each view of its offer wall completes one offer worth one point.
 using System;
 
 namespace TapjoyUnity
@@ -7,52 +7,57 @@ namespace TapjoyUnity
 	{
 		const string CurrencyName = "Points";
 
-		static bool connected;
+		static SdkLoop connection;
 		static int balance;
+		static Action onConnectSuccess;
 
-		public static event Action OnConnectSuccess;
+		public static event Action OnConnectSuccess
+		{
+			add { onConnectSuccess += value; Connect(); }
+			remove { onConnectSuccess -= value; }
+		}
+
+		public static event Action<string, int> OnGetCurrencyBalanceResponse;
+		public static event Action<string, int> OnSpendCurrencyResponse;
+		public static event Action<string> OnSpendCurrencyResponseFailure;
 		// The connection always succeeds here.
 #pragma warning disable 67
 		public static event Action OnConnectFailure;
-#pragma warning restore 67
-		public static event Action<string, int> OnGetCurrencyBalanceResponse;
 		public static event Action<string> OnGetCurrencyBalanceResponseFailure;
-		public static event Action<string, int> OnSpendCurrencyResponse;
-		public static event Action<string> OnSpendCurrencyResponseFailure;
+#pragma warning restore 67
 
-		// The game connects automatically at start, as Tapjoy's scene component does.
-		static Tapjoy()
+		// The game connects once a run, as Tapjoy's scene component does at start: here on the frame after it is
+		// first touched. A new run's user has no points yet.
+		static void Connect()
 		{
-			SdkLoop.Later(() =>
+			if (connection != null)
 			{
-				connected = true;
+				return;
+			}
+			connection = SdkLoop.Later(() =>
+			{
+				balance = 0;
 				SdkRecord.Add("Tapjoy connected");
-				OnConnectSuccess?.Invoke();
+				onConnectSuccess?.Invoke();
 			});
 		}
 
 		public static void GetCurrencyBalance()
 		{
+			Connect();
 			SdkRecord.Add("Tapjoy.GetCurrencyBalance");
-			SdkLoop.Later(() =>
-			{
-				if (!connected)
-				{
-					OnGetCurrencyBalanceResponseFailure?.Invoke("Tapjoy is not connected");
-					return;
-				}
-				OnGetCurrencyBalanceResponse?.Invoke(CurrencyName, balance);
-			});
+			SdkLoop.Later(() => OnGetCurrencyBalanceResponse?.Invoke(CurrencyName, balance));
 		}
 
 		public static void SpendCurrency(int amount)
 		{
+			Connect();
 			SdkRecord.Add("Tapjoy.SpendCurrency " + amount);
 			SdkLoop.Later(() =>
 			{
-				if (!connected || amount > balance)
+				if (amount > balance)
 				{
-					OnSpendCurrencyResponseFailure?.Invoke(connected ? "Balance too low" : "Tapjoy is not connected");
+					OnSpendCurrencyResponseFailure?.Invoke("Balance too low");
 					return;
 				}
 				balance -= amount;
@@ -62,6 +67,7 @@ namespace TapjoyUnity
 
 		public static void TrackEvent(string name, long value)
 		{
+			Connect();
 			SdkRecord.Add("Tapjoy.TrackEvent " + name + " " + value);
 		}
 
