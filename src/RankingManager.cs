@@ -47,6 +47,7 @@ public class RankingManager : MonoBehaviour
     private static RankList eventRankList;
     public static RankList badgeRankList;
     public static RankList difficultRankList;
+    private static RankList worldRankList;
     private RankList tempRankList;
     /// <summary>
     /// One timestamp shared by every cached list, set only after a successful fetch.
@@ -478,6 +479,13 @@ public class RankingManager : MonoBehaviour
             return;
         }
 
+        if (!starRankingFlag)
+        {
+            worldRankList = rankList;
+            tempRankList = rankList;
+            return;
+        }
+
         if (WorldManager.worldMode == WorldManager.Mode.Event1)
         {
             eventRankList = rankList;
@@ -561,6 +569,11 @@ public class RankingManager : MonoBehaviour
             return StrokeRankList;
         }
 
+        if (!starRankingFlag)
+        {
+            return worldRankList;
+        }
+
         if (WorldManager.worldMode == WorldManager.Mode.Normal)
         {
             return normalRankList;
@@ -588,6 +601,7 @@ public class RankingManager : MonoBehaviour
         normalRankList = null;
         eventRankList = null;
         difficultRankList = null;
+        worldRankList = null;
     }
 
 
@@ -1032,7 +1046,7 @@ public class RankingManager : MonoBehaviour
 
     void LoadWebDataSuccess(JsonOperation jo)
     {
-        if (WorldManager.worldMode == WorldManager.Mode.Event1)
+        if (WorldManager.worldMode == WorldManager.Mode.Event1 && starRankingFlag && !badgeFlag && !strokeFlag)
         {
             var rankListEvent = jo.GetJson<RankListEvent>();
             SetRankListFromRankListEvent(rankListEvent);

@@ -94,6 +94,24 @@ public class RankingTests : IDisposable
 	}
 
 	[Fact]
+	public void TheNationalTabListsThePlayersOfTheCountryAfterTheStarRanking()
+	{
+		Global.country = "NZ";
+		Send(URL.UpdateUserStatus, "device_id", "ranking-kuro", "user_name", "Kuro", "country_code", "NZ", "user_state04", "600");
+		Send(URL.UpdateUserStatus, "device_id", "ranking-shiro", "user_name", "Shiro", "country_code", "FI", "user_state04", "700");
+		RankingManager ranking = OpenRanking();
+		ranking.SendMessage("SetRanking");
+		Assert.True(ServerTests.Frames(() => ranking.messageWindowPanel.openFlag));
+
+		ranking.SendMessage("SwitchTab", "World");
+		Assert.True(ServerTests.Frames(() => !ranking.messageWindow.activeSelf));
+
+		List<RankingIndex> rows = Field<List<RankingIndex>>(ranking, "indexList");
+		Assert.Equal(new[] { "Kuro" }, rows.Select(row => row.playerName.text));
+		Assert.Equal("600", rows[0].point.text);
+	}
+
+	[Fact]
 	public void TheBadgeRankingKeepsTheHigherBadgeCount()
 	{
 		saveData.data.badgeNum = 2;
@@ -109,6 +127,21 @@ public class RankingTests : IDisposable
 			Assert.Equal(serverBadges, ranking.selfScoreLabel.text);
 			Assert.Equal(5, saveData.data.badgeNum);
 		}
+	}
+
+	[Fact]
+	public void TheBadgeRankingShowsInTheEventWorldToo()
+	{
+		Send(URL.UpdateUserStatus, "device_id", Global.deviceId, "user_state09", "4");
+		WorldManager.worldMode = WorldManager.Mode.Event1;
+		RankingManager.badgeRankList = null;
+		RankingManager ranking = Open<RankingManager>();
+		Engine.Step();
+		ranking.SendMessage("SetBadgeRanking");
+		Assert.True(ServerTests.Frames(() => !ranking.messageWindow.activeSelf));
+
+		Assert.Equal("4", ranking.selfScoreLabel.text);
+		Assert.Equal(4, saveData.data.badgeNum);
 	}
 
 	[Fact]
