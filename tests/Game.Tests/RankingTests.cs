@@ -13,6 +13,7 @@ using Xunit;
 public class RankingTests : IDisposable
 {
 	SaveData saveData;
+	string country = Global.country;
 
 	public RankingTests()
 	{
@@ -22,14 +23,16 @@ public class RankingTests : IDisposable
 		MainManager mainManager = Field<MainManager>(saveData, "mainManager");
 		mainManager.enabled = false;
 		mainManager.gameObject.SetActive(true);
+		PlayerPrefs.SetInt(MainManager.settingLanguageKey, MainManager.languageJapanese);
 		Global.deviceId = "ranking-tests";
 		WorldManager.worldMode = WorldManager.Mode.Normal;
 	}
 
-	// what a test changed in the server's data file is read again; the play mode is left as found
+	// what a test changed in the server's data file is read again; the play mode and the country are left as found
 	public void Dispose()
 	{
 		StageModeManager.AccumulationEventFlag = false;
+		Global.country = country;
 		GameServer.Stop();
 		ServerTests.StartServer();
 	}
