@@ -263,6 +263,7 @@ public static class GameServer
 			case "LoadIncentiveFlgResource":
 				int dispType = Int(form, "disp_type");
 				return new JsonObject { ["incentive_list"] = new JsonArray(data["incentiveList"].AsArray().Where(i => (int)i["dispType"] == dispType).Select(i => i.DeepClone()).ToArray()) };
+			case "LoadAdTable": return new JsonObject { ["list"] = data["adTable"].DeepClone(), ["status"] = true, ["eof"] = true };
 			case "LoadAdReferrerType": return new JsonObject { ["referrerTypeList"] = data["referrerTypeList"].DeepClone() };
 			case "LoadMstSale": return new JsonObject { ["mstSaleList"] = data["mstSaleList"].DeepClone(), ["insertTime"] = Format(user == null ? DateTime.Now : user.insertTime), ["nowTime"] = Format(DateTime.Now) };
 			case "GetMstProduct": return new JsonObject { ["nowTime"] = Format(DateTime.Now), ["mstProduct"] = data["mstProduct"].DeepClone() };
@@ -275,6 +276,10 @@ public static class GameServer
 				user.entries.Add(new Entry { kind = kind, key = Int(form, "type") });
 				return new JsonObject { ["count"] = user.entries.Count(e => e.kind == kind && e.key == Int(form, "type") && e.time.Date == DateTime.Today) };
 			case "ReflectPurchase": return Status(ReceiptsValid);
+			case "LoadCollectionRoulette": return new JsonObject { ["roulette_list"] = data["rouletteList"].DeepClone() };
+			// The purchase server (Url.Purchase) of JALNEDOR.Purchase.PurchaseManager: the store's products, and the receipt check.
+			case "LoadProductList": return new JsonObject { ["productList"] = data["productList"].DeepClone(), ["eof"] = true };
+			case "VerifyReceipt": return ReceiptsValid ? new JsonObject { ["productId"] = Get(form, "productId"), ["transactionId"] = Get(form, "transactionId"), ["eof"] = true } : new JsonObject { ["error"] = "receipt not valid", ["eof"] = true };
 		}
 		return null;
 	}

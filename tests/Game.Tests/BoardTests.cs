@@ -33,6 +33,15 @@ public class BoardTests : System.IDisposable
 		return new GameObject(name).AddComponent<T>();
 	}
 
+	// a particle system with its renderer, as Unity gives it
+	static ParticleSystem Particle(GameObject parent)
+	{
+		var go = new GameObject("Particle");
+		go.transform.parent = parent.transform;
+		go.AddComponent<Renderer>();
+		return go.AddComponent<ParticleSystem>();
+	}
+
 	// MainManager (its sounds) without its start chain, and SaveData with the player's data
 	static void Managers()
 	{
@@ -52,7 +61,7 @@ public class BoardTests : System.IDisposable
 		Managers();
 		StageData.EndlessEventFlag = true;
 		StageData.SetEventStageData(5, 60, 9, 9);
-		StageData.endlessEventStageData[16] = layout.Replace("\n", "");
+		StageData.endlessEventStageData[16] = layout;
 
 		var root = new GameObject("BoardRoot");
 		root.SetActive(false);
@@ -68,7 +77,15 @@ public class BoardTests : System.IDisposable
 		block.background = new GameObject("BlockBackground");
 		block.background.transform.parent = prefab.transform;
 		new GameObject("Background").AddComponent<UISprite>().transform.parent = block.background.transform;
+		block.particle = Particle(prefab);
+		block.bonusParticle = Particle(prefab);
+		block.bigParticle = Particle(prefab);
+		block.plateExplosion = Particle(prefab);
 		board.blockBase = block;
+		board.eyeCamera = Make<Camera>("EyeCamera");
+		board.eyeCamera.orthographic = true;
+		board.eyeCamera.orthographicSize = 400f;
+		board.eyeCamera.transform.position = new Vector3(0f, 0f, -100f);
 
 		board.stageModeManager = root.AddComponent<StageModeManager>();
 		board.missionWindowWindow = new GameObject("MissionWindow");
@@ -77,7 +94,7 @@ public class BoardTests : System.IDisposable
 		board.particleMaterials = new List<Material>();
 		for (int n = 0; n < 6; n++)
 		{
-			board.particleMaterials.Add(new Material(Shader.Find("Particles/Additive")));
+			board.particleMaterials.Add(new Material());
 		}
 		board.releaseEffect = Make<ReleaseEffect>("ReleaseEffect");
 		board.typeChangeEffect = Make<TypeChangeEffect>("TypeChangeEffect");
@@ -187,6 +204,8 @@ public class BoardTests : System.IDisposable
 		Swap(At(0, 0), At(1, 0));
 		Assert.Equal(Block.Status.Swap, At(0, 0).status);
 		Assert.Equal(2, board.swapTotal);
+		Engine.Run(0.15f);
+		Assert.True(At(0, 0).sprite.transform.localPosition.x > 30f);
 		Settle();
 
 		Assert.Equal(0, At(0, 0).blockColor);
