@@ -68,8 +68,9 @@ public class RankingTests : IDisposable
 
 	static RankingManager OpenRanking()
 	{
-		// the stars go up once a run: this is a new run
+		// the stars go up once a run: this is a new run, and the lists an earlier test saw are old
 		typeof(RankingManager).GetField("NormalStarSave", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		typeof(RankingManager).GetField("successTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, DateTime.MinValue);
 		int uploads = GameServer.Received("UpdateUserScore2").Count;
 		RankingManager ranking = Open<RankingManager>();
 		Assert.True(ServerTests.Frames(() => GameServer.Received("UpdateUserScore2").Count > uploads));
