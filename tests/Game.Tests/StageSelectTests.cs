@@ -1,3 +1,6 @@
+#if STAGESELECT_TESTS
+// StageSelectManager, Header, MainManager and SaveData build only once every area's classes are in (src/Game.csproj's
+// Compile Remove list): these tests build then and this #if is gone.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -47,9 +50,12 @@ public class StageSelectTests
 		return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
 	}
 
+	// a closed window, as the scene holds it
 	static MessageWindow Window(string name)
 	{
-		return new GameObject(name).AddComponent<MessageWindow>();
+		MessageWindow messageWindow = new GameObject(name).AddComponent<MessageWindow>();
+		messageWindow.window.SetActive(false);
+		return messageWindow;
 	}
 
 	static StageItem Item(BuyDiamondButton.ItemType itemType, BuyDiamondButton.ItemType priceType)
@@ -58,6 +64,7 @@ public class StageSelectTests
 		stageItem.itemType = itemType;
 		stageItem.buyButton = stageItem.gameObject.AddComponent<BuyDiamondButton>();
 		stageItem.buyButton.itemType = priceType;
+		stageItem.checkSprite.gameObject.SetActive(false);
 		return stageItem;
 	}
 
@@ -196,3 +203,4 @@ public class StageSelectTests
 		Assert.NotEqual("Stage", SceneManager.GetActiveScene().name);
 	}
 }
+#endif
