@@ -34,6 +34,12 @@ public static class Host
 	{
 		Engine.RegisterScene("Start", BuildStart);
 		Engine.RegisterScene("Title", BuildTitle);
+		Engine.RegisterScene("StageSelect000", BuildStageSelect);
+		for (int n = 1; n <= 3; n++)
+		{
+			Engine.RegisterScene("StageMap" + n, BuildStageMap);
+			Engine.RegisterScene("StageMapDifficult" + n, BuildStageMap);
+		}
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Start");
 	}
 
@@ -67,12 +73,12 @@ public static class Host
 		mainManager.referrerInterstitial = Child(main, "ReferrerInterstitial").AddComponent<AdController>();
 		Set(mainManager, "specialAd", Child(main, "SpecialAd").AddComponent<AdController>());
 		mainManager.admobVideoMediationManager = Child(main, "AdmobVideoMediationManager").AddComponent<AdmobVideoMediationManager>();
-		mainManager.tapJoyMessageObject = Child(main, "TapJoyMessage");
-		mainManager.tapJoyMessageWindow = mainManager.tapJoyMessageObject.AddComponent<MessageWindow>();
+		mainManager.tapJoyMessageWindow = Window(main, "TapJoyMessage");
+		mainManager.tapJoyMessageObject = mainManager.tapJoyMessageWindow.gameObject;
 
 		// the title's information dialog: OK (or, for the version check, OK that keeps it open), NG, and "hide for 3 days"
-		GameObject dialog = Child(main, "InformationDialog");
-		mainManager.informationDialog = dialog.AddComponent<MessageWindow>();
+		mainManager.informationDialog = Window(main, "InformationDialog");
+		GameObject dialog = mainManager.informationDialog.gameObject;
 		mainManager.informationDialogPositiveObject = Child(dialog, "Positive");
 		mainManager.positiveMessage = Button(mainManager.informationDialogPositiveObject, main, "InformationDialogPositive", dialog);
 		mainManager.positiveMessageVerCheck = Button(mainManager.informationDialogPositiveObject, main, "InformationDialogPositive", null);
@@ -96,6 +102,66 @@ public static class Host
 	{
 		new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
 		new GameObject("TouchToStart").AddComponent<TouchMessage>().nextSceneName = "StageSelect000";
+	}
+
+	// StageSelect000: the map (its pages load as StageMap scenes), the ready window with its items
+	static void BuildStageSelect()
+	{
+		new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
+		new GameObject("AndroidBackButton").AddComponent<AndroidBackButtonCustom>();
+		GameObject root = new GameObject("StageSelectManager");
+		root.SetActive(false);
+		StageSelectManager stageSelect = root.AddComponent<StageSelectManager>();
+		stageSelect.readyWindow = Window(root, "ReadyWindow");
+		stageSelect.playLockWindow = Window(root, "PlayLockWindow");
+		stageSelect.playLockTextWindow = Window(root, "PlayLockTextWindow");
+		stageSelect.noLifeWindow = Child(root, "NoLifeWindow").AddComponent<NoLifeWindow>();
+		stageSelect.noLifeWindow.noLifeWindow = Child(stageSelect.noLifeWindow.gameObject, "NoLife");
+		stageSelect.noLifeWindow.noLifeWindow.SetActive(false);
+		stageSelect.heart = Child(root, "Heart").AddComponent<Heart>();
+		stageSelect.rainbowBlock = Item(root, BuyDiamondButton.ItemType.Rainbow, BuyDiamondButton.ItemType.RainbowOne);
+		stageSelect.bombBlock = Item(root, BuyDiamondButton.ItemType.Bomb, BuyDiamondButton.ItemType.BombOne);
+		stageSelect.crossBlock = Item(root, BuyDiamondButton.ItemType.Cross, BuyDiamondButton.ItemType.CrossOne);
+		stageSelect.slowBlock = Item(root, BuyDiamondButton.ItemType.Slow, BuyDiamondButton.ItemType.SlowOne);
+		stageSelect.movePlus = Item(root, BuyDiamondButton.ItemType.MovePlus, BuyDiamondButton.ItemType.MovePlus);
+		stageSelect.lifePointBuyButton = Child(root, "LifePointBuyButton").AddComponent<BuyDiamondButton>();
+		stageSelect.lifePointBuyButton.itemType = BuyDiamondButton.ItemType.LifeUp;
+		stageSelect.lifePointBuyButton.buyDiamondWindow = Child(root, "BuyDiamondWindow").AddComponent<BuyDiamondWindow>();
+		stageSelect.lifePointBuyButton.buyDiamondWindow.window = Window(root, "BuyWindow");
+		// the header's event, shop and help windows are other scenes' managers: it stays asleep here
+		GameObject header = Child(root, "Header");
+		header.SetActive(false);
+		Set(stageSelect, "header", header.AddComponent<Header>());
+		root.SetActive(true);
+	}
+
+	// a page of the map: its stage icons
+	static void BuildStageMap()
+	{
+		StageMapManager stageMap = new GameObject("StageMapManager").AddComponent<StageMapManager>();
+		for (int i = 0; i < StageMapManager.CurrentStageMap.stageMax; i++)
+		{
+			stageMap.stageIconList.Add(Child(stageMap.gameObject, "StageIcon").AddComponent<StageIcon>());
+		}
+	}
+
+	// a closed window
+	static MessageWindow Window(GameObject parent, string name)
+	{
+		MessageWindow messageWindow = Child(parent, name).AddComponent<MessageWindow>();
+		messageWindow.window.SetActive(false);
+		return messageWindow;
+	}
+
+	// a boost item of the ready window, with its price button
+	static StageItem Item(GameObject parent, BuyDiamondButton.ItemType itemType, BuyDiamondButton.ItemType priceType)
+	{
+		StageItem stageItem = Child(parent, itemType.ToString()).AddComponent<StageItem>();
+		stageItem.itemType = itemType;
+		stageItem.buyButton = stageItem.gameObject.AddComponent<BuyDiamondButton>();
+		stageItem.buyButton.itemType = priceType;
+		stageItem.checkSprite.gameObject.SetActive(false);
+		return stageItem;
 	}
 
 	static GameObject Child(GameObject parent, string name)

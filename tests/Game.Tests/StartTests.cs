@@ -5,10 +5,6 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-#if START_TESTS
-// MainManager, SaveData, SceneManager2 and StartManager wait in src/Game.csproj's Compile Remove list for other areas'
-// classes, and host/ with them: these tests build once they are in, the test project references host/ and this #if is gone.
-
 // The start as the host plays it: the Start scene, MainManager's start chain against the server stand-in, and its jobs.
 public class StartTests
 {
@@ -62,12 +58,15 @@ public class StartTests
 
 		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "Title" && SceneManager2.instance.fadeSprite.alpha <= 0f && SaveData.instance.data.user_id > 0 && mainManager.adList != null));
 		Assert.False(SceneManager2.instance.loading.activeSelf);
-		Assert.NotNull(GameObject.Find("TouchToStart"));
 		// the first start restores the save from the server, then uploads it and keeps the server's ids
 		Assert.Contains(GameServer.Received("LoadUserStatusJoin"), f => f["device_id"] == Global.deviceId);
 		Assert.Contains(GameServer.Received("UpdateUserStatus"), f => f["device_id"] == Global.deviceId);
 		Assert.Equal(Global.deviceId, SaveData.instance.data.deviceId);
 		Assert.Contains(GameServer.Received("LoadIncentiveFlgResource"), f => f["device_id"] == Global.deviceId && f["disp_type"] == "3");
+
+		// a touch on the title: the map, with its page of stages
+		GameObject.Find("TouchToStart").SendMessage("OnClick");
+		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "StageSelect000" && GameObject.Find("StageMapManager") != null));
 	}
 
 	[Fact]
@@ -166,4 +165,3 @@ public class StartTests
 		Assert.Equal("スタート", label.text);
 	}
 }
-#endif
