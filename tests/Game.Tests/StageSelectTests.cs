@@ -29,6 +29,7 @@ public class StageSelectTests
 		WorldManager.worldMode = WorldManager.Mode.Normal;
 		WorldManager.SetWorldNumber(-1);
 		StageSelectManager.firstFlag = true;
+		StageData.OldMapEventFlag = false;
 		NoLifeWindow.NoLifeFlag = false;
 		BlockManager.startCreateBlocks.Clear();
 		// StageMap1..3: one world's page of stage icons
