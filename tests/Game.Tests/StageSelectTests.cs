@@ -186,6 +186,21 @@ public class StageSelectTests
 	}
 
 	[Fact]
+	public void SavedStarsComeBackToTheirOwnMode()
+	{
+		saveData.StageSave(0, 1, 3);
+		saveData.StageSave((int)ORMAccess.UserStageStarsType.Difficult, 2, 2);
+		saveData.StageSave((int)ORMAccess.UserStageStarsType.Event1, 1, 1);
+
+		saveData = DataLayerTests.NewSaveData(false);
+
+		Assert.Equal(new[] { 3 }, WorldManager.GetStageStars(WorldManager.Mode.Normal));
+		Assert.Equal(new[] { 0, 2 }, WorldManager.GetStageStars(WorldManager.Mode.Difficult));
+		Assert.Equal(new[] { 1 }, WorldManager.GetStageStars(WorldManager.Mode.Event1));
+		Assert.Equal(6, WorldManager.getStageStarsNumAll());
+	}
+
+	[Fact]
 	public void WithNoLifeLeftTheNoLifeWindowOpensInsteadOfPlay()
 	{
 		saveData.data.chancePoint = 0;
