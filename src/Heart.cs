@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class Heart : MonoBehaviour {
-	// プレイボタンから飛んでいくハート
+	// プレイボタンの上に出るハート
 	public GameObject heartObject;
 	// 無料のときに出す表示
 	public GameObject freeObject;
