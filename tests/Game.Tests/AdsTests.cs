@@ -13,6 +13,8 @@ public class AdsTests
 	public AdsTests()
 	{
 		Engine.Reset();
+		// A scene load that an earlier test left unfinished keeps the game's Resources stopped.
+		Resources.LoadStop = false;
 		ServerTests.StartServer();
 	}
 

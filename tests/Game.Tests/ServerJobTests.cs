@@ -10,7 +10,7 @@ public class ServerJobTests
 	{
 		Engine.Reset();
 		ServerTests.StartServer();
-		SceneManager.LoadScene("Start");
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Start");
 		Engine.Step();
 	}
 
