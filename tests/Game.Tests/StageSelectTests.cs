@@ -1,6 +1,3 @@
-#if STAGESELECT_TESTS
-// StageSelectManager, Header, MainManager and SaveData build only once every area's classes are in (src/Game.csproj's
-// Compile Remove list): these tests build then and this #if is gone.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -219,4 +216,3 @@ public class StageSelectTests
 		Assert.NotEqual("Stage", SceneManager.GetActiveScene().name);
 	}
 }
-#endif
