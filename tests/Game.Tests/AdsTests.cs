@@ -1,6 +1,3 @@
-#if ADS_TESTS
-// MainManager, SaveData and the ads' own classes wait in src/Game.csproj's Compile Remove list for classes of
-// other areas (MainManager needs everyone's): these tests build once they are in and this #if is gone.
 using System.Diagnostics;
 using System.Reflection;
 using Cross.Android;
@@ -224,4 +221,3 @@ public class AdsTests
 		Assert.Equal(480, texture.height);
 	}
 }
-#endif

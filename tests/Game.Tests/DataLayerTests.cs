@@ -30,10 +30,6 @@ public class DataLayerTests
 		return Database<ORMAccess>("user", false);
 	}
 
-#if SAVEDATA
-	// SaveData waits in src/Game.csproj's Compile Remove list for classes of other areas (MainManager's,
-	// DressUp, WorldManager, JsonOperation...): these tests build once it is in and this #if is gone.
-
 	// SaveData wired as the Start scene would, woken with its databases open; newSave starts from an empty user database.
 	public static SaveData NewSaveData(bool newSave)
 	{
@@ -126,21 +122,6 @@ public class DataLayerTests
 		Assert.Equal("tama", saveData.oRMAccess.GetDataStr()[(int)SaveData.tbl_data_str_index.userName].Data);
 	}
 
-#else
-	// until then, the rule SavingOverAnOlderSaveKeepsEveryValue rests on
-	[Fact]
-	public void DataRowsComeBackInIdOrder()
-	{
-		ORMAccess oRMAccess = NewUserDatabase();
-		oRMAccess.InsertDataInt2(12, 7);
-		oRMAccess.InsertDataInt2(2, 1);
-		oRMAccess.InsertDataStr2(4, "b");
-		oRMAccess.InsertDataStr2(1, "a");
-
-		Assert.Equal(new List<int> { 2, 12 }, oRMAccess.GetDataInt().ConvertAll(row => row.Id));
-		Assert.Equal(new List<int> { 1, 4 }, oRMAccess.GetDataStr().ConvertAll(row => row.Id));
-	}
-#endif
 
 	// CatManager shows the total a stroke returns; the stroke belongs to one cat of its kind only.
 	[Fact]

@@ -1,6 +1,3 @@
-#if RANKING_TESTS
-// MainManager, SaveData, Header, CageManager, BuyDiamondWindow, DiamondShop and DataLayerTests.NewSaveData wait
-// for classes of other areas: these tests build once they are in and this #if is gone.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -246,4 +243,3 @@ public class RankingTests : IDisposable
 		Assert.True(ServerTests.Frames(() => !contactButton.activeSelf));
 	}
 }
-#endif

@@ -1,6 +1,3 @@
-#if SHOP_TESTS
-// The shop's jobs build on MainManager, SaveData, Header and CageManager, which wait in src/Game.csproj's
-// Compile Remove list for classes of other areas: these tests build once those are in and this #if is gone.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -418,4 +415,3 @@ public class ShopTests : IDisposable
 		Assert.Equal("02:05", header.timerLabel.text);
 	}
 }
-#endif
