@@ -15,8 +15,9 @@ public static class Item
 		Bed = 1,
 	}
 
+	// state03: 最初の1つ目(送信名の_1)
 	public enum IdentityNo
 	{
-		Four = 4,
+		Four = 0,
 	}
 }
