@@ -66,7 +66,7 @@ public class UnlockManager : MonoBehaviour {
 	/// </summary>
 	public void CheckUnlockItem ()
 	{
-		if (WorldManager.worldMode != WorldManager.WorldMode.Normal) {
+		if (WorldManager.worldMode != WorldManager.Mode.Normal) {
 			return;
 		}
 		int stageNo = WorldManager.GetStageNumber ();
@@ -175,7 +175,7 @@ public class UnlockManager : MonoBehaviour {
 
 	public void CheckUnlockCat ()
 	{
-		if (WorldManager.worldMode != WorldManager.WorldMode.Normal) {
+		if (WorldManager.worldMode != WorldManager.Mode.Normal) {
 			return;
 		}
 		int stageNo = WorldManager.GetStageNumber ();

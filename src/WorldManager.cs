@@ -16,11 +16,6 @@ public static class WorldManager
 		Friday,
 	}
 
-	public static class WorldMode
-	{
-		public const Mode Normal = Mode.Normal;
-	}
-
 	public static Mode worldMode = Mode.Normal;
 	static Mode prevWorldMode = Mode.Normal;
 
