@@ -1,6 +1,3 @@
-#if STAGESELECT_TESTS
-// StageSelectManager, Header, MainManager and SaveData build only once every area's classes are in (src/Game.csproj's
-// Compile Remove list): these tests build then and this #if is gone.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -29,6 +26,7 @@ public class StageSelectTests
 		WorldManager.worldMode = WorldManager.Mode.Normal;
 		WorldManager.SetWorldNumber(-1);
 		StageSelectManager.firstFlag = true;
+		StageData.OldMapEventFlag = false;
 		NoLifeWindow.NoLifeFlag = false;
 		BlockManager.startCreateBlocks.Clear();
 		// StageMap1..3: one world's page of stage icons
@@ -185,6 +183,21 @@ public class StageSelectTests
 	}
 
 	[Fact]
+	public void SavedStarsComeBackToTheirOwnMode()
+	{
+		saveData.StageSave(0, 1, 3);
+		saveData.StageSave((int)ORMAccess.UserStageStarsType.Difficult, 2, 2);
+		saveData.StageSave((int)ORMAccess.UserStageStarsType.Event1, 1, 1);
+
+		saveData = DataLayerTests.NewSaveData(false);
+
+		Assert.Equal(new[] { 3 }, WorldManager.GetStageStars(WorldManager.Mode.Normal));
+		Assert.Equal(new[] { 0, 2 }, WorldManager.GetStageStars(WorldManager.Mode.Difficult));
+		Assert.Equal(new[] { 1 }, WorldManager.GetStageStars(WorldManager.Mode.Event1));
+		Assert.Equal(6, WorldManager.getStageStarsNumAll());
+	}
+
+	[Fact]
 	public void WithNoLifeLeftTheNoLifeWindowOpensInsteadOfPlay()
 	{
 		saveData.data.chancePoint = 0;
@@ -203,4 +216,3 @@ public class StageSelectTests
 		Assert.NotEqual("Stage", SceneManager.GetActiveScene().name);
 	}
 }
-#endif
