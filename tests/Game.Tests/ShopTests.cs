@@ -13,6 +13,8 @@ public class ShopTests : IDisposable
 	public ShopTests()
 	{
 		Engine.Reset();
+		// A store set-up that an earlier test's reset cut off would keep waiting.
+		typeof(JALNEDOR.Purchase.PurchaseManager).GetProperty("IsInitialized").SetValue(null, JALNEDOR.Purchase.PurchaseManager.InitializeStatus.None);
 		ServerTests.StartServer();
 		saveData = DataLayerTests.NewSaveData(true);
 		mainManager = (MainManager)Field(typeof(SaveData), "mainManager").GetValue(saveData);
