@@ -1,4 +1,5 @@
 // Plays Unity's part: starts the server stand-in, loads the Start scene (built here, wired as the scene holds it) and runs the frames.
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Reflection;
@@ -40,6 +41,8 @@ public static class Host
 			Engine.RegisterScene("StageMap" + n, BuildStageMap);
 			Engine.RegisterScene("StageMapDifficult" + n, BuildStageMap);
 		}
+		Engine.RegisterScene("Stage", () => BuildStage());
+		Engine.RegisterScene("Ranking", () => BuildRanking());
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Start");
 	}
 
@@ -143,6 +146,77 @@ public static class Host
 		{
 			stageMap.stageIconList.Add(Child(stageMap.gameObject, "StageIcon").AddComponent<StageIcon>());
 		}
+	}
+
+	/// <summary>Stage: the board (BlockManager with its block prefab, effects and camera) of the stage WorldManager holds, its StageModeManager, time gauge and the level meter.</summary>
+	public static BlockManager BuildStage()
+	{
+		new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
+		GameObject root = new GameObject("BlockManager");
+		root.SetActive(false);
+		BlockManager board = root.AddComponent<BlockManager>();
+		board.blockScale = Child(root, "BlockScale");
+		board.blockOffsetX = board.blockOffsetY = 60f;
+
+		Block block = Child(board.blockScale, "Block").AddComponent<Block>();
+		block.blockManager = board;
+		block.background = Child(block.gameObject, "BlockBackground");
+		Child(block.background, "Background").AddComponent<UISprite>();
+		block.particle = Particle(block.gameObject);
+		block.bonusParticle = Particle(block.gameObject);
+		block.bigParticle = Particle(block.gameObject);
+		block.plateExplosion = Particle(block.gameObject);
+		board.blockBase = block;
+		board.eyeCamera = Child(root, "EyeCamera").AddComponent<Camera>();
+		board.eyeCamera.orthographic = true;
+		board.eyeCamera.orthographicSize = 400f;
+		board.eyeCamera.transform.position = new Vector3(0f, 0f, -100f);
+
+		board.stageModeManager = root.AddComponent<StageModeManager>();
+		board.timeGauge = Child(root, "TimeGauge").AddComponent<TimeGauge>();
+		board.timeGauge.stageModeManager = board.stageModeManager;
+		Child(root, "LevelMeter").AddComponent<LevelMeter>();
+		board.missionWindowWindow = Child(root, "MissionWindow");
+		board.missionWindowWindow.SetActive(false);
+		board.bossGaugeOriginal = Child(root, "BossGauge").AddComponent<BossGauge>();
+		board.particleMaterials = new List<Material>();
+		for (int n = 0; n < 6; n++)
+		{
+			board.particleMaterials.Add(new Material());
+		}
+		board.releaseEffect = Child(root, "ReleaseEffect").AddComponent<ReleaseEffect>();
+		board.typeChangeEffect = Child(root, "TypeChangeEffect").AddComponent<TypeChangeEffect>();
+		board.damageEffect = Child(root, "DamageEffect").AddComponent<DamageEffect>();
+		board.timeBombBlockEffect = Child(root, "TimeBombBlockEffect").AddComponent<TimeBombBlockEffect>();
+		board.lineXReleaseEffect = Child(root, "LineXReleaseEffect").AddComponent<LineReleaseEffect>();
+		board.lineYReleaseEffect = Child(root, "LineYReleaseEffect").AddComponent<LineReleaseEffect>();
+		board.nineReleaseEffect = Child(root, "NineReleaseEffect").AddComponent<NineReleaseEffect>();
+		board.rainbowBlockEffect = Child(root, "RainbowBlockEffect").AddComponent<RainbowBlockEffect>();
+		Child(root, "EnemyExplosion").AddComponent<EnemyExplosion>();
+		Set(board, "lockDoorBase", Child(root, "LockDoor").AddComponent<LockDoor>());
+		root.SetActive(true);
+		return board;
+	}
+
+	/// <summary>Ranking: RankingManager with its loading window and the row its list is copied from.</summary>
+	public static RankingManager BuildRanking()
+	{
+		new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
+		GameObject root = new GameObject("RankingManager");
+		root.SetActive(false);
+		RankingManager ranking = root.AddComponent<RankingManager>();
+		ranking.messageWindowPanel = Window(root, "MessageWindowPanel");
+		ranking.indexOriginal = Child(root, "Index").AddComponent<RankingIndex>();
+		root.SetActive(true);
+		return ranking;
+	}
+
+	// a particle system with its renderer, as Unity gives it
+	static ParticleSystem Particle(GameObject parent)
+	{
+		GameObject particle = Child(parent, "Particle");
+		particle.AddComponent<Renderer>();
+		return particle.AddComponent<ParticleSystem>();
 	}
 
 	// a closed window

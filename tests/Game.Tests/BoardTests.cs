@@ -3,8 +3,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The Stage scene's board: BlockManager with its block prefab (a GameObject with Block), effects and the
-// stage record of an endless event (StageData.endlessEventStageData, a 9x9 board).
+// The Stage scene's board as the host builds it (Host.BuildStage), on the stage record of an endless event
+// (StageData.endlessEventStageData, a 9x9 board).
 public class BoardTests : System.IDisposable
 {
 	class Probe : MonoBehaviour
@@ -33,15 +33,6 @@ public class BoardTests : System.IDisposable
 		return new GameObject(name).AddComponent<T>();
 	}
 
-	// a particle system with its renderer, as Unity gives it
-	static ParticleSystem Particle(GameObject parent)
-	{
-		var go = new GameObject("Particle");
-		go.transform.parent = parent.transform;
-		go.AddComponent<Renderer>();
-		return go.AddComponent<ParticleSystem>();
-	}
-
 	// MainManager (its sounds) without its start chain, and SaveData with the player's data
 	static void Managers()
 	{
@@ -63,52 +54,8 @@ public class BoardTests : System.IDisposable
 		StageData.SetEventStageData(5, 60, 9, 9);
 		StageData.endlessEventStageData[16] = layout;
 
-		var root = new GameObject("BoardRoot");
-		root.SetActive(false);
-		board = root.AddComponent<BlockManager>();
-		board.blockScale = new GameObject("BlockScale");
-		board.blockScale.transform.parent = root.transform;
-		board.blockOffsetX = board.blockOffsetY = 60f;
-
-		var prefab = new GameObject("Block");
-		prefab.transform.parent = board.blockScale.transform;
-		Block block = prefab.AddComponent<Block>();
-		block.blockManager = board;
-		block.background = new GameObject("BlockBackground");
-		block.background.transform.parent = prefab.transform;
-		new GameObject("Background").AddComponent<UISprite>().transform.parent = block.background.transform;
-		block.particle = Particle(prefab);
-		block.bonusParticle = Particle(prefab);
-		block.bigParticle = Particle(prefab);
-		block.plateExplosion = Particle(prefab);
-		board.blockBase = block;
-		board.eyeCamera = Make<Camera>("EyeCamera");
-		board.eyeCamera.orthographic = true;
-		board.eyeCamera.orthographicSize = 400f;
-		board.eyeCamera.transform.position = new Vector3(0f, 0f, -100f);
-
-		board.stageModeManager = root.AddComponent<StageModeManager>();
-		board.missionWindowWindow = new GameObject("MissionWindow");
-		board.missionWindowWindow.SetActive(false);
-		board.bossGaugeOriginal = Make<BossGauge>("BossGauge");
-		board.particleMaterials = new List<Material>();
-		for (int n = 0; n < 6; n++)
-		{
-			board.particleMaterials.Add(new Material());
-		}
-		board.releaseEffect = Make<ReleaseEffect>("ReleaseEffect");
-		board.typeChangeEffect = Make<TypeChangeEffect>("TypeChangeEffect");
-		board.damageEffect = Make<DamageEffect>("DamageEffect");
-		board.timeBombBlockEffect = Make<TimeBombBlockEffect>("TimeBombBlockEffect");
-		board.lineXReleaseEffect = Make<LineReleaseEffect>("LineXReleaseEffect");
-		board.lineYReleaseEffect = Make<LineReleaseEffect>("LineYReleaseEffect");
-		board.nineReleaseEffect = Make<NineReleaseEffect>("NineReleaseEffect");
-		board.rainbowBlockEffect = Make<RainbowBlockEffect>("RainbowBlockEffect");
-		Make<EnemyExplosion>("EnemyExplosion");
-		Wire(board, "lockDoorBase", Make<LockDoor>("LockDoor"));
+		board = Host.BuildStage();
 		board.blockReleaseFuncs.Add(() => scores.Add(board.releaseScore));
-
-		root.SetActive(true);
 		Settle();
 		return board;
 	}

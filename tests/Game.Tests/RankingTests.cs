@@ -69,7 +69,7 @@ public class RankingTests : IDisposable
 		typeof(RankingManager).GetField("NormalStarSave", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		typeof(RankingManager).GetField("successTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, DateTime.MinValue);
 		int uploads = GameServer.Received("UpdateUserScore2").Count;
-		RankingManager ranking = Open<RankingManager>();
+		RankingManager ranking = Host.BuildRanking();
 		Assert.True(ServerTests.Frames(() => GameServer.Received("UpdateUserScore2").Count > uploads));
 		return ranking;
 	}
@@ -136,7 +136,7 @@ public class RankingTests : IDisposable
 		Send(URL.UpdateUserStatus, "device_id", Global.deviceId, "user_state09", "4");
 		WorldManager.worldMode = WorldManager.Mode.Event1;
 		RankingManager.badgeRankList = null;
-		RankingManager ranking = Open<RankingManager>();
+		RankingManager ranking = Host.BuildRanking();
 		Engine.Step();
 		ranking.SendMessage("SetBadgeRanking");
 		Assert.True(ServerTests.Frames(() => !ranking.messageWindow.activeSelf));

@@ -73,6 +73,12 @@ public class StartTests : IDisposable
 		// a touch on the title: the map, with its page of stages
 		GameObject.Find("TouchToStart").SendMessage("OnClick");
 		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "StageSelect000" && GameObject.Find("StageMapManager") != null));
+
+		// stage 1 from its icon, played: the stage's board
+		Engine.Step();
+		GameObject.Find("StageMapManager").GetComponent<StageMapManager>().stageIconList.First(icon => icon.stageIndex == 1).SendMessage("OnClick");
+		GameObject.Find("StageSelectManager").SendMessage("Play");
+		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "Stage" && GameObject.Find("BlockManager")?.GetComponent<BlockManager>().blocks != null));
 	}
 
 	[Fact]
