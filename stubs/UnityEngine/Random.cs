@@ -3,7 +3,9 @@ namespace UnityEngine
 {
 	public static partial class Random
 	{
-		static readonly System.Random random = new System.Random();
+		static System.Random random = new System.Random();
+
+		public static void InitState(int seed) { random = new System.Random(seed); }
 
 		public static float value { get { return (float)(random.Next(0x1000001) / (double)0x1000000); } }
 

@@ -49,6 +49,8 @@ public class BoardTests : System.IDisposable
 	// Builds the board from a 17-field record with 5 colours and the given layout (one char a cell), and lets it settle.
 	BlockManager Build(string layout)
 	{
+		// the same board every run: a random drop could line up five and clear what a test looks at
+		UnityEngine.Random.InitState(1);
 		Managers();
 		StageData.EndlessEventFlag = true;
 		StageData.SetEventStageData(5, 60, 9, 9);
