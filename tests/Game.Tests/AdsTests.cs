@@ -1,6 +1,3 @@
-#if ADS_TESTS
-// MainManager, SaveData and the ads' own classes wait in src/Game.csproj's Compile Remove list for classes of
-// other areas (MainManager needs everyone's): these tests build once they are in and this #if is gone.
 using System.Diagnostics;
 using System.Reflection;
 using Cross.Android;
@@ -13,6 +10,8 @@ public class AdsTests
 	public AdsTests()
 	{
 		Engine.Reset();
+		// A scene load that an earlier test left unfinished keeps the game's Resources stopped.
+		Resources.LoadStop = false;
 		ServerTests.StartServer();
 	}
 
@@ -222,4 +221,3 @@ public class AdsTests
 		Assert.Equal(480, texture.height);
 	}
 }
-#endif

@@ -1,6 +1,3 @@
-#if RANKING_TESTS
-// MainManager, SaveData, Header, CageManager, BuyDiamondWindow, DiamondShop and DataLayerTests.NewSaveData wait
-// for classes of other areas: these tests build once they are in and this #if is gone.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +10,7 @@ using Xunit;
 public class RankingTests : IDisposable
 {
 	SaveData saveData;
+	string country = Global.country;
 
 	public RankingTests()
 	{
@@ -22,14 +20,16 @@ public class RankingTests : IDisposable
 		MainManager mainManager = Field<MainManager>(saveData, "mainManager");
 		mainManager.enabled = false;
 		mainManager.gameObject.SetActive(true);
+		PlayerPrefs.SetInt(MainManager.settingLanguageKey, MainManager.languageJapanese);
 		Global.deviceId = "ranking-tests";
 		WorldManager.worldMode = WorldManager.Mode.Normal;
 	}
 
-	// what a test changed in the server's data file is read again; the play mode is left as found
+	// what a test changed in the server's data file is read again; the play mode and the country are left as found
 	public void Dispose()
 	{
 		StageModeManager.AccumulationEventFlag = false;
+		Global.country = country;
 		GameServer.Stop();
 		ServerTests.StartServer();
 	}
@@ -65,10 +65,11 @@ public class RankingTests : IDisposable
 
 	static RankingManager OpenRanking()
 	{
-		// the stars go up once a run: this is a new run
+		// the stars go up once a run: this is a new run, and the lists an earlier test saw are old
 		typeof(RankingManager).GetField("NormalStarSave", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		typeof(RankingManager).GetField("successTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, DateTime.MinValue);
 		int uploads = GameServer.Received("UpdateUserScore2").Count;
-		RankingManager ranking = Open<RankingManager>();
+		RankingManager ranking = Host.BuildRanking();
 		Assert.True(ServerTests.Frames(() => GameServer.Received("UpdateUserScore2").Count > uploads));
 		return ranking;
 	}
@@ -94,6 +95,24 @@ public class RankingTests : IDisposable
 	}
 
 	[Fact]
+	public void TheNationalTabListsThePlayersOfTheCountryAfterTheStarRanking()
+	{
+		Global.country = "NZ";
+		Send(URL.UpdateUserStatus, "device_id", "ranking-kuro", "user_name", "Kuro", "country_code", "NZ", "user_state04", "600");
+		Send(URL.UpdateUserStatus, "device_id", "ranking-shiro", "user_name", "Shiro", "country_code", "FI", "user_state04", "700");
+		RankingManager ranking = OpenRanking();
+		ranking.SendMessage("SetRanking");
+		Assert.True(ServerTests.Frames(() => ranking.messageWindowPanel.openFlag));
+
+		ranking.SendMessage("SwitchTab", "World");
+		Assert.True(ServerTests.Frames(() => !ranking.messageWindow.activeSelf));
+
+		List<RankingIndex> rows = Field<List<RankingIndex>>(ranking, "indexList");
+		Assert.Equal(new[] { "Kuro" }, rows.Select(row => row.playerName.text));
+		Assert.Equal("600", rows[0].point.text);
+	}
+
+	[Fact]
 	public void TheBadgeRankingKeepsTheHigherBadgeCount()
 	{
 		saveData.data.badgeNum = 2;
@@ -109,6 +128,21 @@ public class RankingTests : IDisposable
 			Assert.Equal(serverBadges, ranking.selfScoreLabel.text);
 			Assert.Equal(5, saveData.data.badgeNum);
 		}
+	}
+
+	[Fact]
+	public void TheBadgeRankingShowsInTheEventWorldToo()
+	{
+		Send(URL.UpdateUserStatus, "device_id", Global.deviceId, "user_state09", "4");
+		WorldManager.worldMode = WorldManager.Mode.Event1;
+		RankingManager.badgeRankList = null;
+		RankingManager ranking = Host.BuildRanking();
+		Engine.Step();
+		ranking.SendMessage("SetBadgeRanking");
+		Assert.True(ServerTests.Frames(() => !ranking.messageWindow.activeSelf));
+
+		Assert.Equal("4", ranking.selfScoreLabel.text);
+		Assert.Equal(4, saveData.data.badgeNum);
 	}
 
 	[Fact]
@@ -209,4 +243,3 @@ public class RankingTests : IDisposable
 		Assert.True(ServerTests.Frames(() => !contactButton.activeSelf));
 	}
 }
-#endif

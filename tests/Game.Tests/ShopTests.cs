@@ -1,6 +1,3 @@
-#if SHOP_TESTS
-// The shop's jobs build on MainManager, SaveData, Header and CageManager, which wait in src/Game.csproj's
-// Compile Remove list for classes of other areas: these tests build once those are in and this #if is gone.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +13,8 @@ public class ShopTests : IDisposable
 	public ShopTests()
 	{
 		Engine.Reset();
+		// A store set-up that an earlier test's reset cut off would keep waiting.
+		typeof(JALNEDOR.Purchase.PurchaseManager).GetProperty("IsInitialized").SetValue(null, JALNEDOR.Purchase.PurchaseManager.InitializeStatus.None);
 		ServerTests.StartServer();
 		saveData = DataLayerTests.NewSaveData(true);
 		mainManager = (MainManager)Field(typeof(SaveData), "mainManager").GetValue(saveData);
@@ -418,4 +417,3 @@ public class ShopTests : IDisposable
 		Assert.Equal("02:05", header.timerLabel.text);
 	}
 }
-#endif

@@ -26,6 +26,7 @@ public class StageSelectTests
 		WorldManager.worldMode = WorldManager.Mode.Normal;
 		WorldManager.SetWorldNumber(-1);
 		StageSelectManager.firstFlag = true;
+		StageData.OldMapEventFlag = false;
 		NoLifeWindow.NoLifeFlag = false;
 		BlockManager.startCreateBlocks.Clear();
 		// StageMap1..3: one world's page of stage icons
@@ -47,9 +48,12 @@ public class StageSelectTests
 		return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
 	}
 
+	// a closed window, as the scene holds it
 	static MessageWindow Window(string name)
 	{
-		return new GameObject(name).AddComponent<MessageWindow>();
+		MessageWindow messageWindow = new GameObject(name).AddComponent<MessageWindow>();
+		messageWindow.window.SetActive(false);
+		return messageWindow;
 	}
 
 	static StageItem Item(BuyDiamondButton.ItemType itemType, BuyDiamondButton.ItemType priceType)
@@ -58,6 +62,7 @@ public class StageSelectTests
 		stageItem.itemType = itemType;
 		stageItem.buyButton = stageItem.gameObject.AddComponent<BuyDiamondButton>();
 		stageItem.buyButton.itemType = priceType;
+		stageItem.checkSprite.gameObject.SetActive(false);
 		return stageItem;
 	}
 
@@ -175,6 +180,21 @@ public class StageSelectTests
 		Assert.Equal(60, saveData.data.playLockStage);
 		Assert.True(Engine.RunUntil(() => !stageSelect.playLock.activeSelf, 3f));
 		Assert.True(stageSelect.playButtonCollider.enabled);
+	}
+
+	[Fact]
+	public void SavedStarsComeBackToTheirOwnMode()
+	{
+		saveData.StageSave(0, 1, 3);
+		saveData.StageSave((int)ORMAccess.UserStageStarsType.Difficult, 2, 2);
+		saveData.StageSave((int)ORMAccess.UserStageStarsType.Event1, 1, 1);
+
+		saveData = DataLayerTests.NewSaveData(false);
+
+		Assert.Equal(new[] { 3 }, WorldManager.GetStageStars(WorldManager.Mode.Normal));
+		Assert.Equal(new[] { 0, 2 }, WorldManager.GetStageStars(WorldManager.Mode.Difficult));
+		Assert.Equal(new[] { 1 }, WorldManager.GetStageStars(WorldManager.Mode.Event1));
+		Assert.Equal(6, WorldManager.getStageStarsNumAll());
 	}
 
 	[Fact]
