@@ -1,8 +1,3 @@
-#if CAGE_TESTS
-// The cat room's jobs build on CageManager, CatManager, SaveData, MainManager and the room's windows, which wait
-// in src/Game.csproj's Compile Remove list (as DataLayerTests.NewSaveData waits behind SAVEDATA): these tests
-// build once those are in and this #if is gone.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -438,4 +433,3 @@ public class CageTests
 		Assert.Equal(12, saveData.data.diamondPoint);
 	}
 }
-#endif
