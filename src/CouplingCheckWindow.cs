@@ -16,7 +16,6 @@ public class CouplingCheckWindow : MonoBehaviour
 	public GameObject startButton;
 	public GameObject finishButton;
 	public GameObject shorteningButton;
-	public GameObject closeButton;
 
 	// trueならミックスの確認、falseなら待ち
 	private bool checkFlag;
@@ -29,7 +28,6 @@ public class CouplingCheckWindow : MonoBehaviour
 		SetIcon(catLeftIcon, catNo1, identityNo1, scale1);
 		SetIcon(catRightIcon, catNo2, identityNo2, scale2);
 		babyObject.SetActive(false);
-		closeButton.SetActive(true);
 		UpdateStatus();
 		window.Open();
 	}

@@ -260,6 +260,38 @@ public class CageTests
 	}
 
 	[Fact]
+	public void AVisitedRoomShowsItsCatsAndFurnitureAndItsStrokesCountForTheFriend()
+	{
+		VisitManager.VisitMode = true;
+		VisitManager.userOuchiInfo = new VisitManager.UserOuchiInfo
+		{
+			cats = new[] { new VisitManager.Cat { id = 4, s = 50 } },
+			items = new[] { new VisitManager.Item { category = (int)ORMAccess.CategoryType.Bed, id = 3, x = 50, y = -100 } },
+		};
+		VisitManager.friendStrokeValue[(int)VisitManager.StrokeType.Stroke] = 0;
+		try
+		{
+			CageManager cage = NewCage();
+			CatManager cat = ActiveCats(cage).Single();
+			cat.ChangeMotion(CatManager.MotionType.None);
+
+			cat.SendMessage("TouchEventDown");
+
+			Assert.Equal(new[] { 4f, 0.5f }, new[] { cat.catNo, cat.scale });
+			Assert.Equal("bed_3", cage.bed.itemSprite.spriteName);
+			Assert.Equal(new Vector3(50f, -100f, 0f), cage.bed.transform.localPosition);
+			Assert.False(cage.bowl.gameObject.activeSelf);
+			Assert.Equal(1, VisitManager.friendStrokeValue[(int)VisitManager.StrokeType.Stroke]);
+			Assert.Equal(0, CatManager.StrokeNum);
+		}
+		finally
+		{
+			VisitManager.VisitMode = false;
+			VisitManager.userOuchiInfo = null;
+		}
+	}
+
+	[Fact]
 	public void AFurnitureDragSavesItsNewPosition()
 	{
 		CageManager cage = NewCage();
