@@ -43,138 +43,10 @@ public class CageTests
 		return gameObject.AddComponent<T>();
 	}
 
-	// A window as the scene holds it: closed.
-	static MessageWindow Window(string name, GameObject parent)
+	// The Cage scene as the host builds it, after its first frame.
+	static CageManager NewCage()
 	{
-		MessageWindow window = Part<MessageWindow>(name, parent);
-		window.window = new GameObject(name + "Panel");
-		window.window.transform.parent = window.transform;
-		window.window.SetActive(false);
-		window.textMesh = Part<UILabel>("Text", window.window);
-		return window;
-	}
-
-	// A cat with its own sprite, heart, panel and collider (so that a clone gets its own).
-	static CatManager Cat(CageManager cage, GameObject parent, string name, bool iconFlag)
-	{
-		CatManager cat = Part<CatManager>(name, parent);
-		cat.cageManager = cage;
-		cat.iconFlag = iconFlag;
-		cat.catSprite = Part<UISprite>("Sprite", cat.gameObject);
-		cat.heartSprite = Part<UISprite>("Heart", cat.gameObject);
-		cat.panel = cat.gameObject.AddComponent<UIPanel>();
-		cat.boxCollider = cat.gameObject.AddComponent<BoxCollider>();
-		cat.boxCollider.size = new Vector3(100f, 100f, 0f);
-		cat.camera = cage.catCamera;
-		return cat;
-	}
-
-	static T Furniture<T>(CageManager cage, ORMAccess.CategoryType itemType, Vector3 position, bool movable) where T : FurnitureManager
-	{
-		T item = Part<T>(itemType.ToString(), cage.gameObject);
-		item.transform.localPosition = position;
-		item.itemType = itemType;
-		item.itemSprite = Part<UISprite>("Sprite", item.gameObject);
-		item.boxCollider = item.gameObject.AddComponent<BoxCollider>();
-		item.boxCollider.size = new Vector3(80f, 80f, 0f);
-		if (movable)
-		{
-			item.stationaryMove = item.gameObject.AddComponent<StationaryMove>();
-			item.stationaryMove.furnitureManager = item;
-			item.stationaryMove.boxCollider = item.boxCollider;
-			item.stationaryMove.camera = cage.catCamera;
-		}
-		return item;
-	}
-
-	// The Cage scene: its camera (screen centre at the room's origin, one pixel a unit), the cat template, the
-	// furniture, the windows, the cat picker with its mixing window and the profile window, woken together.
-	CageManager NewCage()
-	{
-		GameObject root = new GameObject("CageManager");
-		root.SetActive(false);
-		CageManager cage = root.AddComponent<CageManager>();
-		cage.catCamera = Part<Camera>("CatCamera", root);
-		cage.catCamera.orthographic = true;
-		cage.catCamera.orthographicSize = Screen.height / 2f;
-		cage.catBase = Cat(cage, new GameObject("Cats"), "CatBase", false);
-
-		cage.bowl = Furniture<BowlManager>(cage, ORMAccess.CategoryType.Bowl, new Vector3(150f, -200f, 0f), true);
-		cage.bowl.cageManager = cage;
-		cage.bowl.bowlObject = cage.bowl.gameObject;
-		cage.bowl.foodSprite = Part<UISprite>("Food", cage.bowl.gameObject);
-		cage.bed = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Bed, new Vector3(-150f, -200f, 0f), true);
-		cage.board = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Board, new Vector3(150f, 150f, 0f), true);
-		cage.mat = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Mat, Vector3.zero, true);
-		cage.ball = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Ball, Vector3.zero, true);
-		cage.stand = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Stand, Vector3.zero, true);
-		cage.sofa = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Sofa, Vector3.zero, true);
-		cage.slide = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Slide, Vector3.zero, true);
-		cage.dangleToy = Furniture<DangleToyManager>(cage, ORMAccess.CategoryType.Dangle, Vector3.zero, true);
-		cage.dangleToy.dangleToyObject = cage.dangleToy.gameObject;
-		cage.dangleToy.rotCenterObject = new GameObject("RotCenter");
-		cage.dangleToy.rotCenterObject.transform.parent = cage.dangleToy.transform;
-		cage.dangleToy.toySprite = Part<UISprite>("Toy", cage.dangleToy.rotCenterObject);
-		cage.floor = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Floor, Vector3.zero, false);
-		cage.curtain = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Curtain, Vector3.zero, false);
-		cage.wall = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Wall, Vector3.zero, false);
-		cage.window = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Window, Vector3.zero, false);
-
-		cage.emptyCollision = Part<EmptyCollision>("EmptyCollision", root);
-		cage.emptyCollision.cageManager = cage;
-		cage.catOverWindow = Window("CatOverWindow", root);
-		cage.menuWindow = Window("MenuWindow", root);
-		cage.userTiredWindow = Window("UserTiredWindow", root);
-		cage.userTiredMaxWindow = Window("UserTiredMaxWindow", root);
-		cage.unlockManager = Part<UnlockManager>("UnlockManager", root);
-		cage.unlockManager.unlockWindow = Window("UnlockWindow", root);
-		cage.catHelpManager = Part<HelpManager>("CatHelpManager", root);
-		cage.catHelpManager.enabled = false;
-
-		CatSelectWindow select = Part<CatSelectWindow>("CatSelectWindow", root);
-		cage.catSelectWindow = select;
-		select.cageManager = cage;
-		select.header = Part<Header>("Header", root);
-		select.header.gameObject.SetActive(false);
-		select.catSelectWindow = Window("CatSelect", root);
-		select.diamondButton = Part<BuyDiamondButton>("DiamondButton", root);
-		select.catLeftIcon = Cat(cage, root, "CatLeft", true);
-		select.catRightIcon = Cat(cage, root, "CatRight", true);
-		CatIcon icon = Part<CatIcon>("CatIcon", select.gameObject);
-		icon.cageManager = cage;
-		icon.catManager = Cat(cage, icon.gameObject, "IconCat", true);
-		icon.dragContents = Part<UIDragScrollView>("Drag", icon.gameObject);
-		icon.iconSprite = Part<UISprite>("Icon", icon.gameObject);
-		// the badges are off until the picker shows them
-		foreach (string badge in new[] { "checkSprite", "heartSprite", "lockSprite", "babySprite", "loveSprite" })
-		{
-			UISprite sprite = Part<UISprite>(badge, icon.gameObject);
-			sprite.gameObject.SetActive(false);
-			typeof(CatIcon).GetField(badge).SetValue(icon, sprite);
-		}
-		icon.nameLabel = Part<UILabel>("Name", icon.gameObject);
-		select.catIconBase = icon;
-		CouplingCheckWindow coupling = Part<CouplingCheckWindow>("CouplingCheckWindow", root);
-		coupling.window = Window("CouplingWindow", root);
-		coupling.catLeftIcon = Cat(cage, root, "CouplingLeft", true);
-		coupling.catRightIcon = Cat(cage, root, "CouplingRight", true);
-		coupling.babyIcon = Cat(cage, root, "Baby", true);
-		select.couplingCheckWindow = coupling;
-
-		CatStatusWindow status = Part<CatStatusWindow>("CatStatusWindow", root);
-		cage.catStatusWindow = status;
-		status.cageManager = cage;
-		status.catStatusWindow = Window("StatusWindow", root);
-		status.checkWindow = Window("CheckWindow", root);
-		status.goodByeWindow = Window("GoodByeWindow", root);
-		status.iconSprite = Cat(cage, root, "StatusCat", true);
-		status.babySprite = Cat(cage, root, "GoodByeCat", true);
-		status.catNameInputWindow = Part<NameInputWindow>("CatNameInputWindow", root);
-		status.catNameInputWindow.catNameFlag = true;
-		status.catNameInputWindow.window = Window("NameWindow", root);
-		cage.nameInputWindow = status.catNameInputWindow;
-
-		root.SetActive(true);
+		CageManager cage = Host.BuildCage();
 		Engine.Step();
 		return cage;
 	}
@@ -450,7 +322,8 @@ public class CageTests
 		NewCage();
 		GameObject levelUpObject = new GameObject("LevelUpManager");
 		LevelUpManager levelUp = levelUpObject.AddComponent<LevelUpManager>();
-		levelUp.levelUpWindow = Window("LevelUpWindow", levelUpObject);
+		levelUp.levelUpWindow = Part<MessageWindow>("LevelUpWindow", levelUpObject);
+		levelUp.levelUpWindow.window.SetActive(false);
 
 		levelUp.LevelUp();
 		levelUp.Open();
