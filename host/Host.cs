@@ -35,7 +35,7 @@ public static class Host
 	{
 		Engine.RegisterScene("Start", BuildStart);
 		Engine.RegisterScene("Title", BuildTitle);
-		Engine.RegisterScene("StageSelect000", BuildStageSelect);
+		Engine.RegisterScene("StageSelect000", () => BuildStageSelect());
 		for (int n = 1; n <= 3; n++)
 		{
 			Engine.RegisterScene("StageMap" + n, BuildStageMap);
@@ -109,7 +109,7 @@ public static class Host
 	}
 
 	// StageSelect000: the map (its pages load as StageMap scenes), the ready window with its items
-	static void BuildStageSelect()
+	public static StageSelectManager BuildStageSelect()
 	{
 		new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
 		new GameObject("AndroidBackButton").AddComponent<AndroidBackButtonCustom>();
@@ -136,7 +136,14 @@ public static class Host
 		GameObject header = Child(root, "Header");
 		header.SetActive(false);
 		Set(stageSelect, "header", header.AddComponent<Header>());
+		List<UISprite> readyStars = new List<UISprite>();
+		for (int i = 0; i < 3; i++)
+		{
+			readyStars.Add(Child(root, "ReadyStar").AddComponent<UISprite>());
+		}
+		Set(stageSelect, "readyStars", readyStars);
 		root.SetActive(true);
+		return stageSelect;
 	}
 
 	// a page of the map: its stage icons
@@ -370,7 +377,7 @@ public static class Host
 	}
 
 	// a database as the scene holds it: its ORM component beside the SingleDatabaseSQLiteManager of the file
-	static T Database<T>(GameObject root, string name, bool overwriteIfExists) where T : Component
+	public static T Database<T>(GameObject root, string name, bool overwriteIfExists) where T : Component
 	{
 		GameObject gameObject = Child(root, typeof(T).Name);
 		SingleDatabaseSQLiteManager manager = gameObject.AddComponent<SingleDatabaseSQLiteManager>();
@@ -392,7 +399,7 @@ public static class Host
 	}
 
 	// a private [SerializeField] reference, as the scene file sets it
-	static void Set(object target, string field, object value)
+	public static void Set(object target, string field, object value)
 	{
 		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 	}

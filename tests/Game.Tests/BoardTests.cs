@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -23,11 +22,6 @@ public class BoardTests : System.IDisposable
 		Input.SetMouseButton(0, false);
 	}
 
-	static void Wire(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-	}
-
 	static T Make<T>(string name) where T : Component
 	{
 		return new GameObject(name).AddComponent<T>();
@@ -41,7 +35,7 @@ public class BoardTests : System.IDisposable
 		root.SetActive(false);
 		MainManager main = root.AddComponent<MainManager>();
 		main.catFlag = false;
-		Wire(root.AddComponent<SaveData>(), "mainManager", main);
+		Host.Set(root.AddComponent<SaveData>(), "mainManager", main);
 		root.SetActive(true);
 		main.enabled = false;
 	}

@@ -12,28 +12,17 @@ public class DataLayerTests
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests");
 	}
 
-	// The data layer as the Start scene holds it: each ORM component beside the SingleDatabaseSQLiteManager
-	// of its database (the user's kept, the master's made again on every open).
-	public static T Database<T>(string name, bool overwriteIfExists) where T : Component
-	{
-		GameObject gameObject = new GameObject(typeof(T).Name);
-		SingleDatabaseSQLiteManager manager = gameObject.AddComponent<SingleDatabaseSQLiteManager>();
-		manager.databaseFile = new Object { name = name };
-		manager.overwriteIfExists = overwriteIfExists;
-		return gameObject.AddComponent<T>();
-	}
-
 	public static ORMAccess NewUserDatabase()
 	{
 		Engine.Reset();
 		File.Delete(Path.Combine(Application.persistentDataPath, "user.db"));
-		return Database<ORMAccess>("user", false);
+		return Host.Database<ORMAccess>(new GameObject("Databases"), "user", false);
 	}
 
 	// SaveData wired as the Start scene would, woken with its databases open; newSave starts from an empty user database.
 	public static SaveData NewSaveData(bool newSave)
 	{
-		ORMAccess oRMAccess = newSave ? NewUserDatabase() : Database<ORMAccess>("user", false);
+		ORMAccess oRMAccess = newSave ? NewUserDatabase() : Host.Database<ORMAccess>(new GameObject("Databases"), "user", false);
 		GameObject mainObject = new GameObject("MainManager");
 		mainObject.SetActive(false);
 		GameObject saveObject = new GameObject("SaveData");
@@ -41,7 +30,7 @@ public class DataLayerTests
 		SaveData saveData = saveObject.AddComponent<SaveData>();
 		typeof(SaveData).GetField("mainManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(saveData, mainObject.AddComponent<MainManager>());
 		saveData.oRMAccess = oRMAccess;
-		saveData.oRMAccessMst = Database<ORMAccessMst>("master", true);
+		saveData.oRMAccessMst = Host.Database<ORMAccessMst>(new GameObject("Databases"), "master", true);
 		typeof(SaveData).GetField("initFlag", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		SaveData.instance = null;
 		saveObject.SetActive(true);

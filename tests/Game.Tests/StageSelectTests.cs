@@ -48,57 +48,12 @@ public class StageSelectTests
 		return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
 	}
 
-	// a closed window, as the scene holds it
-	static MessageWindow Window(string name)
-	{
-		MessageWindow messageWindow = new GameObject(name).AddComponent<MessageWindow>();
-		messageWindow.window.SetActive(false);
-		return messageWindow;
-	}
-
-	static StageItem Item(BuyDiamondButton.ItemType itemType, BuyDiamondButton.ItemType priceType)
-	{
-		StageItem stageItem = new GameObject(itemType.ToString()).AddComponent<StageItem>();
-		stageItem.itemType = itemType;
-		stageItem.buyButton = stageItem.gameObject.AddComponent<BuyDiamondButton>();
-		stageItem.buyButton.itemType = priceType;
-		stageItem.checkSprite.gameObject.SetActive(false);
-		return stageItem;
-	}
-
 	// The StageSelect000 scene as it holds StageSelectManager, for a player with these cleared stages.
 	void OpenStageSelect(params int[] stageStars)
 	{
 		saveData.data.stageStars = new List<int>(stageStars);
-		GameObject root = new GameObject("StageSelectManager");
-		root.SetActive(false);
-		stageSelect = root.AddComponent<StageSelectManager>();
-		stageSelect.readyWindow = Window("ReadyWindow");
-		stageSelect.playLockWindow = Window("PlayLockWindow");
-		stageSelect.playLockTextWindow = Window("PlayLockTextWindow");
-		stageSelect.noLifeWindow = new GameObject("NoLifeWindow").AddComponent<NoLifeWindow>();
-		stageSelect.noLifeWindow.noLifeWindow = new GameObject("NoLife");
-		stageSelect.noLifeWindow.noLifeWindow.SetActive(false);
-		stageSelect.heart = new GameObject("Heart").AddComponent<Heart>();
-		stageSelect.rainbowBlock = Item(BuyDiamondButton.ItemType.Rainbow, BuyDiamondButton.ItemType.RainbowOne);
-		stageSelect.bombBlock = Item(BuyDiamondButton.ItemType.Bomb, BuyDiamondButton.ItemType.BombOne);
-		stageSelect.crossBlock = Item(BuyDiamondButton.ItemType.Cross, BuyDiamondButton.ItemType.CrossOne);
-		stageSelect.slowBlock = Item(BuyDiamondButton.ItemType.Slow, BuyDiamondButton.ItemType.SlowOne);
-		stageSelect.movePlus = Item(BuyDiamondButton.ItemType.MovePlus, BuyDiamondButton.ItemType.MovePlus);
-		stageSelect.lifePointBuyButton = new GameObject("LifePointBuyButton").AddComponent<BuyDiamondButton>();
-		stageSelect.lifePointBuyButton.itemType = BuyDiamondButton.ItemType.LifeUp;
-		stageSelect.lifePointBuyButton.buyDiamondWindow = new GameObject("BuyDiamondWindow").AddComponent<BuyDiamondWindow>();
-		stageSelect.lifePointBuyButton.buyDiamondWindow.window = Window("BuyWindow");
-		GameObject headerObject = new GameObject("Header");
-		headerObject.SetActive(false);
-		header = headerObject.AddComponent<Header>();
-		Field(typeof(StageSelectManager), "header").SetValue(stageSelect, header);
-		root.SetActive(true);
-		List<UISprite> readyStars = (List<UISprite>)Field(typeof(StageSelectManager), "readyStars").GetValue(stageSelect);
-		for (int i = 0; i < 3; i++)
-		{
-			readyStars.Add(new GameObject("ReadyStar").AddComponent<UISprite>());
-		}
+		stageSelect = Host.BuildStageSelect();
+		header = (Header)Field(typeof(StageSelectManager), "header").GetValue(stageSelect);
 		Engine.Step();
 		Engine.Step();
 	}

@@ -38,11 +38,6 @@ public class StartTests : IDisposable
 		return MainManager.instance;
 	}
 
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-	}
-
 	static int Asked(string dispType)
 	{
 		return GameServer.Received("LoadIncentiveFlgResource").Count(f => f["disp_type"] == dispType);
@@ -158,9 +153,9 @@ public class StartTests : IDisposable
 		labelObject.SetActive(false);
 		UILabel label = labelObject.AddComponent<UILabel>();
 		LocalizeText localizeText = labelObject.AddComponent<LocalizeText>();
-		Set(localizeText, "targetUILabel", label);
-		Set(localizeText, "jpString", "スタート");
-		Set(localizeText, "usString", "Start");
+		Host.Set(localizeText, "targetUILabel", label);
+		Host.Set(localizeText, "jpString", "スタート");
+		Host.Set(localizeText, "usString", "Start");
 		labelObject.SetActive(true);
 		UISprite logo = new GameObject("Logo").AddComponent<UISprite>();
 		logo.spriteName = "logo_30_jp";
