@@ -401,6 +401,14 @@ public static class Host
 	// a private [SerializeField] reference, as the scene file sets it
 	public static void Set(object target, string field, object value)
 	{
-		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+		for (System.Type t = target.GetType(); ; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+			if (f != null)
+			{
+				f.SetValue(target, value);
+				return;
+			}
+		}
 	}
 }

@@ -26,19 +26,6 @@ public class AdsTests
 		return mainManager;
 	}
 
-	static void Set(object target, string field, object value)
-	{
-		for (System.Type t = target.GetType(); ; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-			if (f != null)
-			{
-				f.SetValue(target, value);
-				return;
-			}
-		}
-	}
-
 	// Frames for half a second of real time: the server's replies to what was sent are read.
 	static void Replies()
 	{
@@ -54,10 +41,10 @@ public class AdsTests
 		new GameObject("IronSourceManager").AddComponent<IronSourceManager>();
 		main.admobVideoMediationManager = new GameObject("Video").AddComponent<AdmobVideoMediationManager>();
 		UnityAdsButton button = new GameObject("UnityAdsButton").AddComponent<UnityAdsButton>();
-		Set(button, "infoWindow", new GameObject("InfoWindow").AddComponent<MessageWindow>());
+		Host.Set(button, "infoWindow", new GameObject("InfoWindow").AddComponent<MessageWindow>());
 		UISprite heart = new GameObject("Heart").AddComponent<UISprite>();
 		heart.transform.parent = new GameObject("HeartButton").transform;
-		Set(button, "heartSprite", heart);
+		Host.Set(button, "heartSprite", heart);
 		Engine.Step();
 		int lives = SaveData.instance.data.chancePoint;
 
@@ -76,8 +63,8 @@ public class AdsTests
 		Main("ads-tweet");
 		AndroidJavaObject.installedPackages.Add("com.twitter.android");
 		TweetButtonCustom button = new GameObject("TweetButton").AddComponent<TweetButtonCustom>();
-		Set(button, "limit", 1);
-		Set(button, "type", (int)ObveZa.MonoBehaviour.WWW.Json.TWEET_TYPE.HOME);
+		Host.Set(button, "limit", 1);
+		Host.Set(button, "type", (int)ObveZa.MonoBehaviour.WWW.Json.TWEET_TYPE.HOME);
 		int lives = SaveData.instance.data.chancePoint;
 
 		button.SendMessage("OnClick");
@@ -132,10 +119,10 @@ public class AdsTests
 		GameObject quit = new GameObject("AndroidButtonDialogQuit");
 		AndroidButtonDialogQuit button = quit.AddComponent<AndroidButtonDialogQuit>();
 		// the key and the dialogs as the scene keeps them (the editor builds them)
-		Set(button, "keyCode", KeyCode.Escape);
+		Host.Set(button, "keyCode", KeyCode.Escape);
 		foreach (string language in new[] { "jp", "us" })
 		{
-			Set(button, language, new AlertDialog.Paramater(R.drawable.ic_dialog_alert, "Check", "App Exit?",
+			Host.Set(button, language, new AlertDialog.Paramater(R.drawable.ic_dialog_alert, "Check", "App Exit?",
 				new AlertDialog.Paramater.Button("Yes", quit, "Positive", string.Empty), null,
 				new AlertDialog.Paramater.Button("No", quit, "Negative", string.Empty)));
 		}
