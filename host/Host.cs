@@ -1,32 +1,86 @@
 // Plays Unity's part: starts the server stand-in, loads the Start scene (built here, wired as the scene holds it) and runs the frames.
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Reflection;
 using System.Threading;
+using Cross;
+using Cross.Android;
 using Cross.Android.Ad;
 using Cross.SQLite;
 using ObveZa.MonoBehaviour.WWW.Json;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 public static partial class Host
 {
-	// dotnet run --project host -- [seconds]: runs until the game quits or the seconds are up; the log goes to the console
+	// dotnet run --project host -- [seconds]: runs until the game quits or the seconds are up; the log goes to the console.
+	// Each line of standard input is a player's touch (Command), applied between frames; each scene is logged as it loads.
 	static void Main(string[] args)
 	{
 		double seconds = args.Length > 0 ? double.Parse(args[0], CultureInfo.InvariantCulture) : double.MaxValue;
 		GameServer.Start(new System.Uri(URL.UpdateUserStatus).Port);
+		ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
+		new Thread(() => { for (string line; (line = System.Console.ReadLine()) != null; ) lines.Enqueue(line); }) { IsBackground = true }.Start();
 		LoadStart();
+		string scene = "";
 		Stopwatch clock = Stopwatch.StartNew();
 		for (int frame = 1; !Engine.quitRequested && clock.Elapsed.TotalSeconds < seconds; frame++)
 		{
+			string line;
+			if (drag.Count == 0 && lines.TryDequeue(out line))
+			{
+				Command(line);
+			}
+			if (drag.Count > 0)
+			{
+				Input.SetTouches(drag.Dequeue());
+			}
 			Engine.Step();
+			if (scene != UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)
+			{
+				scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+				Debug.Log("Scene: " + scene);
+			}
 			// frames keep to real time: the server answers in real time
 			int wait = (int)(frame * 1000L / 60 - clock.ElapsedMilliseconds);
 			if (wait > 0)
 			{
 				Thread.Sleep(wait);
 			}
+		}
+	}
+
+	// the finger of a drag, one touch a frame
+	static readonly Queue<Touch> drag = new Queue<Touch>();
+
+	/// <summary>A player's touch, as Unity would take it: "tap NAME" sends OnClick to the object of that name (as NGUI's camera
+	/// does), "drag X1 Y1 X2 Y2" puts a finger down at one screen point, moves it to the other over the next frames and lifts it
+	/// (the touches and the mouse of Input), "back" presses the back key (Escape).</summary>
+	public static void Command(string line)
+	{
+		string[] words = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
+		float[] xy = new float[4];
+		if (words.Length == 2 && words[0] == "tap" && GameObject.Find(words[1]) != null)
+		{
+			GameObject.Find(words[1]).SendMessage("OnClick");
+		}
+		else if (words.Length == 5 && words[0] == "drag" && float.TryParse(words[1], out xy[0]) && float.TryParse(words[2], out xy[1]) && float.TryParse(words[3], out xy[2]) && float.TryParse(words[4], out xy[3]))
+		{
+			Vector2 from = new Vector2(xy[0], xy[1]), to = new Vector2(xy[2], xy[3]);
+			for (int i = 0; i <= 10; i++)
+			{
+				drag.Enqueue(new Touch { position = from + (to - from) * (i / 10f), phase = i == 0 ? TouchPhase.Began : i == 10 ? TouchPhase.Ended : TouchPhase.Moved });
+			}
+		}
+		else if (line.Trim() == "back")
+		{
+			Input.PressKey(KeyCode.Escape);
+		}
+		else
+		{
+			Debug.Log("not taken (no such object, or not tap NAME / drag X1 Y1 X2 Y2 / back): " + line);
 		}
 	}
 
@@ -48,7 +102,8 @@ public static partial class Host
 	}
 
 	// The Start scene: the persistent root (SceneManager2 with its loading and fade objects, MainManager, SaveData and its
-	// databases, the ad managers), woken together once wired, and StartManager, which loads Title on its second frame.
+	// databases, the ad and analytics managers, the phone's plug-ins), woken together once wired, and StartManager, which
+	// loads Title on its second frame.
 	static void BuildStart()
 	{
 		GameObject root = new GameObject("SceneManager2");
@@ -61,6 +116,19 @@ public static partial class Host
 		ORMAccess oRMAccess = Database<ORMAccess>(root, "user", false);
 		ORMAccessMst oRMAccessMst = Database<ORMAccessMst>(root, "master", true);
 		Child(root, "IronSourceManager").AddComponent<IronSourceManager>();
+		Child(root, "FirebaseManager").AddComponent<FirebaseManager>();
+		Child(root, "AppsFlyerCustom").AddComponent<AppsFlyerCustom>();
+		Child(root, "IGAWorksManager").AddComponent<IGAWorksManager>();
+		Child(root, "AdColonyManager").AddComponent<AdColonyManager>();
+		Set(Child(root, "UnityAdsManager").AddComponent<UnityAdsManager>(), "appId", "YOUR_UNITYADS_GAME_ID");
+		// Tapjoy's currency becomes diamonds while it is here
+		Child(root, "TapjoyPlacement").AddComponent<TapjoyPlacement>();
+		Child(root, "eeafSetting").AddComponent<eeafSetting>();
+		// AndroidBase's singletons: the native dialogs and the install referrer
+		GameObject android = Child(root, "AndroidManager");
+		android.AddComponent<AndroidManager>();
+		android.AddComponent<AlertDialog>();
+		android.AddComponent<InstallReferrer>();
 
 		GameObject main = Child(root, "MainManager");
 		MainManager mainManager = main.AddComponent<MainManager>();
@@ -82,6 +150,10 @@ public static partial class Host
 		mainManager.admobVideoMediationManager = Child(main, "AdmobVideoMediationManager").AddComponent<AdmobVideoMediationManager>();
 		mainManager.tapJoyMessageWindow = Window(main, "TapJoyMessage");
 		mainManager.tapJoyMessageObject = mainManager.tapJoyMessageWindow.gameObject;
+		// the banner, shown or hidden by the server's setting
+		BannerAdCheck bannerAdCheck = Child(main, "BannerAdCheck").AddComponent<BannerAdCheck>();
+		Set(bannerAdCheck, "adBanner", Child(bannerAdCheck.gameObject, "AdBanner"));
+		Set(mainManager, "bannerAdCheck", bannerAdCheck);
 
 		// the title's information dialog: OK (or, for the version check, OK that keeps it open), NG, and "hide for 3 days"
 		mainManager.informationDialog = Window(main, "InformationDialog");
@@ -104,11 +176,55 @@ public static partial class Host
 		new GameObject("StartManager").AddComponent<StartManager>();
 	}
 
-	// Title: loading allowed again, and the screen's touch that starts the game
+	// Title: loading allowed again, the screen's touch that starts the game, the camera and the logo, the title's interstitial
+	// (once the stars pass the server's setting) and its cat icon, the takeover windows, and the back key's exit dialog
 	static void BuildTitle()
 	{
 		new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
-		new GameObject("TouchToStart").AddComponent<TouchMessage>().nextSceneName = "StageSelect000";
+		GameObject touchToStart = new GameObject("TouchToStart");
+		touchToStart.AddComponent<TouchMessage>().nextSceneName = "StageSelect000";
+		Label(touchToStart, "スタート", "Start");
+		GameObject eye = new GameObject("TitleCamera");
+		eye.SetActive(false);
+		eye.AddComponent<AdjustAspect>().target = eye.AddComponent<Camera>();
+		eye.SetActive(true);
+		new GameObject("Logo").AddComponent<UISprite>().spriteName = "logo_30_jp";
+
+		GameObject opener = new GameObject("TitleAdOpner");
+		opener.AddComponent<AdOpener>();
+		TitleAdOpner titleAdOpner = opener.AddComponent<TitleAdOpner>();
+		titleAdOpner.adController = opener.AddComponent<AdController>();
+		titleAdOpner.adController.adSetting = AdSetting.TitleInterstiticalIcon;
+		ChangeCat changeCat = new GameObject("ChangeCat").AddComponent<ChangeCat>();
+		changeCat.cat = changeCat.gameObject.AddComponent<UISprite>();
+		changeCat.ad = changeCat.gameObject.AddComponent<AdController>();
+		changeCat.ad.adSetting = AdSetting.TitleCatInterstitialIcon;
+
+		// the takeover: a code issued on this phone (code window), or a code of another phone entered (change window)
+		GameObject takeover = new GameObject("DeviceChangeCode");
+		DeviceChangeCode deviceChangeCode = takeover.AddComponent<DeviceChangeCode>();
+		deviceChangeCode.codeWindow = Window(takeover, "CodeWindow");
+		deviceChangeCode.changeWindow = Window(takeover, "ChangeWindow");
+		deviceChangeCode.errorWindow = Window(takeover, "ErrorWindow");
+		GameObject code = deviceChangeCode.codeWindow.gameObject, change = deviceChangeCode.changeWindow.gameObject;
+		Label(Button(Child(takeover, "TakeoverCodeButton"), takeover, "OpenCodeWindow", null).gameObject, "引き継ぎコード発行", "Get a takeover code");
+		Label(Button(Child(takeover, "TakeoverButton"), takeover, "OpenChangeWindow", null).gameObject, "引き継ぎ", "Takeover");
+		Button(Child(code, "IssueCodeButton"), takeover, "DeviceLoadChangeCode", null);
+		Button(Child(code, "CodeWindowClose"), code, "Close", null);
+		deviceChangeCode.uiInputChangeCode = Child(change, "ChangeCodeInput").AddComponent<UIInput>();
+		deviceChangeCode.uiInputInvitationCode = Child(change, "InvitationCodeInput").AddComponent<UIInput>();
+		Button(Child(change, "ExecuteChangeButton"), takeover, "DeviceExecuteDeviceChange", null);
+		Button(Child(change, "ChangeWindowClose"), change, "Close", null);
+		Button(Child(deviceChangeCode.errorWindow.gameObject, "ErrorWindowClose"), deviceChangeCode.errorWindow.gameObject, "Close", null);
+
+		// the back key asks "exit?" (the editor's dialogs, whose buttons answer this object by name); yes quits
+		GameObject quit = new GameObject("AndroidButtonDialogQuit");
+		AndroidButtonDialogQuitCustom dialogQuit = quit.AddComponent<AndroidButtonDialogQuitCustom>();
+		Set(dialogQuit, "keyCode", KeyCode.Escape);
+		Set(dialogQuit, "jp", new AlertDialog.Paramater(R.drawable.ic_dialog_alert, "確認", "アプリを終了しますか？",
+			new AlertDialog.Paramater.Button("はい", quit, "Positive", string.Empty), null, new AlertDialog.Paramater.Button("いいえ", quit, "Negative", string.Empty)));
+		Set(dialogQuit, "us", new AlertDialog.Paramater(R.drawable.ic_dialog_alert, "Check", "App Exit?",
+			new AlertDialog.Paramater.Button("Yes", quit, "Positive", string.Empty), null, new AlertDialog.Paramater.Button("No", quit, "Negative", string.Empty)));
 	}
 
 	// a help window with its page loader and the buttons that turn the pages; key remembers that it was read
@@ -187,5 +303,15 @@ public static partial class Host
 				return;
 			}
 		}
+	}
+
+	// a label whose text follows the language setting
+	static void Label(GameObject parent, string jp, string us)
+	{
+		GameObject labelObject = Child(parent, "Label");
+		LocalizeText localizeText = labelObject.AddComponent<LocalizeText>();
+		Set(localizeText, "targetUILabel", labelObject.AddComponent<UILabel>());
+		Set(localizeText, "jpString", jp);
+		Set(localizeText, "usString", us);
 	}
 }

@@ -1,6 +1,8 @@
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
-using Cross.Android;
+using System.Text.Json.Nodes;
+using Cross.Android.Ad;
 using UnityEngine;
 using Xunit;
 
@@ -76,25 +78,22 @@ public class AdsTests
 		Assert.Equal(lives + 1, SaveData.instance.data.chancePoint);
 	}
 
+	// the persistent root's Tapjoy placement: an offer of the wall (what the Tapjoy button opens) completed, its point a diamond
 	[Fact]
 	public void TapjoysBalanceBecomesDiamondsOnce()
 	{
-		MainManager main = Main("ads-tapjoy");
-		main.tapJoyMessageWindow = new GameObject("TapJoyMessage").AddComponent<MessageWindow>();
-		new GameObject("Tapjoy").AddComponent<TapjoyPlacement>();
-		GameObject offer = new GameObject("Offer");
-		offer.AddComponent<TapjoyShowOfferButton>();
-		Engine.Step();
-		int diamonds = SaveData.instance.data.diamondPoint;
+		StartTests.Title(false);
+		SaveData.Data data = SaveData.instance.data;
+		int diamonds = data.diamondPoint, points = data.tapJoyPoints;
 
-		offer.SendMessage("OnClick");
-		Assert.True(Engine.RunUntil(() => SaveData.instance.data.diamondPoint == diamonds + 1, 1));
+		TapjoyPlacement.ShowWall();
+		Assert.True(Engine.RunUntil(() => data.diamondPoint == diamonds + 1, 1));
 		Engine.Run(1);
-		Assert.Equal(diamonds + 1, SaveData.instance.data.diamondPoint);
+		Assert.Equal(diamonds + 1, data.diamondPoint);
 		// a later offer's points are exchanged too
-		offer.SendMessage("OnClick");
-		Assert.True(Engine.RunUntil(() => SaveData.instance.data.diamondPoint == diamonds + 2, 1));
-		Assert.Equal(2, SaveData.instance.data.tapJoyPoints);
+		TapjoyPlacement.ShowWall();
+		Assert.True(Engine.RunUntil(() => data.diamondPoint == diamonds + 2, 1));
+		Assert.Equal(points + 2, data.tapJoyPoints);
 	}
 
 	[Fact]
@@ -114,21 +113,10 @@ public class AdsTests
 	[Fact]
 	public void TheExitDialogsYesQuits()
 	{
-		Main("ads-quit");
-		new GameObject("AndroidManager").AddComponent<AlertDialog>();
-		GameObject quit = new GameObject("AndroidButtonDialogQuit");
-		AndroidButtonDialogQuit button = quit.AddComponent<AndroidButtonDialogQuit>();
-		// the key and the dialogs as the scene keeps them (the editor builds them)
-		Host.Set(button, "keyCode", KeyCode.Escape);
-		foreach (string language in new[] { "jp", "us" })
-		{
-			Host.Set(button, language, new AlertDialog.Paramater(R.drawable.ic_dialog_alert, "Check", "App Exit?",
-				new AlertDialog.Paramater.Button("Yes", quit, "Positive", string.Empty), null,
-				new AlertDialog.Paramater.Button("No", quit, "Negative", string.Empty)));
-		}
-		Engine.Step();
+		StartTests.Title(false);
+		AndroidJavaObject.lastDialog = null;
 
-		Input.PressKey(KeyCode.Escape);
+		Host.Command("back");
 		Engine.Step();
 		Assert.False(Engine.quitRequested);
 		AndroidJavaObject.lastDialog.Press(0);
@@ -136,6 +124,41 @@ public class AdsTests
 		Assert.True(Engine.quitRequested);
 	}
 
+	// the server shows ads from its stage setting on: the title's interstitial waits for the stars before it
+	[Fact]
+	public void TheTitleInterstitialShowsOnceTheStarsPassTheServersSetting()
+	{
+		string kept = AndroidJavaObject.deviceId;
+		GameServer.Change(data => data["othersList"].AsArray().Add(new JsonObject { ["id"] = 108, ["volume"] = 3 }));
+		try
+		{
+			AndroidJavaObject.deviceId = "ads-title";
+			StartTests.Title(true);
+			int shown = Shown();
+			Assert.True(ServerTests.Frames(() => DiamondShop.AdDispStage == 3 && AdManager.IsLoaded));
+			Engine.Run(1);
+			Assert.Equal(shown, Shown());
+
+			// two stages cleared, and the title again
+			SaveData.instance.StageSave(0, 1, 3);
+			SaveData.instance.StageSave(0, 2, 3);
+			StartTests.Title(false);
+			Assert.True(ServerTests.Frames(() => Shown() == shown + 1));
+		}
+		finally
+		{
+			AndroidJavaObject.deviceId = kept;
+			GameServer.Change(data => data["othersList"].AsArray().Remove(data["othersList"].AsArray().First(other => (int)other["id"] == 108)));
+			PlayerPrefs.DeleteKey(DiamondShop.AdDispStageKey);
+		}
+	}
+
+	static int Shown()
+	{
+		return SdkRecord.Calls.Count(call => call == "IronSource.showInterstitial");
+	}
+
+	// the title's camera, letterboxed to the game's 9:16
 	[Fact]
 	public void TheAspectFitterBoxesA3By4Screen()
 	{
@@ -144,15 +167,9 @@ public class AdsTests
 		Screen.height = 2048;
 		try
 		{
-			GameObject eye = new GameObject("Camera");
-			eye.SetActive(false);
-			Camera camera = eye.AddComponent<Camera>();
-			// the editor's Reset set the camera beside it
-			eye.AddComponent<Cross.AdjustAspect>().target = camera;
+			StartTests.Title(false);
 
-			eye.SetActive(true);
-
-			Assert.Equal(new Rect(0.125f, 0f, 0.75f, 1f), camera.rect);
+			Assert.Equal(new Rect(0.125f, 0f, 0.75f, 1f), GameObject.Find("TitleCamera").GetComponent<Camera>().rect);
 		}
 		finally
 		{

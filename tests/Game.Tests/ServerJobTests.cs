@@ -3,12 +3,14 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The server's jobs through the start chain (MainManager, SaveData) and the takeover screen.
+// The server's jobs through the start chain (MainManager, SaveData) and the title's takeover windows.
 public class ServerJobTests
 {
 	public ServerJobTests()
 	{
 		Engine.Reset();
+		// A scene load that an earlier test left unfinished keeps the game's Resources stopped.
+		Resources.LoadStop = false;
 		ServerTests.StartServer();
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Start");
 		Engine.Step();
@@ -25,16 +27,6 @@ public class ServerJobTests
 		typeof(MainManager).GetProperty("instance").SetValue(null, mainManager);
 		mainManager.LoadUserStatusFirst = false;
 		return mainManager;
-	}
-
-	static DeviceChangeCode TakeoverScreen()
-	{
-		GameObject gameObject = new GameObject("DeviceChangeCode");
-		DeviceChangeCode screen = gameObject.AddComponent<DeviceChangeCode>();
-		screen.changeWindow = new GameObject("ChangeWindow").AddComponent<MessageWindow>();
-		screen.codeWindow = new GameObject("CodeWindow").AddComponent<MessageWindow>();
-		screen.errorWindow = new GameObject("ErrorWindow").AddComponent<MessageWindow>();
-		return screen;
 	}
 
 	[Fact]
@@ -57,26 +49,39 @@ public class ServerJobTests
 		Assert.Equal(7, SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 5, 0).state01);
 	}
 
+	// the title's takeover windows: a code issued on one phone, entered on another, wiped one
 	[Fact]
 	public void AChangeCodeCarriesTheDataToAnotherPhone()
 	{
-		Device("change-from");
-		SaveData.instance.data.stageStars.AddRange(new[] { 3, 3 });
-		DeviceChangeCode screen = TakeoverScreen();
-		screen.DeviceLoadChangeCode();
-		Assert.True(ServerTests.Frames(() => !string.IsNullOrEmpty(screen.changeCodeLabel.text)));
-		string changeCode = screen.changeCodeLabel.text, invitationCode = screen.invitationCodeLabel.text;
+		string kept = AndroidJavaObject.deviceId;
+		try
+		{
+			AndroidJavaObject.deviceId = "change-from";
+			StartTests.Title(true);
+			SaveData.instance.data.stageStars.AddRange(new[] { 3, 3 });
+			GameObject.Find("TakeoverCodeButton").SendMessage("OnClick");
+			GameObject.Find("IssueCodeButton").SendMessage("OnClick");
+			DeviceChangeCode screen = GameObject.Find("DeviceChangeCode").GetComponent<DeviceChangeCode>();
+			Assert.True(ServerTests.Frames(() => screen.codeWindow.openFlag && !string.IsNullOrEmpty(screen.changeCodeLabel.text)));
+			string changeCode = screen.changeCodeLabel.text, invitationCode = screen.invitationCodeLabel.text;
 
-		Device("change-to");
-		screen = TakeoverScreen();
-		screen.uiInputChangeCode.text = changeCode;
-		screen.uiInputInvitationCode.text = invitationCode;
-		screen.DeviceExecuteDeviceChange();
+			AndroidJavaObject.deviceId = "change-to";
+			StartTests.Title(true);
+			GameObject.Find("TakeoverButton").SendMessage("OnClick");
+			screen = GameObject.Find("DeviceChangeCode").GetComponent<DeviceChangeCode>();
+			screen.uiInputChangeCode.value = changeCode;
+			screen.uiInputInvitationCode.value = invitationCode;
+			GameObject.Find("ExecuteChangeButton").SendMessage("OnClick");
 
-		// restored, then saved under this phone's id with the account's invitation code
-		Assert.True(ServerTests.Frames(() => SaveData.instance.data.resisteredId == invitationCode));
-		Assert.Equal(new[] { 3, 3 }, SaveData.instance.data.stageStars);
-		Assert.Equal("change-to", Global.deviceId);
+			// restored, then saved under this phone's id with the account's invitation code
+			Assert.True(ServerTests.Frames(() => SaveData.instance.data.resisteredId == invitationCode));
+			Assert.Equal(new[] { 3, 3 }, SaveData.instance.data.stageStars);
+			Assert.Equal("change-to", Global.deviceId);
+		}
+		finally
+		{
+			AndroidJavaObject.deviceId = kept;
+		}
 	}
 
 	[Fact]

@@ -21,7 +21,7 @@ public class StartTests : IDisposable
 
 	// the app opened again (a new process: SaveData loads once per process), or for the first time on a wiped phone,
 	// until the save is restored from the server (the first time) and MainManager's start chain has begun
-	static MainManager Launch(bool firstTime)
+	internal static MainManager Launch(bool firstTime)
 	{
 		Engine.Reset();
 		ServerTests.StartServer();
@@ -36,6 +36,14 @@ public class StartTests : IDisposable
 		Engine.Step();
 		Assert.True(ServerTests.Frames(() => !MainManager.instance.LoadUserStatusFirst));
 		return MainManager.instance;
+	}
+
+	// launched until the title is up
+	internal static MainManager Title(bool firstTime)
+	{
+		MainManager mainManager = Launch(firstTime);
+		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "Title"));
+		return mainManager;
 	}
 
 	static int Asked(string dispType)
@@ -66,7 +74,7 @@ public class StartTests : IDisposable
 		Assert.Contains(GameServer.Received("LoadIncentiveFlgResource"), f => f["device_id"] == Global.deviceId && f["disp_type"] == "3");
 
 		// a touch on the title: the map, with its page of stages
-		GameObject.Find("TouchToStart").SendMessage("OnClick");
+		Host.Command("tap TouchToStart");
 		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "StageSelect000" && GameObject.Find("StageMapManager") != null));
 
 		// stage 1 from its icon, played: the stage's board
@@ -148,17 +156,9 @@ public class StartTests : IDisposable
 	[Fact]
 	public void TheLanguageFollowsTheCountryAndTheSwitch()
 	{
-		MainManager mainManager = Launch(true);
-		GameObject labelObject = new GameObject("Label");
-		labelObject.SetActive(false);
-		UILabel label = labelObject.AddComponent<UILabel>();
-		LocalizeText localizeText = labelObject.AddComponent<LocalizeText>();
-		Host.Set(localizeText, "targetUILabel", label);
-		Host.Set(localizeText, "jpString", "スタート");
-		Host.Set(localizeText, "usString", "Start");
-		labelObject.SetActive(true);
-		UISprite logo = new GameObject("Logo").AddComponent<UISprite>();
-		logo.spriteName = "logo_30_jp";
+		MainManager mainManager = Title(true);
+		UILabel label = GameObject.Find("TouchToStart/Label").GetComponent<UILabel>();
+		UISprite logo = GameObject.Find("Logo").GetComponent<UISprite>();
 
 		// the first scene sets the language from the country
 		Global.country = "US";
