@@ -27,6 +27,7 @@ public static partial class Host
 		board.eyeCamera.orthographic = true;
 		board.eyeCamera.orthographicSize = 400f;
 		board.eyeCamera.transform.position = new Vector3(0f, 0f, -100f);
+		board.eyeCamera.gameObject.AddComponent<Cross.AdjustAspect>().target = board.eyeCamera;
 
 		board.stageModeManager = root.AddComponent<StageModeManager>();
 		board.timeGauge = Child(root, "TimeGauge").AddComponent<TimeGauge>();
