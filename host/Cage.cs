@@ -1,19 +1,27 @@
 // The Cage scene: the cat room, as the scene file holds it.
+using System.Collections.Generic;
+using ObveZa.MonoBehaviour.Touch;
 using UnityEngine;
 
 public static partial class Host
 {
-	/// <summary>Cage: CageManager with its camera (screen centre at the room's origin, one pixel a unit), the cat template, the
-	/// furniture, the windows, the cat picker with its mixing window and the profile window, woken together.</summary>
+	/// <summary>Cage: CageManager with its camera (screen centre at the room's origin, one pixel a unit) that sends the room its
+	/// touches, the cat template, the furniture, the windows, the cat picker with its mixing window and the profile window, the
+	/// house-name prompt, the dress-up hamster and window, the roulette, the achievements and the screenshot, woken together.</summary>
 	public static CageManager BuildCage()
 	{
+		new GameObject("AndroidBackButton").AddComponent<AndroidBackButtonCustom>();
 		GameObject root = new GameObject("CageManager");
 		root.SetActive(false);
 		CageManager cage = root.AddComponent<CageManager>();
 		cage.catCamera = Child(root, "CatCamera").AddComponent<Camera>();
 		cage.catCamera.orthographic = true;
 		cage.catCamera.orthographicSize = Screen.height / 2f;
+		// in front of the room: its rays start at the near plane
+		cage.catCamera.transform.localPosition = new Vector3(0f, 0f, -100f);
+		cage.catCamera.gameObject.AddComponent<TouchEventCamera>();
 		cage.catBase = Cat(cage, new GameObject("Cats"), "CatBase", false);
+		UIAtlas atlas = Atlas(root, "ItemAtlas");
 
 		cage.bowl = Furniture<BowlManager>(cage, ORMAccess.CategoryType.Bowl, new Vector3(150f, -200f, 0f), true);
 		cage.bowl.cageManager = cage;
@@ -35,27 +43,47 @@ public static partial class Host
 		cage.wall = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Wall, Vector3.zero, false);
 		cage.window = Furniture<FurnitureManager>(cage, ORMAccess.CategoryType.Window, Vector3.zero, false);
 
+		// the floor, behind the cats and the furniture: a double tap calls a cat there
 		cage.emptyCollision = Child(root, "EmptyCollision").AddComponent<EmptyCollision>();
 		cage.emptyCollision.cageManager = cage;
+		cage.emptyCollision.camera = cage.catCamera;
+		BoxCollider floor = cage.emptyCollision.gameObject.AddComponent<BoxCollider>();
+		floor.center = new Vector3(0f, 0f, 10f);
+		floor.size = new Vector3(CageManager.ScaleX, StationaryMove.WallY * 2f, 0f);
 		cage.catOverWindow = Window(root, "CatOverWindow");
 		cage.menuWindow = Window(root, "MenuWindow");
 		cage.userTiredWindow = Window(root, "UserTiredWindow");
 		cage.userTiredMaxWindow = Window(root, "UserTiredMaxWindow");
-		cage.unlockManager = Child(root, "UnlockManager").AddComponent<UnlockManager>();
-		cage.unlockManager.unlockWindow = Window(root, "UnlockWindow");
-		cage.catHelpManager = Child(root, "CatHelpManager").AddComponent<HelpManager>();
-		cage.catHelpManager.enabled = false;
+		cage.unlockManager = Unlock(root, atlas);
+		cage.catHelpManager = Help(root, "CatHelpManager", "HelpFlagKey");
+		// the help's last page also tells the room, which then asks the house name
+		cage.catHelpManager.endObject.GetComponent<TouchMessage>().sendObjects.Add(new TouchMessage.SendObject { sendObject = root, methodName = "EndPaper" });
+		Set(cage, "bannerAdBalance", Child(root, "BannerAdBalance").AddComponent<BannerAdBalance>());
+		BuyDiamondWindow buyWindow = Child(root, "BuyDiamondWindow").AddComponent<BuyDiamondWindow>();
+		buyWindow.window = Window(root, "BuyWindow");
 
 		CatSelectWindow select = Child(root, "CatSelectWindow").AddComponent<CatSelectWindow>();
 		cage.catSelectWindow = select;
 		select.cageManager = cage;
+		// the top bar waits for its shop, diamond shop and sale (the map's builders): it stays asleep here; the windows it opens
+		// in the room are built below
 		select.header = Child(root, "Header").AddComponent<Header>();
 		select.header.gameObject.SetActive(false);
-		select.catSelectWindow = Window(root, "CatSelect");
+		// the picker, in front of the room: its icons (and the pair being mixed) show, and catch touches, only while it is open
+		select.catSelectWindow = Window(root, "CatSelect", "CatSelectList");
+		GameObject picker = select.catSelectWindow.window;
+		picker.transform.localPosition = new Vector3(0f, 0f, -99f);
+		Button(Child(root, "CatSelectButton"), root, "OpenCatSelectWindow", null);
+		Button(Child(picker, "CatSelectCloseButton"), select.catSelectWindow.gameObject, "Close", null);
 		select.diamondButton = Child(root, "DiamondButton").AddComponent<BuyDiamondButton>();
-		select.catLeftIcon = Cat(cage, root, "CatLeft", true);
-		select.catRightIcon = Cat(cage, root, "CatRight", true);
-		CatIcon icon = Child(select.gameObject, "CatIcon").AddComponent<CatIcon>();
+		// the purchase of one more place, offered when the room is full
+		select.button = BuyButton(root, "CatCapacityButton", buyWindow);
+		// the menu's mix button; below level 3 the top bar's level window (built here for it) says when it opens
+		Button(Child(cage.menuWindow.gameObject, "MixButton"), select.gameObject, "OpenCoupling", cage.menuWindow.gameObject);
+		Window(root, "LevelShortageWindow");
+		select.catLeftIcon = Cat(cage, picker, "CatLeft", true);
+		select.catRightIcon = Cat(cage, picker, "CatRight", true);
+		CatIcon icon = Child(picker, "CatIcon").AddComponent<CatIcon>();
 		icon.cageManager = cage;
 		icon.catManager = Cat(cage, icon.gameObject, "IconCat", true);
 		icon.dragContents = Child(icon.gameObject, "Drag").AddComponent<UIDragScrollView>();
@@ -68,34 +96,253 @@ public static partial class Host
 			typeof(CatIcon).GetField(badge).SetValue(icon, sprite);
 		}
 		icon.nameLabel = Child(icon.gameObject, "Name").AddComponent<UILabel>();
+		Button(icon.gameObject, icon.gameObject, "SelectCat", null);
 		select.catIconBase = icon;
 		CouplingCheckWindow coupling = Child(root, "CouplingCheckWindow").AddComponent<CouplingCheckWindow>();
-		coupling.window = Window(root, "CouplingWindow");
-		coupling.catLeftIcon = Cat(cage, root, "CouplingLeft", true);
-		coupling.catRightIcon = Cat(cage, root, "CouplingRight", true);
-		coupling.babyIcon = Cat(cage, root, "Baby", true);
+		coupling.window = Window(root, "CouplingWindow", "Coupling");
+		coupling.catLeftIcon = Cat(cage, coupling.window.window, "CouplingLeft", true);
+		coupling.catRightIcon = Cat(cage, coupling.window.window, "CouplingRight", true);
+		coupling.babyIcon = Cat(cage, coupling.window.window, "Baby", true);
 		select.couplingCheckWindow = coupling;
 
 		CatStatusWindow status = Child(root, "CatStatusWindow").AddComponent<CatStatusWindow>();
 		cage.catStatusWindow = status;
 		status.cageManager = cage;
-		status.catStatusWindow = Window(root, "StatusWindow");
+		status.catStatusWindow = Window(root, "StatusWindow", "Status");
 		status.checkWindow = Window(root, "CheckWindow");
-		status.goodByeWindow = Window(root, "GoodByeWindow");
-		status.iconSprite = Cat(cage, root, "StatusCat", true);
-		status.babySprite = Cat(cage, root, "GoodByeCat", true);
-		status.catNameInputWindow = Child(root, "CatNameInputWindow").AddComponent<NameInputWindow>();
+		status.goodByeWindow = Window(root, "GoodByeWindow", "GoodBye");
+		status.iconSprite = Cat(cage, status.catStatusWindow.window, "StatusCat", true);
+		status.babySprite = Cat(cage, status.goodByeWindow.window, "GoodByeCat", true);
+		Button(Child(status.catStatusWindow.window, "CatNameButton"), status.gameObject, "OpenCatNameInputWindow", null);
+		status.catNameInputWindow = NameInput(root, "CatName", Window(root, "CatNameWindow", "CatName"));
 		status.catNameInputWindow.catNameFlag = true;
-		status.catNameInputWindow.window = Window(root, "NameWindow");
-		cage.nameInputWindow = status.catNameInputWindow;
+		// the house name, asked once the help was read: the room watches its panel show and hide
+		cage.nameInputMessageWindowPanel = Panel(root, "NameInputWindowPanel");
+		cage.nameInputWindow = NameInput(root, "HouseName", cage.nameInputMessageWindowPanel);
+		cage.nameInputWindow.catHelpManager = cage.catHelpManager;
+
+		Dress(cage, root, buyWindow);
+		Roulette(cage, root, atlas);
+		Achieve(cage, root, atlas);
+		ScreenShot(root);
 		root.SetActive(true);
 		return cage;
 	}
 
-	// a cat with its own sprite, heart, panel and collider (so that a clone gets its own)
+	// the popup of an unlocked item or a reached achievement, with the item's sprite
+	static UnlockManager Unlock(GameObject root, UIAtlas atlas)
+	{
+		UnlockManager unlock = Child(root, "UnlockManager").AddComponent<UnlockManager>();
+		unlock.unlockWindow = Window(root, "UnlockWindow", "Unlock");
+		unlock.unlockItemSprite = Child(unlock.unlockWindow.window, "UnlockItemSprite").AddComponent<UISprite>();
+		unlock.unlockItemSprite.atlas = atlas;
+		unlock.okButton = Child(unlock.unlockWindow.window, "UnlockOkButton");
+		Button(unlock.okButton, unlock.unlockWindow.gameObject, "Close", null);
+		return unlock;
+	}
+
+	// a purchase by diamonds, through the scene's buy window
+	static BuyDiamondButton BuyButton(GameObject parent, string name, BuyDiamondWindow buyWindow)
+	{
+		BuyDiamondButton button = Child(parent, name).AddComponent<BuyDiamondButton>();
+		button.buyDiamondWindow = buyWindow;
+		return button;
+	}
+
+	// a name prompt (kind names its parts): its input takes out '&' and '_' as they are typed, OK saves the name
+	static NameInputWindow NameInput(GameObject root, string kind, MessageWindow window)
+	{
+		NameInputWindow nameInput = Child(root, kind + "InputWindow").AddComponent<NameInputWindow>();
+		nameInput.window = window;
+		nameInput.inputName = Child(window.window, kind + "Input").AddComponent<UIInput>();
+		nameInput.inputName.onChange.Add(new EventDelegate(nameInput.inputName.gameObject.AddComponent<UIInputCheckIllegal>(), "CheckIllegal"));
+		Button(Child(window.window, kind + "OkButton"), nameInput.gameObject, "SaveUserName", null);
+		GameObject random = Child(window.window, kind + "RandomButton");
+		Button(random, nameInput.gameObject, "ClickRandom", null);
+		Set(nameInput, "randomObject", random);
+		return nameInput;
+	}
+
+	// dress-up: the hamster on its stage (the dress-up room shows it instead of the cats) and the window of parts, a tab for
+	// each kind of part and a row template with its own hamster; a part past the capacity offers more
+	static void Dress(CageManager cage, GameObject root, BuyDiamondWindow buyWindow)
+	{
+		GameObject stage = Child(root, "DressUpStage");
+		cage.dressUpSceneObjectList.Add(stage);
+		cage.nomalCageObjectList.Add(cage.catBase.transform.parent.gameObject);
+		cage.hamsterAnimation = Hamster(cage, stage, false);
+
+		MessageWindow messageWindow = Window(root, "DressUpWindow", "DressUp");
+		GameObject content = messageWindow.window;
+		DressUpWindow window = content.AddComponent<DressUpWindow>();
+		window.messageWindow = messageWindow;
+		window.hamsterAnimation = cage.hamsterAnimation;
+		window.centerOffset = Child(stage, "CenterOffset");
+		window.frontOffset = Child(content, "FrontOffset");
+		window.frontHamsterParent = Child(content, "FrontHamster");
+		window.draggablePanel = Child(content, "DressUpItems").AddComponent<UIPanel>();
+		window.dressCapacityPlusButton = BuyButton(content, "DressCapacityPlusButton", buyWindow);
+		window.dressCapacityPlusButton.itemType = BuyDiamondButton.ItemType.DressCapacity;
+		List<UISprite> tabs = new List<UISprite>();
+		for (DressUp.Type type = DressUp.Type.head; type < DressUp.Type.total; type++)
+		{
+			tabs.Add(Tab(content, "DressUp" + type + "Tab", content, "SetTab", ((int)type).ToString()).AddComponent<UISprite>());
+		}
+		Set(window, "tabList", tabs);
+
+		DressUpItem item = Child(window.draggablePanel.gameObject, "DressUpItem").AddComponent<DressUpItem>();
+		item.cageManager = cage;
+		item.dressUpWindow = window;
+		item.hamsterAnimation = Hamster(cage, item.gameObject, true);
+		item.itemSprite = Child(item.gameObject, "ItemSprite").AddComponent<UISprite>();
+		item.checkSprite = Child(item.gameObject, "Check").AddComponent<UISprite>();
+		item.newSprite = Child(item.gameObject, "New");
+		Button(item.gameObject, item.gameObject, "Click", null);
+		window.dressUpItemBase = item;
+		Set(cage, "dressWindow", window);
+		Set(cage, "dressItemParentObj", window.draggablePanel.gameObject);
+	}
+
+	// the dress-up hamster: a cat with a sprite for each kind of part
+	static HamsterAnimation Hamster(CageManager cage, GameObject parent, bool iconFlag)
+	{
+		HamsterAnimation hamster = Cat<HamsterAnimation>(cage, parent, "Hamster", iconFlag);
+		hamster.animationFlag = true;
+		for (DressUp.Type type = DressUp.Type.head; type < DressUp.Type.total; type++)
+		{
+			hamster.dressSpriteList.Add(Child(hamster.gameObject, type.ToString()).AddComponent<UISprite>());
+		}
+		return hamster;
+	}
+
+	// the daily roulette: its button in the room, the board that falls in with a slot for each prize and its start button,
+	// and the prize and wait windows
+	static void Roulette(CageManager cage, GameObject root, UIAtlas atlas)
+	{
+		RouletteManager roulette = Child(root, "RouletteManager").AddComponent<RouletteManager>();
+		roulette.rouletteButtonObject = Child(root, "RouletteButton");
+		Button(roulette.rouletteButtonObject, roulette.gameObject, "TouchStart", null);
+		roulette.rouletteButtonSprite = Child(roulette.rouletteButtonObject, "Sprite").AddComponent<UISprite>();
+		roulette.rouletteButtonLabel = Child(roulette.rouletteButtonObject, "Label").AddComponent<UILabel>();
+		Set(cage, "rouletteButton", roulette.rouletteButtonObject);
+		roulette.fillterPanelObject = Child(roulette.gameObject, "RouletteFillter");
+		roulette.fillterPanelObject.SetActive(false);
+		roulette.activeFalseObject = Child(roulette.gameObject, "Roulette");
+		roulette.activeFalseObject.SetActive(false);
+		roulette.board = Child(roulette.activeFalseObject, "Board");
+		roulette.finger = Child(roulette.activeFalseObject, "Finger").AddComponent<UISprite>();
+		roulette.baloon = Child(roulette.activeFalseObject, "Baloon");
+		GameObject start = Child(roulette.activeFalseObject, "RouletteStartButton");
+		roulette.startButtonCollider = start.AddComponent<BoxCollider>();
+		Button(start, roulette.gameObject, "CatStart", null);
+
+		RouletteTarget target = Child(roulette.board, "Target").AddComponent<RouletteTarget>();
+		target.frameSprite = target.gameObject.AddComponent<UISprite>();
+		target.itemObject = Child(target.gameObject, "Item");
+		target.itemSprite = Child(target.itemObject, "ItemSprite").AddComponent<UISprite>();
+		target.itemSprite.atlas = atlas;
+		target.itemNum = Child(target.itemObject, "ItemNum").AddComponent<UILabel>();
+		roulette.targetBase = target;
+
+		roulette.getItemWindow = Window(root, "RouletteGetItemWindow", "RouletteGetItem");
+		roulette.getItemSprite = Child(roulette.getItemWindow.window, "ItemSprite").AddComponent<UISprite>();
+		roulette.getItemSprite.atlas = atlas;
+		roulette.getItemNumLabel = Child(roulette.getItemWindow.window, "ItemNum").AddComponent<UILabel>();
+		roulette.getItemWindowfirst = Window(root, "RouletteGetItemWindowFirst");
+		roulette.loginWindow = Window(root, "RouletteLoginWindow");
+		roulette.rewardsuccessWindow = Window(root, "RouletteRewardSuccessWindow");
+	}
+
+	// the achievements: the button that opens their list, the list's rows (twenty copies of a template under the scroll panel,
+	// 95 apart) with the button that claims a reward, and the window of the reward
+	static void Achieve(CageManager cage, GameObject root, UIAtlas atlas)
+	{
+		AchieveManager achieve = Child(root, "AchieveManager").AddComponent<AchieveManager>();
+		cage.achieveManager = achieve;
+		cage.achieveButton = Child(root, "AchieveButton");
+		Button(cage.achieveButton, achieve.gameObject, "Open", null);
+		achieve.achieveWindow = Window(root, "AchieveWindow", "AchieveList");
+		GameObject list = achieve.achieveWindow.window;
+		UIPanel panel = Child(list, "AchievePanel").AddComponent<UIPanel>();
+		panel.gameObject.AddComponent<UIScrollView>();
+		Set(achieve, "panel", panel);
+		Limits(achieve, list, 95f, 20);
+		achieve.getItemWindow = Window(root, "AchieveGetItemWindow", "AchieveGetItem");
+		achieve.getItemSprite = Child(achieve.getItemWindow.window, "ItemSprite").AddComponent<UISprite>();
+		achieve.getItemSprite.atlas = atlas;
+
+		AchieveBase row = Child(panel.gameObject, "Achieve").AddComponent<AchieveBase>();
+		row.achieveManager = achieve;
+		row.itemSprite = Child(row.gameObject, "ItemSprite").AddComponent<UISprite>();
+		row.itemSprite.atlas = atlas;
+		row.getButton = Child(row.gameObject, "GetButton");
+		Button(row.getButton, row.gameObject, "GetItem", null);
+		row.clearLabel = Child(row.gameObject, "Clear").AddComponent<UILabel>();
+		achieve.achieveBase = row;
+	}
+
+	// the screenshot button, and the window that shows the shot with its share button (touching the shot zooms it)
+	static void ScreenShot(GameObject root)
+	{
+		ScreenShotButton button = Child(root, "ScreenShotButton").AddComponent<ScreenShotButton>();
+		MessageWindow window = Window(root, "ScreenShotWindow", "ScreenShot");
+		Set(button, "screenShotWindow", window);
+		UITexture texture = Child(window.window, "ScreenShotTexture").AddComponent<UITexture>();
+		Button(texture.gameObject, button.gameObject, "TextureZoom", null);
+		Set(button, "targetTexture", texture);
+		GameObject zoomFilter = Child(window.window, "ScreenShotZoomFilter");
+		zoomFilter.SetActive(false);
+		Button(zoomFilter, button.gameObject, "TextureZoom", null);
+		Set(button, "zoomFilter", zoomFilter);
+		Set(button, "screenShotShareButton", Child(window.window, "ScreenShotShareButton").AddComponent<ScreenShotShareButton>());
+	}
+
+	// a closed window with the object that shows its content when it opens
+	static MessageWindow Window(GameObject parent, string name, string content)
+	{
+		MessageWindow messageWindow = Child(parent, name).AddComponent<MessageWindow>();
+		messageWindow.window = Child(messageWindow.gameObject, content);
+		messageWindow.window.SetActive(false);
+		return messageWindow;
+	}
+
+	// a closed window that is its own content: it shows and hides as a whole
+	static MessageWindow Panel(GameObject parent, string name)
+	{
+		MessageWindow messageWindow = Child(parent, name).AddComponent<MessageWindow>();
+		messageWindow.window = messageWindow.gameObject;
+		messageWindow.gameObject.SetActive(false);
+		return messageWindow;
+	}
+
+	// the lines past which a row of a scrolled list moves to the list's other end: a row above the first, a row below the last
+	static void Limits(object manager, GameObject parent, float rowHeight, int rows)
+	{
+		GameObject top = Child(parent, "LimitTop");
+		top.transform.localPosition = new Vector3(0f, rowHeight, 0f);
+		Set(manager, "limitTop", top);
+		GameObject bottom = Child(parent, "LimitBottom");
+		bottom.transform.localPosition = new Vector3(0f, -rowHeight * rows, 0f);
+		Set(manager, "limitBottom", bottom);
+	}
+
+	// a tab: touched, it sends method with its parameter to target
+	static GameObject Tab(GameObject parent, string name, GameObject target, string method, string param)
+	{
+		GameObject tab = Child(parent, name);
+		Button(tab, target, method, null).sendObjects[0].stringParam = param;
+		return tab;
+	}
+
 	static CatManager Cat(CageManager cage, GameObject parent, string name, bool iconFlag)
 	{
-		CatManager cat = Child(parent, name).AddComponent<CatManager>();
+		return Cat<CatManager>(cage, parent, name, iconFlag);
+	}
+
+	// a cat with its own sprite, heart, panel and collider (so that a clone gets its own)
+	static T Cat<T>(CageManager cage, GameObject parent, string name, bool iconFlag) where T : CatManager
+	{
+		T cat = Child(parent, name).AddComponent<T>();
 		cat.cageManager = cage;
 		cat.iconFlag = iconFlag;
 		cat.catSprite = Child(cat.gameObject, "Sprite").AddComponent<UISprite>();

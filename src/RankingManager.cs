@@ -307,6 +307,8 @@ public class RankingManager : MonoBehaviour
         CloseMessageWindow();
 
         InitSetScoreNewVersion();
+
+        StartTab();
     }
 
     private void SetRanking()
@@ -363,7 +365,9 @@ public class RankingManager : MonoBehaviour
         // Resets scrolling before the new list is built.
         InitPanel();
 
-        if (!starRankingFlag)
+        // The badge and stroke lists come from their own requests whichever of the star and
+        // national tabs was last chosen.
+        if (!starRankingFlag && !badgeFlag && !strokeFlag)
         {
             LoadWebData();
 
@@ -844,16 +848,17 @@ public class RankingManager : MonoBehaviour
         switch (tabName)
         {
             case "Star":        //ワードランキングが押された
-                // Pressing the tab already selected returns without reloading. Any other name,
-                // such as the empty one from StartTab, keeps the mode and reloads.
-                if (starRankingFlag == true)
+                // Pressing the tab already shown returns without reloading; from the badge or
+                // stroke list it reloads. Any other name, such as the empty one from StartTab,
+                // keeps the mode and reloads.
+                if (starRankingFlag == true && !badgeFlag && !strokeFlag)
                 {
                     return;
                 }
                 starRankingFlag = true;
                 break;
             case "World":        //国内ランキングが押された
-                if (starRankingFlag == false)
+                if (starRankingFlag == false && !badgeFlag && !strokeFlag)
                 {
                     return;
                 }
@@ -946,15 +951,8 @@ public class RankingManager : MonoBehaviour
 
 
         //データの取得
-        //国内ランキングだったら
-        if (starRankingFlag == false)
-        {
-            LoadWebData();
-        }
-        else
-        {
-            LoadWebDataStar();
-        }
+        // Leaves the badge or stroke list for the star or national one.
+        LoadRanking(false, false);
     }
 
     #region 国内ランキング

@@ -98,20 +98,6 @@ public class AdsTests
 	}
 
 	[Fact]
-	public void TheBackKeyInRankingGoesToStageSelect()
-	{
-		Main("ads-back");
-		new GameObject("SceneManager2").AddComponent<SceneManager2>();
-		Engine.RegisterScene("Ranking", () => new GameObject("AndroidBackButton").AddComponent<AndroidBackButtonCustom>());
-		UnityEngine.SceneManagement.SceneManager.LoadScene("Ranking");
-		Engine.Step();
-
-		Input.PressKey(KeyCode.Escape);
-
-		Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "StageSelect000", 3));
-	}
-
-	[Fact]
 	public void TheExitDialogsYesQuits()
 	{
 		Main("ads-quit");

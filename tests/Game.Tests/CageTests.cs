@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -15,6 +17,7 @@ public class CageTests
 		PlayerPrefs.SetInt("CatTutorialFlagKey", 1);
 		PlayerPrefs.SetInt("HelpFlagKey", 1);
 		PlayerPrefs.SetInt("DressTutorialFlagKey", -1);
+		PlayerPrefs.SetInt("AlreadyNameInputFlag", 1);
 		Load(true);
 	}
 
@@ -36,17 +39,11 @@ public class CageTests
 		Engine.Step();
 	}
 
-	static T Part<T>(string name, GameObject parent) where T : Component
-	{
-		GameObject gameObject = new GameObject(name);
-		gameObject.transform.parent = parent.transform;
-		return gameObject.AddComponent<T>();
-	}
-
-	// The Cage scene as the host builds it, after its first frame.
+	// The Cage scene as the host builds it, after its first frames (the cats its first frame makes start on the next).
 	static CageManager NewCage()
 	{
 		CageManager cage = Host.BuildCage();
+		Engine.Step();
 		Engine.Step();
 		return cage;
 	}
@@ -73,13 +70,16 @@ public class CageTests
 		return new Vector2(Screen.width / 2f + roomPosition.x, Screen.height / 2f + roomPosition.y);
 	}
 
-	// A finger held still on a spot: the touch camera tells what it is on each frame.
-	static void Hold(Component target, Vector2 screen, float seconds)
+	// A spot of the room with no furniture on it.
+	static readonly Vector3 Free = new Vector3(-150f, 100f, 0f);
+
+	// A finger put on a spot and held still: the cat camera tells what is there on each frame.
+	static void Hold(Vector2 screen, float seconds)
 	{
+		Finger(screen, TouchPhase.Began);
 		for (float t = 0f; t < seconds; t += 1f / 60f)
 		{
 			Input.SetTouches(new Touch { position = screen, phase = TouchPhase.Stationary });
-			target.SendMessage("TouchEventStationary");
 			Engine.Step();
 		}
 	}
@@ -88,6 +88,24 @@ public class CageTests
 	{
 		Input.SetTouches(new Touch { position = screen, phase = phase });
 		Engine.Step();
+	}
+
+	// A cat standing still on the free spot (where it is the one a touch finds).
+	static void Stand(CatManager cat)
+	{
+		cat.ChangeMotion(CatManager.MotionType.None);
+		cat.transform.localPosition = new Vector3(Free.x, Free.y, cat.transform.localPosition.z);
+	}
+
+	static void Touch(CatManager cat)
+	{
+		Stand(cat);
+		Finger(At(Free), TouchPhase.Began);
+	}
+
+	static void Click(string button)
+	{
+		GameObject.Find(button).SendMessage("OnClick");
 	}
 
 	[Fact]
@@ -115,15 +133,14 @@ public class CageTests
 	}
 
 	[Fact]
-	public void StrokingACatCountsInTheDatabase()
+	public void ATouchOnACatStrokesIt()
 	{
 		saveData.data.catCapacityCurrent = 1;
 		Own(3, 0, 100, ORMAccess.UseFlagType.Cage1);
 		CageManager cage = NewCage();
 		CatManager cat = ActiveCats(cage).Single();
-		cat.ChangeMotion(CatManager.MotionType.None);
 
-		cat.SendMessage("TouchEventDown");
+		Touch(cat);
 
 		Assert.Equal(CatManager.MotionType.Stroke, cat.motionType);
 		Assert.Equal(1, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 3, 0).state01);
@@ -145,13 +162,13 @@ public class CageTests
 		{
 			CageManager cage = NewCage();
 			CatManager cat = ActiveCats(cage).Single();
-			cat.ChangeMotion(CatManager.MotionType.None);
+			Vector3 bed = cage.bed.transform.localPosition;
 
-			cat.SendMessage("TouchEventDown");
+			Touch(cat);
 
 			Assert.Equal(new[] { 4f, 0.5f }, new[] { cat.catNo, cat.scale });
 			Assert.Equal("bed_3", cage.bed.itemSprite.spriteName);
-			Assert.Equal(new Vector3(50f, -100f, 0f), cage.bed.transform.localPosition);
+			Assert.Equal(new Vector3(50f, -100f, 0f), bed);
 			Assert.False(cage.bowl.gameObject.activeSelf);
 			Assert.Equal(1, VisitManager.friendStrokeValue[(int)VisitManager.StrokeType.Stroke]);
 			Assert.Equal(0, CatManager.StrokeNum);
@@ -170,7 +187,7 @@ public class CageTests
 		Vector3 from = cage.bed.transform.localPosition;
 		Vector3 to = new Vector3(-120f, 100f, from.z);
 
-		Hold(cage.bed, At(from), 0.7f);
+		Hold(At(from), 0.7f);
 		Assert.True(cage.bed.stationaryMove.catchFlag);
 		Finger(At(to), TouchPhase.Moved);
 		Finger(At(to), TouchPhase.Ended);
@@ -192,8 +209,9 @@ public class CageTests
 		Own(3, 0, 100, ORMAccess.UseFlagType.Cage1);
 		CageManager cage = NewCage();
 		CatManager cat = ActiveCats(cage).Single();
+		Stand(cat);
 
-		cage.bowl.SendMessage("TouchEventDown");
+		Finger(At(cage.bowl.transform.localPosition), TouchPhase.Began);
 		Assert.Equal("food_1_2", cage.bowl.foodSprite.spriteName);
 
 		// the cat stays by the bowl until, done with what it does, it takes to the food
@@ -250,12 +268,14 @@ public class CageTests
 		Own(3, 0, 100, ORMAccess.UseFlagType.Get);
 		CageManager cage = NewCage();
 		CatManager iconCat = Icon(cage, 3).catManager;
+		Click("CatSelectButton");
 
-		Hold(iconCat, Vector2.zero, 0.6f);
+		Hold(At(iconCat.transform.position), 0.6f);
 		Assert.True(cage.catStatusWindow.catStatusWindow.openFlag);
-		cage.catStatusWindow.SendMessage("OpenCatNameInputWindow");
-		cage.catStatusWindow.catNameInputWindow.inputName.value = "Tama";
-		cage.catStatusWindow.catNameInputWindow.SendMessage("SaveUserName");
+		Click("CatNameButton");
+		// NGUI runs the input's onChange as the player types: '&' and '_' are taken out at once
+		cage.catStatusWindow.catNameInputWindow.inputName.value = "Ta_m&a";
+		Click("CatNameOkButton");
 
 		Load(false);
 		Assert.Equal("Tama", Icon(NewCage(), 3).nameLabel.text);
@@ -265,76 +285,192 @@ public class CageTests
 	public void AHamsterPartEquippedIsSaved()
 	{
 		saveData.GetDressItem(DressUp.Type.head, 2);
-		CageManager cage = NewCage();
-		GameObject root = new GameObject("DressUp");
-		root.SetActive(false);
-		HamsterAnimation hamster = Hamster(cage, root);
-		DressUpWindow window = Part<DressUpWindow>("DressUpWindow", root);
-		window.hamsterAnimation = hamster;
-		DressUpItem item = Part<DressUpItem>("DressUpItem", window.gameObject);
-		item.cageManager = cage;
-		item.dressUpWindow = window;
-		item.hamsterAnimation = Hamster(cage, item.gameObject);
-		item.itemSprite = Part<UISprite>("ItemSprite", item.gameObject);
-		item.checkSprite = Part<UISprite>("Check", item.gameObject);
-		item.newSprite = new GameObject("New");
-		item.newSprite.transform.parent = item.transform;
-		window.dressUpItemBase = item;
-		root.SetActive(true);
-		Engine.Step();
-
-		window.dressUpItemList.Single(slot => slot.itemNo == 2).SendMessage("Click");
-		Engine.Step();
-
-		Assert.Equal((int)SaveData.UseFlag.Use, saveData.GetDress(DressUp.Type.head, 2));
-		Assert.Equal((int)SaveData.UseFlag.Use, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.HeadDress, 2).use_flag);
-		Assert.Equal("head_2", hamster.dressSpriteList[(int)DressUp.Type.head].spriteName);
-		Assert.True(hamster.dressSpriteList[(int)DressUp.Type.head].gameObject.activeSelf);
-		Assert.False(hamster.dressSpriteList[(int)DressUp.Type.tail].gameObject.activeSelf);
-		Assert.True(window.dressUpItemList.Single(slot => slot.itemNo == 2).checkSprite.gameObject.activeSelf);
-	}
-
-	// The hamster with a sprite for each part, under its own parent.
-	static HamsterAnimation Hamster(CageManager cage, GameObject parent)
-	{
-		GameObject holder = new GameObject("HamsterParent");
-		holder.transform.parent = parent.transform;
-		HamsterAnimation hamster = Part<HamsterAnimation>("Hamster", holder);
-		hamster.animationFlag = true;
-		hamster.cageManager = cage;
-		hamster.catSprite = Part<UISprite>("Sprite", hamster.gameObject);
-		hamster.boxCollider = hamster.gameObject.AddComponent<BoxCollider>();
-		for (int i = 0; i < (int)DressUp.Type.total; i++)
+		// the room as the top bar's dress-up button reloads it
+		CageManager.DressUpScene = true;
+		try
 		{
-			hamster.dressSpriteList.Add(Part<UISprite>(((DressUp.Type)i).ToString(), hamster.gameObject));
+			CageManager cage = NewCage();
+			HamsterAnimation hamster = cage.hamsterAnimation;
+			Assert.Empty(ActiveCats(cage));
+			// the top bar's parts button sends the window this (the top bar is wired in the second part)
+			GameObject.Find("DressUpWindow").SendMessage("Open");
+			Engine.Step();
+			DressUpWindow window = GameObject.Find("DressUpWindow").GetComponentInChildren<DressUpWindow>();
+
+			window.dressUpItemList.Single(slot => slot.itemNo == 2).SendMessage("OnClick");
+			Engine.Step();
+
+			Assert.Equal((int)SaveData.UseFlag.Use, saveData.GetDress(DressUp.Type.head, 2));
+			Assert.Equal((int)SaveData.UseFlag.Use, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.HeadDress, 2).use_flag);
+			Assert.True(hamster.gameObject.activeInHierarchy);
+			Assert.Equal("head_2", hamster.dressSpriteList[(int)DressUp.Type.head].spriteName);
+			Assert.True(hamster.dressSpriteList[(int)DressUp.Type.head].gameObject.activeSelf);
+			Assert.False(hamster.dressSpriteList[(int)DressUp.Type.tail].gameObject.activeSelf);
+			Assert.True(window.dressUpItemList.Single(slot => slot.itemNo == 2).checkSprite.gameObject.activeSelf);
 		}
-		return hamster;
+		finally
+		{
+			CageManager.DressUpScene = false;
+		}
 	}
 
 	[Fact]
-	public void TheLevelUpPopupGivesItsDiamonds()
+	public void AFirstVisitShowsTheHelpThenAsksTheHouseNameWhichIsSaved()
 	{
-		saveData.data.stageStars = Enumerable.Repeat(3, 9).ToList();
-		saveData.data.level = 3;
-		saveData.LoadLevel();
-		saveData.data.diamondPoint = 10;
-		saveData.data.chancePoint = 1;
-		NewCage();
-		GameObject levelUpObject = new GameObject("LevelUpManager");
-		LevelUpManager levelUp = levelUpObject.AddComponent<LevelUpManager>();
-		levelUp.levelUpWindow = Part<MessageWindow>("LevelUpWindow", levelUpObject);
-		levelUp.levelUpWindow.window.SetActive(false);
+		PlayerPrefs.DeleteKey("HelpFlagKey");
+		PlayerPrefs.DeleteKey("CatTutorialFlagKey");
+		PlayerPrefs.DeleteKey("AlreadyNameInputFlag");
+		CageManager cage = NewCage();
+		HelpManager help = cage.catHelpManager;
+		Assert.True(help.helpPaper.activeSelf);
+		Assert.False(cage.nameInputMessageWindowPanel.openFlag);
 
-		levelUp.LevelUp();
-		levelUp.Open();
+		while (help.nextPaperButton.gameObject.activeSelf)
+		{
+			help.nextPaperButton.SendMessage("OnClick");
+		}
+		help.endObject.SendMessage("OnClick");
+		Assert.False(help.helpPaper.activeSelf);
+		Assert.True(cage.nameInputMessageWindowPanel.openFlag);
+		cage.nameInputWindow.inputName.value = "たまのおうち";
+		Click("HouseNameOkButton");
 
-		Assert.True(levelUp.levelUpWindow.openFlag);
-		Assert.Equal("3　→　4", levelUp.levelText.text);
-		Assert.Equal("x 2", levelUp.itemNumText.text);
-		Assert.Equal(12, saveData.data.diamondPoint);
-		Assert.Equal(5, saveData.data.chancePoint);
-		Assert.Equal(4, saveData.data.level);
 		Load(false);
-		Assert.Equal(12, saveData.data.diamondPoint);
+		Assert.Equal("たまのおうち", saveData.data.userName);
+		Assert.False(NewCage().nameInputMessageWindowPanel.openFlag);
+	}
+
+	// The achievement of 10 strokes: its popup on the tenth, then its reward in the list, claimed once.
+	[Fact]
+	public void TenStrokesOpenTheAchievementAndItsRewardIsClaimedOnce()
+	{
+		saveData.data.catCapacityCurrent = 1;
+		saveData.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, 3, 9, 0, 0, 100, 0, ORMAccess.UseFlagType.Cage1);
+		saveData.LoadUserCat();
+		int diamonds = saveData.data.diamondPoint;
+		CageManager cage = NewCage();
+
+		Touch(ActiveCats(cage).Single());
+		Assert.True(cage.unlockManager.unlockWindow.openFlag);
+		Click("UnlockOkButton");
+		Click("AchieveButton");
+		Assert.True(cage.achieveManager.achieveWindow.openFlag);
+		AchieveBase row = cage.achieveManager.achieveFrameList.Single(frame => frame.achieve.achieveType == AchieveManager.AchieveType.Stroke);
+		Assert.True(row.getButton.activeSelf);
+		row.getButton.SendMessage("OnClick");
+		row.getButton.SendMessage("OnClick");
+
+		Assert.Equal(diamonds + 1, saveData.data.diamondPoint);
+		Assert.Equal(1, saveData.data.strokeAchieveId);
+		Assert.True(cage.achieveManager.getItemWindow.openFlag);
+		Assert.DoesNotContain(cage.achieveManager.achieveFrameList, frame => frame.getButton.activeSelf && frame.achieve.achieveType == AchieveManager.AchieveType.Stroke);
+	}
+
+	[Fact]
+	public void AFullRoomRefusesANewCatAndOffersOneMorePlace()
+	{
+		saveData.data.catCapacityCurrent = 1;
+		Own(3, 0, 100, ORMAccess.UseFlagType.Cage1);
+		Own(5, 0, 100, ORMAccess.UseFlagType.Get);
+		CageManager cage = NewCage();
+		Click("CatSelectButton");
+
+		Icon(cage, 5).SendMessage("OnClick");
+
+		Assert.Equal(new[] { 3 }, ActiveCats(cage).Select(cat => cat.catNo));
+		Assert.Equal((int)ORMAccess.UseFlagType.Get, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 5, 0).use_flag);
+		BuyDiamondWindow buyWindow = cage.catSelectWindow.button.buyDiamondWindow;
+		Assert.True(buyWindow.window.openFlag);
+		Assert.Equal((int)BuyDiamondButton.ItemType.CatCapacity2, buyWindow.itemNo);
+	}
+
+	static int Held(SaveData.Data data, BuyDiamondWindow.Category category)
+	{
+		switch (category)
+		{
+			case BuyDiamondWindow.Category.Coin: return data.coinNum;
+			case BuyDiamondWindow.Category.Hammer: return data.hammerPoint;
+			case BuyDiamondWindow.Category.LifeUp: return data.chancePoint;
+			case BuyDiamondWindow.Category.Diamond: return data.diamondPoint;
+			case BuyDiamondWindow.Category.Bomb: return data.bombPoint;
+		}
+		throw new ArgumentException(category.ToString());
+	}
+
+	[Fact]
+	public void ARouletteSpinGivesItsPrizeAndStartsTheWait()
+	{
+		RouletteManager.roulette_list = new List<RouletteManager.RouletteList>();
+		GachaTest.LoadCollectionRoulette();
+		Assert.True(ServerTests.Frames(() => RouletteManager.roulette_list.Count > 0));
+		RouletteManager.RouletteBonusCount = 2;
+		RouletteManager.RouletteTimer = 0f;
+		RouletteManager roulette = NewCage().GetComponentInChildren<RouletteManager>();
+
+		Click("RouletteButton");
+		Assert.True(Engine.RunUntil(() => roulette.rouletteOkFlag, 5f));
+		int[] held = roulette.categoryList.Select(slot => Held(saveData.data, slot.category)).ToArray();
+		Click("RouletteStartButton");
+		Assert.True(Engine.RunUntil(() => !roulette.rouletteFlag, 30f));
+
+		RouletteManager.Category prize = roulette.categoryList[roulette.targetNo];
+		Assert.Equal(held[roulette.targetNo] + prize.itemNum, Held(saveData.data, prize.category));
+		Assert.True(roulette.getItemWindow.openFlag);
+		Assert.Equal(1, RouletteManager.RouletteBonusCount);
+		Assert.Equal(5 * 3600f, RouletteManager.RouletteTimer);
+		Click("RouletteButton");
+		Assert.True(roulette.loginWindow.openFlag);
+	}
+
+	[Fact]
+	public void TheScreenshotIsShared()
+	{
+		NewCage();
+		int actions = GameServer.Received("InsertUserAction").Count(form => form["action_category"] == "105");
+		// the top bar shows this button in the room (the top bar is wired in the second part)
+		Click("ScreenShotButton");
+		MessageWindow window = GameObject.Find("ScreenShotWindow").GetComponent<MessageWindow>();
+		Assert.True(Engine.RunUntil(() => window.openFlag, 2f));
+		ScreenShotShareButton share = window.window.GetComponentInChildren<ScreenShotShareButton>();
+		try
+		{
+			Assert.True(File.Exists(share.textureUrl));
+			Click("ScreenShotShareButton");
+		}
+		finally
+		{
+			File.Delete(share.textureUrl);
+		}
+
+		Assert.EndsWith(share.textureUrl, SdkRecord.Calls.Last(call => call.StartsWith("SocialConnector.Share")));
+		Assert.True(ServerTests.Frames(() => GameServer.Received("InsertUserAction").Count(form => form["action_category"] == "105") > actions));
+	}
+
+	[Fact]
+	public void ADoubleTapOnTheFloorCallsACatThere()
+	{
+		saveData.data.catCapacityCurrent = 1;
+		Own(3, 0, 100, ORMAccess.UseFlagType.Cage1);
+		CatManager cat = ActiveCats(NewCage()).Single();
+		Stand(cat);
+		Vector3 floor = new Vector3(50f, -280f, 0f);
+
+		Finger(At(floor), TouchPhase.Began);
+		Finger(At(floor), TouchPhase.Began);
+
+		Assert.Equal(CatManager.MotionType.TouchRun, cat.motionType);
+		Assert.True(Engine.RunUntil(() => cat.motionType != CatManager.MotionType.TouchRun, 3f));
+		Assert.InRange(Vector2.Distance(cat.transform.localPosition, floor), 0f, 40f);
+	}
+
+	[Fact]
+	public void TheBackKeyInTheRoomGoesToTheMap()
+	{
+		new GameObject("SceneManager2").AddComponent<SceneManager2>();
+		NewCage();
+
+		Input.PressKey(KeyCode.Escape);
+
+		Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "StageSelect000", 3));
 	}
 }

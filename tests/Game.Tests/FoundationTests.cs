@@ -16,20 +16,6 @@ public class FoundationTests
 		Engine.Reset();
 	}
 
-	// The name field: NGUI runs its onChange as the player types, and '&' and '_' are taken out at once.
-	[Fact]
-	public void TypedAmpersandsAndUnderscoresAreTakenOut()
-	{
-		GameObject field = new GameObject("InputName");
-		UIInput input = field.AddComponent<UIInput>();
-		input.onChange.Add(new EventDelegate(field.AddComponent<UIInputCheckIllegal>(), "CheckIllegal"));
-
-		input.value = "tama_&chan";
-
-		Assert.Equal("tamachan", input.value);
-		Assert.Equal("tamachan", input.label.text);
-	}
-
 	// The purchase server refusing or never answering: the failure runs, once each, and the game goes on.
 	[Fact]
 	public void JsonFromABadAddressFails()
