@@ -20,6 +20,7 @@ public static partial class Host
 		// in front of the room: its rays start at the near plane
 		cage.catCamera.transform.localPosition = new Vector3(0f, 0f, -100f);
 		cage.catCamera.gameObject.AddComponent<TouchEventCamera>();
+		cage.catCamera.gameObject.AddComponent<Cross.AdjustAspect>().target = cage.catCamera;
 		cage.catBase = Cat(cage, new GameObject("Cats"), "CatBase", false);
 		UIAtlas atlas = Atlas(root, "ItemAtlas");
 

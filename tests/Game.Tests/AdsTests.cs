@@ -14,6 +14,8 @@ public class AdsTests
 		Engine.Reset();
 		// A scene load that an earlier test left unfinished keeps the game's Resources stopped.
 		Resources.LoadStop = false;
+		// So does a load of the ad table that an earlier test's reset cut off.
+		typeof(AdManager).GetField("loading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		ServerTests.StartServer();
 	}
 
