@@ -41,6 +41,8 @@ public static partial class Host
 			Engine.RegisterScene("StageMap" + n, BuildStageMap);
 			Engine.RegisterScene("StageMapDifficult" + n, BuildStageMap);
 		}
+		// the stage event's map
+		Engine.RegisterScene("StageMapOld", BuildStageMap);
 		Engine.RegisterScene("Stage", () => BuildStage());
 		Engine.RegisterScene("Ranking", () => BuildRanking());
 		Engine.RegisterScene("Cage", () => BuildCage());

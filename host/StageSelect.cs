@@ -1,10 +1,13 @@
 // The StageSelect000 scene and its map pages, as the scene files hold them.
 using System.Collections.Generic;
+using Cross.Android.Analytics;
 using UnityEngine;
 
 public static partial class Host
 {
-	// StageSelect000: the map (its pages load as StageMap scenes), the ready window with its items
+	/// <summary>StageSelect000: the map (its pages load as StageMap scenes) with its world arrows, the ready window with its items
+	/// and play button, the top bar (Header: shops, sale, events, help, the ways to Cage and Ranking), the unlock window, the
+	/// no-life window with its ways to a life (a video, a tweet, a LINE message, Tapjoy's offers), woken together.</summary>
 	public static StageSelectManager BuildStageSelect()
 	{
 		new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
@@ -13,8 +16,17 @@ public static partial class Host
 		root.SetActive(false);
 		StageSelectManager stageSelect = root.AddComponent<StageSelectManager>();
 		stageSelect.readyWindow = Window(root, "ReadyWindow");
+		stageSelect.playButton = Button(Child(root, "PlayButton"), root, "Play", null).gameObject;
+		stageSelect.playButtonCollider = stageSelect.playButton.AddComponent<BoxCollider>();
+		Button(Child(root, "ReadyClose"), stageSelect.readyWindow.gameObject, "Close", null);
+		// past the play lock's stage the play button gives way to the lock's, whose window holds the ways to open it
 		stageSelect.playLockWindow = Window(root, "PlayLockWindow");
 		stageSelect.playLockTextWindow = Window(root, "PlayLockTextWindow");
+		stageSelect.buyLockStageButton = Button(Child(root, "PlayLockButton"), stageSelect.playLockWindow.gameObject, "Open", null).gameObject.AddComponent<BoxCollider>();
+		foreach (string unlock in new[] { "StageUnlockStarButton", "StageUnlockTimeButton", "StageUnlockDiamondButton", "StageUnlockStrokeButton" })
+		{
+			Button(Child(stageSelect.playLockWindow.gameObject, unlock), root, unlock, null);
+		}
 		stageSelect.noLifeWindow = Child(root, "NoLifeWindow").AddComponent<NoLifeWindow>();
 		stageSelect.noLifeWindow.noLifeWindow = Child(stageSelect.noLifeWindow.gameObject, "NoLife");
 		stageSelect.noLifeWindow.noLifeWindow.SetActive(false);
@@ -24,31 +36,76 @@ public static partial class Host
 		stageSelect.crossBlock = Item(root, BuyDiamondButton.ItemType.Cross, BuyDiamondButton.ItemType.CrossOne);
 		stageSelect.slowBlock = Item(root, BuyDiamondButton.ItemType.Slow, BuyDiamondButton.ItemType.SlowOne);
 		stageSelect.movePlus = Item(root, BuyDiamondButton.ItemType.MovePlus, BuyDiamondButton.ItemType.MovePlus);
-		stageSelect.lifePointBuyButton = Child(root, "LifePointBuyButton").AddComponent<BuyDiamondButton>();
-		stageSelect.lifePointBuyButton.itemType = BuyDiamondButton.ItemType.LifeUp;
-		stageSelect.lifePointBuyButton.buyDiamondWindow = Child(root, "BuyDiamondWindow").AddComponent<BuyDiamondWindow>();
-		stageSelect.lifePointBuyButton.buyDiamondWindow.window = Window(root, "BuyWindow");
-		// the header's event, shop and help windows are other scenes' managers: it stays asleep here
-		GameObject header = Child(root, "Header");
-		header.SetActive(false);
-		Set(stageSelect, "header", header.AddComponent<Header>());
 		List<UISprite> readyStars = new List<UISprite>();
 		for (int i = 0; i < 3; i++)
 		{
 			readyStars.Add(Child(root, "ReadyStar").AddComponent<UISprite>());
 		}
 		Set(stageSelect, "readyStars", readyStars);
+		// the arrows turn the page: the world number, then the map again
+		stageSelect.nextWorldButton = Button(Child(root, "NextWorldButton"), root, "SetNextWorld", null).gameObject;
+		stageSelect.nextWorldButton.GetComponent<TouchMessage>().nextSceneName = "StageSelect000";
+		stageSelect.nextWorldButton.AddComponent<BoxCollider>();
+		stageSelect.prevWorldButton = Button(Child(root, "PrevWorldButton"), root, "SetPrevWorld", null).gameObject;
+		stageSelect.prevWorldButton.GetComponent<TouchMessage>().nextSceneName = "StageSelect000";
+		stageSelect.prevWorldButton.AddComponent<BoxCollider>();
+
+		// the top bar; its buy window and diamond shop serve the map too
+		Header header = Header(root, "Cage", root);
+		Set(stageSelect, "header", header);
+		header.noLifeWindow = stageSelect.noLifeWindow;
+		stageSelect.lifePointBuyButton = header.lifePointBuyButton;
+		stageSelect.diamondShopWindow = header.diamondShopWindow;
+		stageSelect.diamondItemInfoWindow = BuyWindow(root, "ItemInfoWindow", header.diamondShopWindow);
+		stageSelect.playAnalyticsButton = Child(root, "PlayAnalytics").AddComponent<AnalyticsButton>();
+		stageSelect.tapJoyObject = Offer(root, "StageSelectOfferButton", DiamondShop.TapjoyPlace.StageSelect);
+		stageSelect.unlockManager = Child(root, "UnlockManager").AddComponent<UnlockManager>();
+		stageSelect.unlockManager.unlockWindow = Window(root, "UnlockWindow");
+		stageSelect.unlockManager.okButton = Button(Child(root, "UnlockOkButton"), stageSelect.unlockManager.unlockWindow.gameObject, "Close", null).gameObject;
+		stageSelect.unlockManager.strokeButton = Button(Child(root, "UnlockStrokeButton"), stageSelect.unlockManager.gameObject, "GoCage", null).gameObject;
+		// the ready window is not opened over these
+		Set(stageSelect, "readyWindowList", new List<GameObject> { stageSelect.readyWindow.window, header.eventRankingManager.eventWindow.window,
+			header.weeklyEventRankingManager.eventWindow.window, header.battleEventRankingManager.eventWindow.window });
+
+		// the no-life window's ways to a life
+		GameObject noLife = stageSelect.noLifeWindow.noLifeWindow;
+		Button(Child(noLife, "NoLifeBuyButton"), root, "OpenLifePointBuyWindow", null);
+		Button(Child(noLife, "NoLifeClose"), stageSelect.noLifeWindow.gameObject, "Close", null);
+		UnityAdsButton video = Child(noLife, "VideoButton").AddComponent<UnityAdsButton>();
+		GameObject shown = Child(video.gameObject, "Video");
+		Set(video, "buttonObject", shown);
+		Set(video, "heartSprite", Child(shown, "VideoHeart").AddComponent<UISprite>());
+		Set(video, "infoWindow", Window(noLife, "VideoInfoWindow"));
+		MessageWindow errorWindow = Window(root, "ShareErrorWindow");
+		TweetButtonCustom tweet = Child(noLife, "TweetButton").AddComponent<TweetButtonCustom>();
+		tweet.text = "にゃんこパズルであそんでるよ！\nhttp://app.example/share";
+		Set(tweet, "limit", 1);
+		Set(tweet, "type", (int)ObveZa.MonoBehaviour.WWW.Json.TWEET_TYPE.HOME);
+		tweet.errorWindow = errorWindow;
+		LineSendMessageButtonCustom line = Child(noLife, "LineButton").AddComponent<LineSendMessageButtonCustom>();
+		line.text = tweet.text;
+		Set(line, "limit", 1);
+		line.errorWindow = errorWindow;
+		Offer(noLife, "NoLifeOfferButton", DiamondShop.TapjoyPlace.NoLife);
 		root.SetActive(true);
 		return stageSelect;
 	}
 
-	// a page of the map: its stage icons
-	static void BuildStageMap()
+	/// <summary>A page of the map (StageMap1..3, StageMapDifficult1..3, and StageMapOld for the stage event): its stage icons in order
+	/// (StageIcon1..), each with its number and stars.</summary>
+	public static void BuildStageMap()
 	{
 		StageMapManager stageMap = new GameObject("StageMapManager").AddComponent<StageMapManager>();
 		for (int i = 0; i < StageMapManager.CurrentStageMap.stageMax; i++)
 		{
-			stageMap.stageIconList.Add(Child(stageMap.gameObject, "StageIcon").AddComponent<StageIcon>());
+			StageIcon icon = Child(stageMap.gameObject, "StageIcon" + (i + 1)).AddComponent<StageIcon>();
+			icon.stageNumLabel = Child(icon.gameObject, "Number").AddComponent<UILabel>();
+			icon.starSprites = new UISprite[3];
+			for (int j = 0; j < icon.starSprites.Length; j++)
+			{
+				icon.starSprites[j] = Child(icon.gameObject, "Star").AddComponent<UISprite>();
+			}
+			stageMap.stageIconList.Add(icon);
 		}
 	}
 

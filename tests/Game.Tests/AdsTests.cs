@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.Reflection;
 using Cross.Android;
 using UnityEngine;
@@ -24,56 +23,6 @@ public class AdsTests
 		MainManager mainManager = (MainManager)typeof(SaveData).GetField("mainManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(saveData);
 		typeof(MainManager).GetProperty("instance").SetValue(null, mainManager);
 		return mainManager;
-	}
-
-	// Frames for half a second of real time: the server's replies to what was sent are read.
-	static void Replies()
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		ServerTests.Frames(() => watch.ElapsedMilliseconds > 500);
-	}
-
-	[Fact]
-	public void AVideoFillsTheHeartMeterAndAFullMeterGivesALife()
-	{
-		MainManager main = Main("ads-video");
-		DiamondShop.unityAdsType = DiamondShop.UnityAdsType.Daily;
-		new GameObject("IronSourceManager").AddComponent<IronSourceManager>();
-		main.admobVideoMediationManager = new GameObject("Video").AddComponent<AdmobVideoMediationManager>();
-		UnityAdsButton button = new GameObject("UnityAdsButton").AddComponent<UnityAdsButton>();
-		Host.Set(button, "infoWindow", new GameObject("InfoWindow").AddComponent<MessageWindow>());
-		UISprite heart = new GameObject("Heart").AddComponent<UISprite>();
-		heart.transform.parent = new GameObject("HeartButton").transform;
-		Host.Set(button, "heartSprite", heart);
-		Engine.Step();
-		int lives = SaveData.instance.data.chancePoint;
-
-		button.SendMessage("OnClick");
-
-		Assert.True(Engine.RunUntil(() => heart.fillAmount > 0.5f, 2));
-		Assert.Equal(lives, SaveData.instance.data.chancePoint);
-		Assert.True(Engine.RunUntil(() => SaveData.instance.data.chancePoint == lives + 1, 3));
-		Assert.Equal(0, SaveData.instance.data.unityAdsHeartNum);
-		Assert.True(ServerTests.Frames(() => GameServer.Received("InsertUserAction").Exists(f => f["device_id"] == "ads-video" && f["action_category"] == "700")));
-	}
-
-	[Fact]
-	public void ATweetWithinTheServersCountGivesALifeAndOnePastItNone()
-	{
-		Main("ads-tweet");
-		AndroidJavaObject.installedPackages.Add("com.twitter.android");
-		TweetButtonCustom button = new GameObject("TweetButton").AddComponent<TweetButtonCustom>();
-		Host.Set(button, "limit", 1);
-		Host.Set(button, "type", (int)ObveZa.MonoBehaviour.WWW.Json.TWEET_TYPE.HOME);
-		int lives = SaveData.instance.data.chancePoint;
-
-		button.SendMessage("OnClick");
-		Assert.True(ServerTests.Frames(() => SaveData.instance.data.chancePoint == lives + 1));
-		button.SendMessage("OnClick");
-		Assert.True(ServerTests.Frames(() => GameServer.Received("Tweet").FindAll(f => f["device_id"] == "ads-tweet").Count == 2));
-		Replies();
-
-		Assert.Equal(lives + 1, SaveData.instance.data.chancePoint);
 	}
 
 	[Fact]
@@ -159,52 +108,5 @@ public class AdsTests
 			Screen.width = width;
 			Screen.height = height;
 		}
-	}
-
-	// The help window with its page loader, as the scene holds them.
-	static HelpManager Help()
-	{
-		HelpManager help = new GameObject("HelpManager").AddComponent<HelpManager>();
-		help.helpStatusList.Add(new HelpManager.HelpStatus { tabSpriteList = new System.Collections.Generic.List<UISprite>(), tabLabelList = new System.Collections.Generic.List<UILabel>() });
-		help.resourcesBytesLoader = Page("");
-		return help;
-	}
-
-	static ResourcesBytesLoader Page(string assetName)
-	{
-		GameObject page = new GameObject("Page");
-		page.AddComponent<Renderer>();
-		ResourcesBytesLoader loader = page.AddComponent<ResourcesBytesLoader>();
-		loader.material = new Material();
-		loader.assetName = assetName;
-		loader.init = assetName.Length > 0;
-		return loader;
-	}
-
-	[Fact]
-	public void AHelpPageTurns()
-	{
-		Main("ads-help");
-		HelpManager help = Help();
-		help.OpenHelp();
-		Assert.Equal("1/8", help.pageIndexLabel.text);
-
-		help.SendMessage("NextPaper");
-
-		Assert.Equal("2/8", help.pageIndexLabel.text);
-		Assert.Equal("help_jp_2", help.resourcesBytesLoader.assetName);
-		Assert.True(help.prevPaperButton.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void ABytesImageLoadsIntoItsTexture()
-	{
-		ResourcesBytesLoader loader = Page("help_jp_1");
-
-		Engine.Step();
-
-		Texture texture = loader.GetComponent<Renderer>().sharedMaterial.mainTexture;
-		Assert.Equal(320, texture.width);
-		Assert.Equal(480, texture.height);
 	}
 }

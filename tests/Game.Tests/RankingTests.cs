@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Text.Json.Nodes;
 using ObveZa.MonoBehaviour.WWW.Json;
 using UnityEngine;
 using Xunit;
@@ -146,67 +145,6 @@ public class RankingTests : IDisposable
 	}
 
 	[Fact]
-	public void ARunningWeeklyEventUnlocksItsButtonAtLevel9AndNotBelow()
-	{
-		saveData.data.newUser = 1;
-		foreach (int level in new[] { 8, 9 })
-		{
-			saveData.data.level = level;
-			WeeklyEventRankingManager weekly = Open<WeeklyEventRankingManager>();
-			Assert.True(ServerTests.Frames(() => weekly.eventButtonCollider));
-
-			Assert.False(weekly.eventButtonLockSprite.gameObject.activeSelf);
-			Assert.Equal(level < 9, weekly.eventButtonLevelLockSprite.gameObject.activeSelf);
-		}
-	}
-
-	[Fact]
-	public void TheEventRewardListShowsTheServersRewards()
-	{
-		EventRankingManager events = Open<EventRankingManager>();
-		List<RewardIndex> rows = Field<List<RewardIndex>>(events, "rewardIndexList");
-		Assert.True(ServerTests.Frames(() => rows.Count > 0));
-
-		Assert.Equal(new[] { "にふだ", "コイン" }, rows.Select(row => row.itemNameLabel.text));
-		Assert.Equal(new[] { "3", "500" }, rows.Select(row => row.getCountLabel.text));
-		Assert.Equal(new[] { "1位 ～ 10位", "11位 ～ 100位" }, rows.Select(row => row.getRankLabel.text));
-	}
-
-	[Fact]
-	public void AnEventScoreUploadReachesTheServerAndAFailedOneIsSentAgain()
-	{
-		Action accumulate = () => GameServer.Change(data => data["event"]["info"]["rankingType02"] = 2);
-		accumulate();
-		EventRankingManager events = Open<EventRankingManager>();
-		Assert.True(ServerTests.Frames(() => events.eventButtonCollider));
-		events.SendMessage("SetEventData");
-
-		EventRankingManager.SaveUserEventData(40);
-		Assert.True(ServerTests.Frames(() => EventRankingManager.SaveSuccess));
-		Assert.Equal("40", GameServer.Received("InsertEventUserScore").Last()["user_value01"]);
-
-		saveData.data.eventScore = 30;
-		GameServer.Stop();
-		try
-		{
-			EventRankingManager.SaveUserEventData(30);
-			bool failed = false;
-			JsonManager.Create(URL.LoadCurrentEvent, jo => { }, jo => failed = true, null, "device_id", Global.deviceId).Start();
-			Assert.True(ServerTests.Frames(() => failed));
-		}
-		finally
-		{
-			ServerTests.StartServer();
-		}
-		Assert.False(EventRankingManager.SaveSuccess);
-
-		accumulate();
-		Open<EventRankingManager>();
-		Assert.True(ServerTests.Frames(() => EventRankingManager.SaveSuccess));
-		Assert.Equal("30", GameServer.Received("InsertEventUserScore").Last()["user_value01"]);
-	}
-
-	[Fact]
 	public void ANameTypedInTheNameWindowIsSaved()
 	{
 		PlayerPrefs.DeleteKey("AlreadyNameInputFlag");
@@ -220,26 +158,5 @@ public class RankingTests : IDisposable
 
 		Assert.Equal("たまのおうち", DataLayerTests.NewSaveData(false).data.userName);
 		Assert.True(NameInputWindow.AlreadyNameInputFlag);
-	}
-
-	[Fact]
-	public void TheContactButtonShowsOnlyWhenTheServersFlagIsOn()
-	{
-		ContactManager.ContactFlag = false;
-		ContactManager contact = Open<ContactManager>();
-		GameObject contactButton = Field<GameObject>(contact, "contactButton");
-		Engine.Step();
-		Assert.False(contactButton.activeSelf);
-
-		DiamondShop.LoadProductInfo();
-		Assert.True(ServerTests.Frames(() => contactButton.activeSelf));
-
-		GameServer.Change(data =>
-		{
-			JsonArray others = data["othersList"].AsArray();
-			others.Remove(others.First(other => (int)other["id"] == 121));
-		});
-		DiamondShop.LoadProductInfo();
-		Assert.True(ServerTests.Frames(() => !contactButton.activeSelf));
 	}
 }

@@ -137,28 +137,6 @@ public class ShopTests : IDisposable
 		return shop.shopItemList.First(row => row.itemType == itemType);
 	}
 
-	bool HasBed(int id)
-	{
-		return saveData.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Bed).Any(item => item.item_id == id);
-	}
-
-	[Fact]
-	public void BuyingAnItemWithEnoughDiamondsTakesThePriceAndAddsTheItem()
-	{
-		saveData.data.diamondPoint = 20;
-		ShopWindow shop = BedShop(NewDiamondShop());
-		ShopItem bed2 = Row(shop, BuyDiamondButton.ItemType.Bed2);
-		Assert.True(bed2.buyDiamondButton.gameObject.activeSelf);
-
-		bed2.buyDiamondButton.SendMessage("OnClick");
-		BuyDiamondWindow buyWindow = bed2.buyDiamondButton.buyDiamondWindow;
-		Assert.True(buyWindow.window.openFlag);
-		buyWindow.SendMessage("OnClick");
-
-		Assert.Equal(20 - BuyDiamondButton.GetPrice(BuyDiamondButton.ItemType.Bed2), saveData.data.diamondPoint);
-		Assert.True(HasBed(2));
-	}
-
 	[Fact]
 	public void ATabShowsTheItemsOfItsCategory()
 	{
@@ -187,61 +165,6 @@ public class ShopTests : IDisposable
 		Assert.Equal((int)ORMAccess.UseFlagType.Use, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Bed, 2).use_flag);
 	}
 
-	[Fact]
-	public void BuyingWithTooFewDiamondsOpensTheDiamondShopAndTakesNothing()
-	{
-		saveData.data.diamondPoint = 1;
-		DiamondShop diamondShop = NewDiamondShop();
-		ShopItem bed2 = Row(BedShop(diamondShop), BuyDiamondButton.ItemType.Bed2);
-
-		bed2.buyDiamondButton.SendMessage("OnClick");
-		bed2.buyDiamondButton.buyDiamondWindow.SendMessage("OnClick");
-
-		Assert.True(ServerTests.Frames(() => Opened(diamondShop)));
-		Assert.Equal(1, saveData.data.diamondPoint);
-		Assert.False(HasBed(2));
-	}
-
-	[Fact]
-	public void TheDiamondShopListsTheServersProducts()
-	{
-		DiamondShop.diamondInfoList.Clear();
-		DiamondShop shop = NewDiamondShop();
-
-		shop.OpenOrConnect();
-
-		Assert.True(ServerTests.Frames(() => Opened(shop)));
-		DiamondShopItem[] rows = shop.GetComponentsInChildren<DiamondShopItem>().Where(row => row.name.StartsWith("DiamondShopItem_")).ToArray();
-		Assert.Equal(new[] { "x10", "x55", "x120" }, rows.Select(row => row.addNumLabel.text));
-		Assert.Equal(new[] { "￥120", "￥600", "￥1200" }, rows.Select(row => row.velueLabel.text));
-		Assert.Equal(BillingProductId.diamond2, rows[1].billingControllerCustom.BillingProductId);
-	}
-
-	// A row of the diamond shop is touched: the store answers unpaid unless the test pays, and the server
-	// takes the receipt only when the test lets it.
-	[Theory]
-	[InlineData(false, false, 0)]
-	[InlineData(true, false, 0)]
-	[InlineData(true, true, 10)]
-	public void ADiamondPurchaseGrantsTheDiamondsOnlyWhenPaid(bool paid, bool receiptValid, int granted)
-	{
-		saveData.data.diamondPoint = 5;
-		DiamondShop shop = NewDiamondShop();
-		shop.OpenOrConnect();
-		Assert.True(ServerTests.Frames(() => Opened(shop)));
-		BillingStandIn.Paid = paid;
-		GameServer.ReceiptsValid = receiptValid;
-		int cancelled = SdkRecord.Calls.Count(call => call.StartsWith("Unity IAP purchase cancelled"));
-		int verified = GameServer.Received("VerifyReceipt").Count;
-
-		GameObject.Find("DiamondShopItem_1").SendMessage("OnClick");
-
-		Assert.True(ServerTests.Frames(() => paid ? GameServer.Received("VerifyReceipt").Count > verified : SdkRecord.Calls.Count(call => call.StartsWith("Unity IAP purchase cancelled")) > cancelled));
-		Assert.True(ServerTests.Frames(() => saveData.data.diamondPoint == 5 + granted));
-		Settle();
-		Assert.Equal(5 + granted, saveData.data.diamondPoint);
-	}
-
 	// The Prime31 buy button (reached from a UI event): the plug-in is paid here, the server checks the receipt.
 	[Theory]
 	[InlineData(false, 0)]
@@ -265,40 +188,6 @@ public class ShopTests : IDisposable
 		Assert.True(ServerTests.Frames(() => saveData.data.diamondPoint == 5 + granted));
 		Settle();
 		Assert.Equal(5 + granted, saveData.data.diamondPoint);
-	}
-
-	[Fact]
-	public void AnEligibleSaleShowsAndItsPurchaseGrantsTheBundle()
-	{
-		saveData.data.stageStars = Enumerable.Repeat(3, 15).ToList();
-		saveData.SetLevelFromStar(false);
-		mainManager.InitPurchase(null);
-		InCage();
-		GameObject saleObject = new GameObject("SaleManager");
-		saleObject.SetActive(false);
-		SaleManager sale = saleObject.AddComponent<SaleManager>();
-		foreach (string window in new[] { "messageWindow", "successWindow" })
-		{
-			Field(typeof(SaleManager), window).SetValue(sale, Part<MessageWindow>(window));
-		}
-		Field(typeof(SaleManager), "buyDiamondWindow").SetValue(sale, Part<BuyDiamondWindow>("BuyDiamondWindow"));
-		Field(typeof(SaleManager), "buyDiamondButtonDummy").SetValue(sale, Part<BuyDiamondButton>("BuyDiamondButtonDummy"));
-		Field(typeof(SaleManager), "diamondShop").SetValue(sale, NewDiamondShop());
-		saleObject.SetActive(true);
-		GameObject saleButton = (GameObject)Field(typeof(SaleManager), "saleButton").GetValue(sale);
-		UILabel offLabel = (UILabel)Field(typeof(SaleManager), "offLabel").GetValue(sale);
-
-		// the server's level-5 sale: 600 for 300, in real money (the starter pack)
-		Assert.True(ServerTests.Frames(() => offLabel.text == "50%OFF" && saleButton.activeSelf));
-
-		int coins = saveData.data.coinNum;
-		BillingStandIn.Paid = true;
-		GameServer.ReceiptsValid = true;
-		sale.SendMessage("Buy");
-
-		Assert.True(ServerTests.Frames(() => saveData.data.coinNum == coins + 3000));
-		Assert.True(((MessageWindow)Field(typeof(SaleManager), "successWindow").GetValue(sale)).openFlag);
-		Assert.Equal(1, saveData.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Sale).Single(row => row.item_id == 1).use_flag);
 	}
 
 	static int Held(SaveData.Data data, BuyDiamondWindow.Category category)

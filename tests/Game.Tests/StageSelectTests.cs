@@ -1,27 +1,41 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class StageSelectTests
+// StageSelect000 loaded as the game loads it (Host.BuildStageSelect), over the Start scene's persistent objects, and touched by name.
+public abstract class MapScene : IDisposable
 {
-	SaveData saveData;
-	StageSelectManager stageSelect;
-	Header header;
-	StageMapManager stageMap;
+	protected SaveData saveData;
+	protected StageSelectManager stageSelect;
+	protected Header header;
 
-	public StageSelectTests()
+	protected MapScene()
 	{
 		Engine.Reset();
+		// A store set-up that an earlier test's reset cut off would keep waiting.
+		typeof(JALNEDOR.Purchase.PurchaseManager).GetProperty("IsInitialized").SetValue(null, JALNEDOR.Purchase.PurchaseManager.InitializeStatus.None);
 		ServerTests.StartServer();
 		saveData = DataLayerTests.NewSaveData(true);
 		MainManager mainManager = (MainManager)Field(typeof(SaveData), "mainManager").GetValue(saveData);
 		mainManager.enabled = false;
 		mainManager.catAtlasList = mainManager.gameObject.AddComponent<CatAtlasList>();
 		mainManager.gameObject.SetActive(true);
+		mainManager.catAtlasList.normalSprite.atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
 		new GameObject("SceneManager2").AddComponent<SceneManager2>();
+		foreach (Component part in new Component[] { saveData, mainManager, saveData.oRMAccess, saveData.oRMAccessMst })
+		{
+			UnityEngine.Object.DontDestroyOnLoad(part.gameObject);
+		}
+		PlayerPrefs.SetInt(MainManager.settingLanguageKey, MainManager.languageJapanese);
+		Global.country = "JP";
+		// a phone of its own: what the server counts (tweets, scores) starts from nothing
+		Global.deviceId = "map-" + Guid.NewGuid();
 
 		WorldManager.worldMode = WorldManager.Mode.Normal;
 		WorldManager.SetWorldNumber(-1);
@@ -29,39 +43,66 @@ public class StageSelectTests
 		StageData.OldMapEventFlag = false;
 		NoLifeWindow.NoLifeFlag = false;
 		BlockManager.startCreateBlocks.Clear();
-		// StageMap1..3: one world's page of stage icons
+		Engine.RegisterScene("StageSelect000", () => stageSelect = Host.BuildStageSelect());
 		for (int n = 1; n <= 3; n++)
 		{
-			Engine.RegisterScene("StageMap" + n, () =>
-			{
-				stageMap = new GameObject("StageMapManager").AddComponent<StageMapManager>();
-				for (int i = 0; i < StageMapManager.CurrentStageMap.stageMax; i++)
-				{
-					stageMap.stageIconList.Add(new GameObject("StageIcon").AddComponent<StageIcon>());
-				}
-			});
+			Engine.RegisterScene("StageMap" + n, Host.BuildStageMap);
 		}
+		Engine.RegisterScene("StageMapOld", Host.BuildStageMap);
+		Engine.RegisterScene("Cage", () => Host.BuildCage());
+		Engine.RegisterScene("Ranking", () => Host.BuildRanking());
 	}
 
-	static FieldInfo Field(System.Type type, string name)
+	// what a test changed that other tests read: the store's answers, a load cut short, the world, the way back from Ranking
+	public virtual void Dispose()
+	{
+		BillingStandIn.Paid = false;
+		GameServer.ReceiptsValid = false;
+		Resources.LoadStop = false;
+		WorldManager.worldMode = WorldManager.Mode.Normal;
+		StageData.OldMapEventFlag = false;
+		RankingManager.stageSelectToRankingFlag = false;
+	}
+
+	protected static FieldInfo Field(Type type, string name)
 	{
 		return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
 	}
 
-	// The StageSelect000 scene as it holds StageSelectManager, for a player with these cleared stages.
-	void OpenStageSelect(params int[] stageStars)
+	// The map as a player reaches it with these cleared stages, the server's flags and the store loaded as MainManager's start
+	// loads them.
+	protected void OpenStageSelect(params int[] stageStars)
 	{
 		saveData.data.stageStars = new List<int>(stageStars);
-		stageSelect = Host.BuildStageSelect();
+		DiamondShop.LoadProductInfo();
+		MainManager.instance.InitPurchase(null);
+		Assert.True(ServerTests.Frames(() => DiamondShop.EventButtonActive && ContactManager.ContactFlag && JALNEDOR.Purchase.PurchaseManager.IsInitialized == JALNEDOR.Purchase.PurchaseManager.InitializeStatus.Complete));
+		UnityEngine.SceneManagement.SceneManager.LoadScene("StageSelect000");
+		Assert.True(ServerTests.Frames(() => GameObject.Find("StageMapManager") != null));
+		Engine.Step();
 		header = (Header)Field(typeof(StageSelectManager), "header").GetValue(stageSelect);
-		Engine.Step();
-		Engine.Step();
 	}
 
-	// the player taps the stage's icon on the map page
-	void TapStage(int stage)
+	// a player's touch on the active object of that name
+	protected static void Tap(string name)
 	{
-		stageMap.stageIconList.First(icon => icon.stageIndex == stage).SendMessage("OnClick");
+		GameObject button = GameObject.Find(name);
+		Assert.True(button != null, name + " is not there to touch");
+		button.SendMessage("OnClick");
+	}
+
+	protected static bool Shown(string name)
+	{
+		return GameObject.Find(name) != null;
+	}
+}
+
+public class StageSelectTests : MapScene
+{
+	// the player taps the stage's icon on the map page
+	static void TapStage(int stage)
+	{
+		GameObject.Find("StageMapManager").GetComponent<StageMapManager>().stageIconList.First(icon => icon.stageIndex == stage).SendMessage("OnClick");
 	}
 
 	[Fact]
@@ -83,13 +124,27 @@ public class StageSelectTests
 	}
 
 	[Fact]
+	public void TheMapShowsTheSavedStarsAndItsArrowTurnsToTheNextWorld()
+	{
+		// the player is on the first page, its 20 stages cleared
+		WorldManager.SetWorldNumber(0);
+		OpenStageSelect(Enumerable.Repeat(3, 19).Concat(new[] { 1 }).ToArray());
+		Assert.Equal(new[] { "result_star_1", "result_star_1", "result_star_1" }, GameObject.Find("StageIcon3").GetComponent<StageIcon>().starSprites.Select(star => star.spriteName));
+		Assert.Equal(new[] { "result_star_1", "result_star_2", "result_star_2" }, GameObject.Find("StageIcon20").GetComponent<StageIcon>().starSprites.Select(star => star.spriteName));
+
+		Tap("NextWorldButton");
+
+		Assert.True(ServerTests.Frames(() => GameObject.Find("StageIcon1")?.GetComponent<StageIcon>().stageNumLabel.text == "21"));
+	}
+
+	[Fact]
 	public void PlaySpendsALifeAndLoadsTheStage()
 	{
 		saveData.data.chancePoint = 5;
 		OpenStageSelect();
 		TapStage(1);
 
-		stageSelect.SendMessage("Play");
+		Tap("PlayButton");
 
 		Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Stage", 5f));
 		Assert.Equal(4, saveData.data.chancePoint);
@@ -129,7 +184,8 @@ public class StageSelectTests
 		Assert.True(stageSelect.playLock.activeSelf);
 		Assert.False(stageSelect.playButtonCollider.enabled);
 
-		stageSelect.SendMessage("StageUnlockDiamondButton");
+		Tap("PlayLockButton");
+		Tap("StageUnlockDiamondButton");
 
 		Assert.Equal(4, saveData.data.diamondPoint);
 		Assert.Equal(60, saveData.data.playLockStage);
@@ -161,7 +217,7 @@ public class StageSelectTests
 		Assert.True(stageSelect.noLifeWindow.noLifeWindow.activeSelf);
 
 		TapStage(1);
-		stageSelect.SendMessage("Play");
+		Tap("PlayButton");
 		Engine.Run(1f);
 
 		BuyDiamondWindow buyWindow = stageSelect.lifePointBuyButton.buyDiamondWindow;
@@ -169,5 +225,98 @@ public class StageSelectTests
 		Assert.Equal((int)BuyDiamondButton.ItemType.LifeUp, buyWindow.itemNo);
 		Assert.Equal(0, saveData.data.chancePoint);
 		Assert.NotEqual("Stage", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void TheHelpButtonOpensTheHelpAndItsPagesTurn()
+	{
+		PlayerPrefs.DeleteKey("StageSelectHelpFlagKey");
+		OpenStageSelect(1);
+
+		Tap("HelpButton");
+		Assert.Equal("1/8", header.helpManager.pageIndexLabel.text);
+		Tap("NextPaper");
+		Engine.Step();
+
+		Assert.Equal("2/8", header.helpManager.pageIndexLabel.text);
+		Assert.True(Shown("PrevPaper"));
+		Texture page = header.helpManager.resourcesBytesLoader.GetComponent<Renderer>().sharedMaterial.mainTexture;
+		Assert.Equal(new[] { 320, 480 }, new[] { page.width, page.height });
+		Assert.Equal("help_jp_2", header.helpManager.resourcesBytesLoader.assetName);
+	}
+
+	[Fact]
+	public void TheSceneMoveButtonGoesToTheCatRoom()
+	{
+		OpenStageSelect(3, 3);
+
+		Tap("SceneMoveButton");
+
+		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "Cage" && Shown("CageManager")));
+	}
+
+	[Fact]
+	public void TheStarRankingPanelGoesToTheRankingAndItsBackButtonReturns()
+	{
+		OpenStageSelect(3, 3);
+
+		Tap("StarRankingPanel");
+		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "Ranking" && !SceneManager2.instance.loading.activeSelf));
+		GameObject.Find("RankingManager").SendMessage("TouchBackButton");
+
+		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "StageSelect000" && Shown("StageMapManager")));
+	}
+
+	// the no-life window's tweet: a life while the server's count of today's tweets is within the limit
+	[Fact]
+	public void ATweetWithinTheServersCountGivesALifeAndOnePastItNone()
+	{
+		if (!AndroidJavaObject.installedPackages.Contains("com.twitter.android"))
+		{
+			AndroidJavaObject.installedPackages.Add("com.twitter.android");
+		}
+		saveData.data.chancePoint = 0;
+		OpenStageSelect(3);
+
+		Tap("TweetButton");
+		Assert.True(ServerTests.Frames(() => saveData.data.chancePoint == 1));
+		Tap("TweetButton");
+		Assert.True(ServerTests.Frames(() => GameServer.Received("Tweet").Count(f => f["device_id"] == Global.deviceId) == 2));
+		Engine.Run(0.5f);
+
+		Assert.Equal(1, saveData.data.chancePoint);
+	}
+
+	// the no-life window's video (the server's daily video on): a video fills the heart, a full heart is a life
+	[Fact]
+	public void AVideoFillsTheHeartAndAFullHeartGivesALife()
+	{
+		GameServer.Change(data => data["othersList"].AsArray().Add(new JsonObject { ["id"] = 118, ["volume"] = (int)DiamondShop.UnityAdsType.Daily }));
+		try
+		{
+			// the game started as the host starts it (the ad managers of the Start scene), to the title, with no life left
+			Engine.Reset();
+			PlayerPrefs.DeleteAll();
+			File.Delete(Path.Combine(Application.persistentDataPath, "user.db"));
+			typeof(SaveData).GetField("initFlag", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+			Host.LoadStart();
+			Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "Title" && SaveData.instance.data.user_id > 0 && DiamondShop.unityAdsType == DiamondShop.UnityAdsType.Daily));
+			SaveData.instance.data.chancePoint = 0;
+			Tap("TouchToStart");
+			Assert.True(ServerTests.Frames(() => Shown("VideoButton")));
+			UISprite heart = GameObject.Find("VideoHeart").GetComponent<UISprite>();
+
+			Tap("VideoButton");
+
+			Assert.True(Engine.RunUntil(() => heart.fillAmount > 0.5f, 2));
+			Assert.Equal(0, SaveData.instance.data.chancePoint);
+			Assert.True(Engine.RunUntil(() => SaveData.instance.data.chancePoint == 1, 3));
+			Assert.Equal(0, SaveData.instance.data.unityAdsHeartNum);
+			Assert.True(ServerTests.Frames(() => GameServer.Received("InsertUserAction").Exists(f => f["device_id"] == Global.deviceId && f["action_category"] == "700")));
+		}
+		finally
+		{
+			GameServer.Change(data => data["othersList"].AsArray().Remove(data["othersList"].AsArray().First(other => (int)other["id"] == 118)));
+		}
 	}
 }
