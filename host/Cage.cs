@@ -298,15 +298,6 @@ public static partial class Host
 		Set(button, "screenShotShareButton", Child(window.window, "ScreenShotShareButton").AddComponent<ScreenShotShareButton>());
 	}
 
-	// a closed window with the object that shows its content when it opens
-	static MessageWindow Window(GameObject parent, string name, string content)
-	{
-		MessageWindow messageWindow = Child(parent, name).AddComponent<MessageWindow>();
-		messageWindow.window = Child(messageWindow.gameObject, content);
-		messageWindow.window.SetActive(false);
-		return messageWindow;
-	}
-
 	// a closed window that is its own content: it shows and hides as a whole
 	static MessageWindow Panel(GameObject parent, string name)
 	{
@@ -325,14 +316,6 @@ public static partial class Host
 		GameObject bottom = Child(parent, "LimitBottom");
 		bottom.transform.localPosition = new Vector3(0f, -rowHeight * rows, 0f);
 		Set(manager, "limitBottom", bottom);
-	}
-
-	// a tab: touched, it sends method with its parameter to target
-	static GameObject Tab(GameObject parent, string name, GameObject target, string method, string param)
-	{
-		GameObject tab = Child(parent, name);
-		Button(tab, target, method, null).sendObjects[0].stringParam = param;
-		return tab;
 	}
 
 	static CatManager Cat(CageManager cage, GameObject parent, string name, bool iconFlag)

@@ -38,7 +38,7 @@ public static partial class Host
 		header.shopButton = Button(Child(bar, "ShopButton"), bar, "OpenShopWindow", null).gameObject;
 
 		// the starter pack (while its timer runs) and the server's timed sale
-		header.saleWindow = Dialog(bar, "StarterSaleWindow");
+		header.saleWindow = Window(bar, "StarterSaleWindow", "Window");
 		BillingControllerCustom starterPack = Child(header.saleWindow.window, "StarterSaleBuyButton").AddComponent<BillingControllerCustom>();
 		starterPack.BillingProductId = BillingProductId.starterpack;
 		Set(starterPack, "onClick", true);
@@ -83,19 +83,10 @@ public static partial class Host
 		return header;
 	}
 
-	// a closed window whose content (the children of its window) shows when it opens
-	static MessageWindow Dialog(GameObject parent, string name)
-	{
-		MessageWindow messageWindow = Child(parent, name).AddComponent<MessageWindow>();
-		messageWindow.window = Child(messageWindow.gameObject, "Window");
-		messageWindow.window.SetActive(false);
-		return messageWindow;
-	}
-
 	// a buy window: its yes button (the BuyDiamondWindow), and the "+" that opens the diamond shop when the diamonds are short
 	static BuyDiamondWindow BuyWindow(GameObject parent, string name, DiamondShop diamondShop)
 	{
-		MessageWindow window = Dialog(parent, name);
+		MessageWindow window = Window(parent, name, "Window");
 		BuyDiamondWindow buyWindow = Child(window.window, name + "Yes").AddComponent<BuyDiamondWindow>();
 		buyWindow.window = window;
 		buyWindow.plusButton = Child(window.window, name + "Plus");
@@ -109,7 +100,7 @@ public static partial class Host
 	/// categories given (none: a shop without tabs), and the window that says it was bought.</summary>
 	public static ShopWindow Shop(GameObject parent, string name, BuyDiamondWindow buyWindow, BuyDiamondWindow.Category baseCategory, List<BuyDiamondButton.ItemType> items, params BuyDiamondWindow.Category[] tabs)
 	{
-		MessageWindow window = Dialog(parent, name);
+		MessageWindow window = Window(parent, name, "Window");
 		ShopWindow shop = window.window.AddComponent<ShopWindow>();
 		shop.messageWindow = window;
 		shop.baseCategory = baseCategory;
@@ -142,7 +133,7 @@ public static partial class Host
 	public static DiamondShop DiamondShopWindow(GameObject parent)
 	{
 		DiamondShop shop = Child(parent, "DiamondShop").AddComponent<DiamondShop>();
-		MessageWindow window = Dialog(shop.gameObject, "DiamondShopWindow");
+		MessageWindow window = Window(shop.gameObject, "DiamondShopWindow", "Window");
 		Set(shop, "messageWindow", window);
 		Button(Child(window.window, "DiamondShopClose"), shop.gameObject, "Close", null);
 		shop.tapJoyObject = Offer(window.window, "DiamondShopOfferButton", DiamondShop.TapjoyPlace.DiamondShop);
@@ -160,7 +151,7 @@ public static partial class Host
 
 		// the contact form: a Gmail address typed, a kind picked, and the mailer
 		ContactManager contact = Child(shop.gameObject, "ContactManager").AddComponent<ContactManager>();
-		MessageWindow form = Dialog(contact.gameObject, "ContactWindow");
+		MessageWindow form = Window(contact.gameObject, "ContactWindow", "Window");
 		Set(contact, "contactButton", Button(Child(window.window, "ContactButton"), form.gameObject, "Open", null).gameObject);
 		UIInput gmail = Child(form.window, "GmailInput").AddComponent<UIInput>();
 		gmail.label = Child(gmail.gameObject, "Label").AddComponent<UILabel>();
@@ -181,7 +172,7 @@ public static partial class Host
 	public static SaleManager Sale(GameObject parent, BuyDiamondWindow buyWindow, DiamondShop diamondShop)
 	{
 		SaleManager sale = Child(parent, "SaleManager").AddComponent<SaleManager>();
-		MessageWindow window = Dialog(sale.gameObject, "SaleWindow");
+		MessageWindow window = Window(sale.gameObject, "SaleWindow", "Window");
 		Set(sale, "messageWindow", window);
 		Set(sale, "successWindow", Window(sale.gameObject, "SaleSuccessWindow"));
 		GameObject saleButton = Button(Child(sale.gameObject, "SaleButton"), sale.gameObject, "OpenSale", null).gameObject;
@@ -217,15 +208,15 @@ public static partial class Host
 	{
 		T manager = Child(parent, name + "RankingManager").AddComponent<T>();
 		GameObject target = manager.gameObject;
-		MessageWindow window = Dialog(target, name + "Window");
+		MessageWindow window = Window(target, name + "Window", "Window");
 		Set(manager, "eventWindow", window);
 		Set(manager, "versionUpWindow", Window(target, name + "VersionUpWindow"));
-		Tab(Child(window.window, name + "HowToTab"), target, "HowTo");
-		Tab(Child(window.window, name + "RankingTab"), target, "Star");
-		Tab(Child(window.window, name + "GiftTab"), target, "Gift");
+		Tab(window.window, name + "HowToTab", target, "SwitchTab", "HowTo");
+		Tab(window.window, name + "RankingTab", target, "SwitchTab", "Star");
+		Tab(window.window, name + "GiftTab", target, "SwitchTab", "Gift");
 		Set(manager, "informationWindow", Child(window.window, name + "Information"));
 
-		MessageWindow ranking = Dialog(window.window, name + "RankingWindow");
+		MessageWindow ranking = Window(window.window, name + "RankingWindow", "Window");
 		Set(manager, "rankingWindow", ranking);
 		Set(manager, "indexOriginal", Child(ranking.window, "Index").AddComponent<RankingIndex>());
 		Set(manager, "indexSelf", Child(ranking.window, "IndexSelf").AddComponent<RankingIndex>());
@@ -257,12 +248,6 @@ public static partial class Host
 	{
 		Set(manager, "eventButtonLockSprite", Child(button, "Lock").AddComponent<UISprite>());
 		Set(manager, "eventButtonLevelLockSprite", Child(button, "LevelLock").AddComponent<UISprite>());
-	}
-
-	// a tab of an event's window: sends SwitchTab with its name
-	static void Tab(GameObject tab, GameObject manager, string tabName)
-	{
-		Button(tab, manager, "SwitchTab", null).sendObjects[0].stringParam = tabName;
 	}
 
 	// a button on the carousel, in its own panel

@@ -264,6 +264,23 @@ public static partial class Host
 		return messageWindow;
 	}
 
+	// a closed window with the object that shows its content when it opens
+	static MessageWindow Window(GameObject parent, string name, string content)
+	{
+		MessageWindow messageWindow = Child(parent, name).AddComponent<MessageWindow>();
+		messageWindow.window = Child(messageWindow.gameObject, content);
+		messageWindow.window.SetActive(false);
+		return messageWindow;
+	}
+
+	// a tab: touched, it sends method with its parameter to target
+	static GameObject Tab(GameObject parent, string name, GameObject target, string method, string param)
+	{
+		GameObject tab = Child(parent, name);
+		Button(tab, target, method, null).sendObjects[0].stringParam = param;
+		return tab;
+	}
+
 	static GameObject Child(GameObject parent, string name)
 	{
 		GameObject child = new GameObject(name);
