@@ -22,7 +22,22 @@ public static partial class Host
 		block.bonusParticle = Particle(block.gameObject);
 		block.bigParticle = Particle(block.gameObject);
 		block.plateExplosion = Particle(block.gameObject);
+		// a line block's arrows pulse
+		block.lineXSprite = Child(block.gameObject, "LineX").AddComponent<UISprite>();
+		block.lineXSprite.gameObject.AddComponent<BreathMoveColor>();
+		block.lineYSprite = Child(block.gameObject, "LineY").AddComponent<UISprite>();
+		block.lineYSprite.gameObject.AddComponent<BreathMoveColor>();
 		board.blockBase = block;
+		// the templates of a clover's leaves and of a black hole, copied where the stage's layout puts them
+		Clover clover = Child(board.blockScale, "Clover").AddComponent<Clover>();
+		for (int n = 0; n < 4; n++)
+		{
+			clover.leafSprites.Add(Child(clover.gameObject, "Leaf").AddComponent<UISprite>());
+		}
+		Set(board, "_cloverBase", clover);
+		board.blackHoleSpriteBase = Child(board.blockScale, "BlackHole").AddComponent<BlackHole>();
+		board.blackHoleSpriteBase.sprite = Child(board.blackHoleSpriteBase.gameObject, "Sprite").AddComponent<UISprite>();
+		board.blackHoleSpriteBase.gameObject.SetActive(false);
 		board.eyeCamera = Child(root, "EyeCamera").AddComponent<Camera>();
 		board.eyeCamera.orthographic = true;
 		board.eyeCamera.orthographicSize = 400f;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static partial class Host
 {
-	/// <summary>StageSelect000: the map (its pages load as StageMap scenes) with its world arrows, the ready window with its items
+	/// <summary>StageSelect000: the map (its pages load as StageMap scenes) with its camera and world arrows, the ready window with its items
 	/// and play button, the top bar (Header: shops, sale, events, help, the ways to Cage and Ranking), the unlock window, the
 	/// no-life window with its ways to a life (a video, a tweet, a LINE message, Tapjoy's offers), woken together.</summary>
 	public static StageSelectManager BuildStageSelect()
@@ -49,6 +49,18 @@ public static partial class Host
 		stageSelect.prevWorldButton = Button(Child(root, "PrevWorldButton"), root, "SetPrevWorld", null).gameObject;
 		stageSelect.prevWorldButton.GetComponent<TouchMessage>().nextSceneName = "StageSelect000";
 		stageSelect.prevWorldButton.AddComponent<BoxCollider>();
+
+		// the map's camera, kept to 9:16: a finger drags it over the map (a pinch zooms) and sparkles where it touches
+		Camera mapCamera = Child(root, "MapCamera").AddComponent<Camera>();
+		mapCamera.orthographic = true;
+		mapCamera.gameObject.AddComponent<Cross.AdjustAspect>().target = mapCamera;
+		TouchMove touchMove = mapCamera.gameObject.AddComponent<TouchMove>();
+		touchMove.camera = mapCamera;
+		touchMove.background = Child(root, "MapBackground");
+		touchMove.background.transform.localScale = new Vector3(960f, 1600f, 1f);
+		TouchParticle touchParticle = Child(root, "TouchParticle").AddComponent<TouchParticle>();
+		touchParticle.touchCamera = mapCamera;
+		touchParticle.particleBase = Particle(touchParticle.gameObject);
 
 		// the top bar; its buy window and diamond shop serve the map too
 		Header header = Header(root, "Cage", root);

@@ -137,6 +137,23 @@ public class StageSelectTests : MapScene
 		Assert.True(ServerTests.Frames(() => GameObject.Find("StageIcon1")?.GetComponent<StageIcon>().stageNumLabel.text == "21"));
 	}
 
+	// a finger down on the map and moved 100 pixels left: the camera follows it to the right, and the sparkle plays under it
+	[Fact]
+	public void AFingerDragsTheMapCameraAndSparkles()
+	{
+		OpenStageSelect(3);
+		Camera mapCamera = GameObject.Find("MapCamera").GetComponent<Camera>();
+		Vector3 from = mapCamera.transform.localPosition;
+
+		Input.SetTouches(new Touch { position = new Vector2(360f, 640f), phase = TouchPhase.Began });
+		Engine.Step();
+		Input.SetTouches(new Touch { position = new Vector2(260f, 640f), phase = TouchPhase.Moved });
+		Engine.Step();
+
+		Assert.Equal(from.x + 100f * mapCamera.orthographicSize, mapCamera.transform.localPosition.x, 3);
+		Assert.True(GameObject.Find("TouchParticle").GetComponent<TouchParticle>().particle.isPlaying);
+	}
+
 	[Fact]
 	public void PlaySpendsALifeAndLoadsTheStage()
 	{
