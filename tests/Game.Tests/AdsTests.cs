@@ -18,20 +18,22 @@ public class AdsTests
 		ServerTests.StartServer();
 	}
 
-	// the persistent root's Tapjoy placement: an offer of the wall (what the Tapjoy button opens) completed, its point a diamond
+	// the map's Tapjoy button: an offer of the wall completed, its point a diamond (the persistent root's Tapjoy placement)
 	[Fact]
 	public void TapjoysBalanceBecomesDiamondsOnce()
 	{
 		StartTests.Title(false);
+		Host.Command("tap TouchToStart");
+		Assert.True(ServerTests.Frames(() => GameObject.Find("StageSelectOfferButton") != null));
 		SaveData.Data data = SaveData.instance.data;
 		int diamonds = data.diamondPoint, points = data.tapJoyPoints;
 
-		TapjoyPlacement.ShowWall();
+		Host.Command("tap StageSelectOfferButton");
 		Assert.True(Engine.RunUntil(() => data.diamondPoint == diamonds + 1, 1));
 		Engine.Run(1);
 		Assert.Equal(diamonds + 1, data.diamondPoint);
 		// a later offer's points are exchanged too
-		TapjoyPlacement.ShowWall();
+		Host.Command("tap StageSelectOfferButton");
 		Assert.True(Engine.RunUntil(() => data.diamondPoint == diamonds + 2, 1));
 		Assert.Equal(points + 2, data.tapJoyPoints);
 	}

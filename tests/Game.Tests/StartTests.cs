@@ -42,7 +42,7 @@ public class StartTests : IDisposable
 	internal static MainManager Title(bool firstTime)
 	{
 		MainManager mainManager = Launch(firstTime);
-		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "Title"));
+		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "Title" && SceneManager2.instance.fadeSprite.alpha <= 0f));
 		return mainManager;
 	}
 
