@@ -6,8 +6,9 @@ using UnityEngine;
 public static partial class Host
 {
 	/// <summary>Cage: CageManager with its camera (screen centre at the room's origin, one pixel a unit) that sends the room its
-	/// touches, the cat template, the furniture, the windows, the cat picker with its mixing window and the profile window, the
-	/// house-name prompt, the dress-up hamster and window, the roulette, the achievements and the screenshot, woken together.</summary>
+	/// touches, the cat template, the furniture, the windows, the top bar (the map's, with the furniture shop, dress-up, the stroke
+	/// ranking and the way back to the map), the cat picker with its mixing window and the profile window, the house-name prompt,
+	/// the dress-up hamster and window, the roulette, the achievements and the screenshot, woken together.</summary>
 	public static CageManager BuildCage()
 	{
 		new GameObject("AndroidBackButton").AddComponent<AndroidBackButtonCustom>();
@@ -56,32 +57,32 @@ public static partial class Host
 		cage.userTiredWindow = Window(root, "UserTiredWindow");
 		cage.userTiredMaxWindow = Window(root, "UserTiredMaxWindow");
 		cage.unlockManager = Unlock(root, atlas);
-		cage.catHelpManager = Help(root, "CatHelpManager", "HelpFlagKey");
+		Set(cage, "bannerAdBalance", Child(root, "BannerAdBalance").AddComponent<BannerAdBalance>());
+
+		// the top bar (the map's, with the room's buttons): its cat help is the room's, its buy window (whose "+" opens its
+		// diamond shop) sells the room's places too
+		Header header = Header(root, "StageSelect000", null);
+		GameObject hideable = CageHeader(cage, header);
+		cage.catHelpManager = header.catHelpManager;
 		// the help's last page also tells the room, which then asks the house name
 		cage.catHelpManager.endObject.GetComponent<TouchMessage>().sendObjects.Add(new TouchMessage.SendObject { sendObject = root, methodName = "EndPaper" });
-		Set(cage, "bannerAdBalance", Child(root, "BannerAdBalance").AddComponent<BannerAdBalance>());
-		BuyDiamondWindow buyWindow = Child(root, "BuyDiamondWindow").AddComponent<BuyDiamondWindow>();
-		buyWindow.window = Window(root, "BuyWindow");
+		BuyDiamondWindow buyWindow = header.lifePointBuyButton.buyDiamondWindow;
 
 		CatSelectWindow select = Child(root, "CatSelectWindow").AddComponent<CatSelectWindow>();
 		cage.catSelectWindow = select;
 		select.cageManager = cage;
-		// the top bar waits for its shop, diamond shop and sale (the map's builders): it stays asleep here; the windows it opens
-		// in the room are built below
-		select.header = Child(root, "Header").AddComponent<Header>();
-		select.header.gameObject.SetActive(false);
+		select.header = header;
 		// the picker, in front of the room: its icons (and the pair being mixed) show, and catch touches, only while it is open
 		select.catSelectWindow = Window(root, "CatSelect", "CatSelectList");
 		GameObject picker = select.catSelectWindow.window;
 		picker.transform.localPosition = new Vector3(0f, 0f, -99f);
-		Button(Child(root, "CatSelectButton"), root, "OpenCatSelectWindow", null);
+		Button(Child(header.hideDressScene, "CatSelectButton"), root, "OpenCatSelectWindow", null);
 		Button(Child(picker, "CatSelectCloseButton"), select.catSelectWindow.gameObject, "Close", null);
 		select.diamondButton = Child(root, "DiamondButton").AddComponent<BuyDiamondButton>();
 		// the purchase of one more place, offered when the room is full
 		select.button = BuyButton(root, "CatCapacityButton", buyWindow);
-		// the menu's mix button; below level 3 the top bar's level window (built here for it) says when it opens
+		// the menu's mix button; below level 3 the top bar's level window says when it opens
 		Button(Child(cage.menuWindow.gameObject, "MixButton"), select.gameObject, "OpenCoupling", cage.menuWindow.gameObject);
-		Window(root, "LevelShortageWindow");
 		select.catLeftIcon = Cat(cage, picker, "CatLeft", true);
 		select.catRightIcon = Cat(cage, picker, "CatRight", true);
 		CatIcon icon = Child(picker, "CatIcon").AddComponent<CatIcon>();
@@ -122,12 +123,66 @@ public static partial class Host
 		cage.nameInputWindow = NameInput(root, "HouseName", cage.nameInputMessageWindowPanel);
 		cage.nameInputWindow.catHelpManager = cage.catHelpManager;
 
-		Dress(cage, root, buyWindow);
-		Roulette(cage, root, atlas);
-		Achieve(cage, root, atlas);
-		ScreenShot(root);
+		header.dressUpWindow = Dress(cage, root, buyWindow).messageWindow;
+		// the sale's button stands across from the roulette's, or under it
+		Vector3 roulette = Roulette(cage, root, atlas).rouletteButtonObject.transform.localPosition;
+		Set(header, "salePosCageNormal", new Vector3(-roulette.x, roulette.y, 0f));
+		Set(header, "salePosCageUnderRoulette", roulette + new Vector3(0f, -120f, 0f));
+		header.achieveButton = Achieve(cage, root, hideable, atlas);
+		header.screenShotButton = ScreenShot(root, header.gameObject).gameObject;
 		root.SetActive(true);
 		return cage;
+	}
+
+	// The top bar's parts in the room: the toggle that hides its buttons (all but the shot's), the furniture shop whose rows place
+	// what is owned, the way to the hamster's room and back (locked below level 4: the lock tells the level) with the parts'
+	// button there, the stroke ranking, and the house's panel; returns the objects the toggle hides.
+	static GameObject CageHeader(CageManager cage, Header header)
+	{
+		GameObject bar = header.gameObject, root = cage.gameObject;
+		header.catHousePanel = Child(bar, "CatHousePanel");
+		Button(Child(bar, "HideHeaderButton"), bar, "SetHideHeaderObject", null);
+		GameObject hideable = Child(bar, "HideHeaderObjects");
+		header.hideHeaderObjectList.Add(hideable);
+		// what only the cats' room shows
+		header.hideDressScene = Child(hideable, "HideDressScene");
+
+		// the furniture shop (the hamster's room shows its toys instead), with Tapjoy's offers or its help in turn, and the
+		// event coins' exchange; the tutorial follows its button and the rows' place buttons
+		ShopWindow shop = Shop(bar, "FurnitureShopWindow", header.lifePointBuyButton.buyDiamondWindow, BuyDiamondWindow.Category.Bed, new List<BuyDiamondButton.ItemType>(),
+			BuyDiamondWindow.Category.Bed, BuyDiamondWindow.Category.Bowl, BuyDiamondWindow.Category.Food, BuyDiamondWindow.Category.Board,
+			BuyDiamondWindow.Category.Floor, BuyDiamondWindow.Category.Curtain, BuyDiamondWindow.Category.Wall, BuyDiamondWindow.Category.Window,
+			BuyDiamondWindow.Category.Mat, BuyDiamondWindow.Category.Dangle, BuyDiamondWindow.Category.Toy, BuyDiamondWindow.Category.EventShop);
+		header.furnitureShopWindow = shop.messageWindow;
+		cage.furniturShopWindow = shop;
+		header.furnitureHelpObject = Child(shop.gameObject, "FurnitureHelp");
+		header.furnitureShopTapJoyObject = Offer(shop.gameObject, "FurnitureShopOfferButton", DiamondShop.TapjoyPlace.FurnitureShop);
+		GameObject coins = Child(shop.gameObject, "EventCoin");
+		Set(shop, "eventCoinObject", coins);
+		Set(shop, "eventCoinBackground", coins.AddComponent<UISprite>());
+		Set(shop, "eventCoinSprite", Child(coins, "EventCoinSprite").AddComponent<UISprite>());
+		Set(shop, "eventCoinNumLabel", Child(coins, "EventCoinNum").AddComponent<UILabel>());
+		// a row bought shows its place button at once (or, short of event coins, says so); placed, it shows in the room
+		ShopItem row = shop.shopItemBase;
+		row.cageManager = cage;
+		row.buyDiamondButton.buySccessMethodList.Add(new CallMethod(shop.gameObject, "CreateShopitemList", string.Empty));
+		row.buyDiamondButton.buyFailureEventCoinMethodList.Add(new CallMethod(shop.gameObject, "BuyFailureEventCoinWindow", string.Empty));
+		row.useButton.GetComponent<TouchMessage>().sendObjects.Add(new TouchMessage.SendObject { sendObject = root, methodName = "ClickShopUseButton" });
+		TouchMessage shopButton = Button(Child(hideable, "FurnitureShopButton"), bar, "OpenFurnitureShopWindow", null);
+		shopButton.sendObjects.Add(new TouchMessage.SendObject { sendObject = root, methodName = "ClickShopButton" });
+		header.furnitureShopButton = shopButton.gameObject;
+		cage.furnitureShopButtonCollider = shopButton.gameObject.AddComponent<BoxCollider>();
+
+		header.dressUpSceneButton = Button(Child(hideable, "DressUpSceneButton"), root, "SetDressUpScene", null).gameObject;
+		header.dressUpSceneButtonSprite = header.dressUpSceneButton.AddComponent<UISprite>();
+		header.dressUpButtonFinger = Child(header.dressUpSceneButton, "DressUpFinger");
+		header.dressUpButtonLockSprite = Child(header.dressUpSceneButton, "DressUpLock");
+		Button(header.dressUpButtonLockSprite, bar, "CheckLevel", null).sendObjects[0].stringParam = "4";
+		header.dressUpButton = Button(Child(hideable, "DressUpButton"), bar, "OpenDressUpWindow", null).gameObject;
+		header.dressUpNum = Child(header.dressUpButton, "DressUpNum").AddComponent<UILabel>();
+		header.strokeRankingButton = Child(hideable, "StrokeRankingButton");
+		header.strokeRankingButton.AddComponent<TouchMessage>().nextSceneName = "Ranking";
+		return hideable;
 	}
 
 	// the popup of an unlocked item or a reached achievement, with the item's sprite
@@ -166,7 +221,7 @@ public static partial class Host
 
 	// dress-up: the hamster on its stage (the dress-up room shows it instead of the cats) and the window of parts, a tab for
 	// each kind of part and a row template with its own hamster; a part past the capacity offers more
-	static void Dress(CageManager cage, GameObject root, BuyDiamondWindow buyWindow)
+	static DressUpWindow Dress(CageManager cage, GameObject root, BuyDiamondWindow buyWindow)
 	{
 		GameObject stage = Child(root, "DressUpStage");
 		cage.dressUpSceneObjectList.Add(stage);
@@ -202,6 +257,7 @@ public static partial class Host
 		window.dressUpItemBase = item;
 		Set(cage, "dressWindow", window);
 		Set(cage, "dressItemParentObj", window.draggablePanel.gameObject);
+		return window;
 	}
 
 	// the dress-up hamster: a cat with a sprite for each kind of part
@@ -218,10 +274,11 @@ public static partial class Host
 
 	// the daily roulette: its button in the room, the board that falls in with a slot for each prize and its start button,
 	// and the prize and wait windows
-	static void Roulette(CageManager cage, GameObject root, UIAtlas atlas)
+	static RouletteManager Roulette(CageManager cage, GameObject root, UIAtlas atlas)
 	{
 		RouletteManager roulette = Child(root, "RouletteManager").AddComponent<RouletteManager>();
 		roulette.rouletteButtonObject = Child(root, "RouletteButton");
+		roulette.rouletteButtonObject.transform.localPosition = new Vector3(-190f, 250f, 0f);
 		Button(roulette.rouletteButtonObject, roulette.gameObject, "TouchStart", null);
 		roulette.rouletteButtonSprite = Child(roulette.rouletteButtonObject, "Sprite").AddComponent<UISprite>();
 		roulette.rouletteButtonLabel = Child(roulette.rouletteButtonObject, "Label").AddComponent<UILabel>();
@@ -252,15 +309,16 @@ public static partial class Host
 		roulette.getItemWindowfirst = Window(root, "RouletteGetItemWindowFirst");
 		roulette.loginWindow = Window(root, "RouletteLoginWindow");
 		roulette.rewardsuccessWindow = Window(root, "RouletteRewardSuccessWindow");
+		return roulette;
 	}
 
-	// the achievements: the button that opens their list, the list's rows (twenty copies of a template under the scroll panel,
-	// 95 apart) with the button that claims a reward, and the window of the reward
-	static void Achieve(CageManager cage, GameObject root, UIAtlas atlas)
+	// the achievements: the button that opens their list (under bar, returned), the list's rows (twenty copies of a template under
+	// the scroll panel, 95 apart) with the button that claims a reward, and the window of the reward
+	static GameObject Achieve(CageManager cage, GameObject root, GameObject bar, UIAtlas atlas)
 	{
 		AchieveManager achieve = Child(root, "AchieveManager").AddComponent<AchieveManager>();
 		cage.achieveManager = achieve;
-		cage.achieveButton = Child(root, "AchieveButton");
+		cage.achieveButton = Child(bar, "AchieveButton");
 		Button(cage.achieveButton, achieve.gameObject, "Open", null);
 		achieve.achieveWindow = Window(root, "AchieveWindow", "AchieveList");
 		GameObject list = achieve.achieveWindow.window;
@@ -280,12 +338,13 @@ public static partial class Host
 		Button(row.getButton, row.gameObject, "GetItem", null);
 		row.clearLabel = Child(row.gameObject, "Clear").AddComponent<UILabel>();
 		achieve.achieveBase = row;
+		return cage.achieveButton;
 	}
 
-	// the screenshot button, and the window that shows the shot with its share button (touching the shot zooms it)
-	static void ScreenShot(GameObject root)
+	// the screenshot button (under bar), and the window that shows the shot with its share button (touching the shot zooms it)
+	static ScreenShotButton ScreenShot(GameObject root, GameObject bar)
 	{
-		ScreenShotButton button = Child(root, "ScreenShotButton").AddComponent<ScreenShotButton>();
+		ScreenShotButton button = Child(bar, "ScreenShotButton").AddComponent<ScreenShotButton>();
 		MessageWindow window = Window(root, "ScreenShotWindow", "ScreenShot");
 		Set(button, "screenShotWindow", window);
 		UITexture texture = Child(window.window, "ScreenShotTexture").AddComponent<UITexture>();
@@ -296,6 +355,7 @@ public static partial class Host
 		Button(zoomFilter, button.gameObject, "TextureZoom", null);
 		Set(button, "zoomFilter", zoomFilter);
 		Set(button, "screenShotShareButton", Child(window.window, "ScreenShotShareButton").AddComponent<ScreenShotShareButton>());
+		return button;
 	}
 
 	// a closed window that is its own content: it shows and hides as a whole

@@ -21,11 +21,13 @@ public class CageTests
 		Load(true);
 	}
 
-	// The Start scene's objects (SaveData with its databases, MainManager) made again, kept while the Cage scene loads.
+	// The Start scene's objects (SaveData with its databases, MainManager) made again, kept while the Cage scene loads; the player
+	// has cleared a stage, as one who reaches the room has (the top bar shows the room's buttons then).
 	void Load(bool newSave)
 	{
 		Engine.Reset();
 		saveData = DataLayerTests.NewSaveData(newSave);
+		saveData.data.stageStars = new List<int> { 3 };
 		mainManager = (MainManager)typeof(SaveData).GetField("mainManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(saveData);
 		mainManager.enabled = false;
 		mainManager.catAtlasList = mainManager.gameObject.AddComponent<CatAtlasList>();
@@ -106,6 +108,11 @@ public class CageTests
 	static void Click(string button)
 	{
 		GameObject.Find(button).SendMessage("OnClick");
+	}
+
+	static ShopItem Row(ShopWindow shop, BuyDiamondButton.ItemType itemType)
+	{
+		return shop.shopItemList.Single(row => row.itemType == itemType);
 	}
 
 	[Fact]
@@ -285,17 +292,20 @@ public class CageTests
 	public void AHamsterPartEquippedIsSaved()
 	{
 		saveData.GetDressItem(DressUp.Type.head, 2);
-		// the room as the top bar's dress-up button reloads it
-		CageManager.DressUpScene = true;
+		new GameObject("SceneManager2").AddComponent<SceneManager2>();
+		CageManager cage = null;
+		Engine.RegisterScene("Cage", () => cage = Host.BuildCage());
 		try
 		{
-			CageManager cage = NewCage();
+			// the top bar's dress-up button loads the room again as the hamster's
+			NewCage();
+			Click("DressUpSceneButton");
+			Assert.True(Engine.RunUntil(() => cage != null && GameObject.Find("DressUpButton") != null, 3f));
 			HamsterAnimation hamster = cage.hamsterAnimation;
 			Assert.Empty(ActiveCats(cage));
-			// the top bar's parts button sends the window this (the top bar is wired in the second part)
-			GameObject.Find("DressUpWindow").SendMessage("Open");
+			Click("DressUpButton");
 			Engine.Step();
-			DressUpWindow window = GameObject.Find("DressUpWindow").GetComponentInChildren<DressUpWindow>();
+			DressUpWindow window = cage.catSelectWindow.header.dressUpWindow.window.GetComponent<DressUpWindow>();
 
 			window.dressUpItemList.Single(slot => slot.itemNo == 2).SendMessage("OnClick");
 			Engine.Step();
@@ -384,6 +394,62 @@ public class CageTests
 		Assert.Equal((int)BuyDiamondButton.ItemType.CatCapacity2, buyWindow.itemNo);
 	}
 
+	// A bed bought with diamonds in the furniture shop: its row offers to place it, and placed it is the room's bed instead of
+	// the one in use.
+	[Fact]
+	public void TheFurnitureShopPlacesABoughtItem()
+	{
+		saveData.data.diamondPoint = 20;
+		CageManager cage = NewCage();
+		Click("FurnitureShopButton");
+		Engine.Step();
+		ShopItem bed = Row(cage.furniturShopWindow, BuyDiamondButton.ItemType.Bed2);
+
+		bed.buyDiamondButton.SendMessage("OnClick");
+		Click("BuyWindowYes");
+		Engine.Step();
+		Assert.True(bed.useButton.activeSelf);
+		bed.useButton.SendMessage("OnClick");
+
+		Assert.Equal(20 - BuyDiamondButton.GetPrice(BuyDiamondButton.ItemType.Bed2), saveData.data.diamondPoint);
+		Assert.Equal("bed_2", cage.bed.itemSprite.spriteName);
+		Assert.Equal((int)ORMAccess.UseFlagType.Use, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Bed, 2).use_flag);
+		Assert.Equal((int)ORMAccess.UseFlagType.Get, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Bed, 1).use_flag);
+		Assert.True(bed.useFlag);
+		Assert.False(Row(cage.furniturShopWindow, BuyDiamondButton.ItemType.Bed1).useFlag);
+	}
+
+	[Fact]
+	public void AFurnitureShopTabShowsTheItemsOfItsCategory()
+	{
+		CageManager cage = NewCage();
+		Click("FurnitureShopButton");
+		ShopWindow shop = cage.furniturShopWindow;
+		TabItem bowlTab = shop.tabItemList.Single(tab => tab.category == BuyDiamondWindow.Category.Bowl);
+
+		bowlTab.SendMessage("OnClick");
+
+		IEnumerable<BuyDiamondButton.ItemType> bowls = Enumerable.Range((int)BuyDiamondButton.ItemType.Bowl1, BuyDiamondWindow.BowlMax).Select(i => (BuyDiamondButton.ItemType)i);
+		Assert.Equal(bowls, shop.shopItemList.Where(row => row.gameObject.activeSelf).Select(row => row.itemType));
+		Assert.Equal(Color.white, bowlTab.tabSprite.color);
+		Assert.Equal(Color.gray, shop.tabItemList.Single(tab => tab.category == BuyDiamondWindow.Category.Bed).tabSprite.color);
+	}
+
+	[Fact]
+	public void TheTopBarShowsTheLivesAndDiamondsOfSaveData()
+	{
+		saveData.data.chancePoint = 7;
+		saveData.data.diamondPoint = 42;
+		Header header = NewCage().catSelectWindow.header;
+		Assert.Equal("+2", header.timerLabel.text);
+		Assert.Equal("42", header.diamondNum.text);
+
+		saveData.data.chancePoint = 3;
+		saveData.data.addChanceTimer = 125;
+		Engine.Step();
+		Assert.Equal("02:05", header.timerLabel.text);
+	}
+
 	static int Held(SaveData.Data data, BuyDiamondWindow.Category category)
 	{
 		switch (category)
@@ -427,7 +493,7 @@ public class CageTests
 	{
 		NewCage();
 		int actions = GameServer.Received("InsertUserAction").Count(form => form["action_category"] == "105");
-		// the top bar shows this button in the room (the top bar is wired in the second part)
+		// the top bar's button in the room
 		Click("ScreenShotButton");
 		MessageWindow window = GameObject.Find("ScreenShotWindow").GetComponent<MessageWindow>();
 		Assert.True(Engine.RunUntil(() => window.openFlag, 2f));
