@@ -47,6 +47,8 @@ public static partial class Host
 		board.stageModeManager = root.AddComponent<StageModeManager>();
 		board.timeGauge = Child(root, "TimeGauge").AddComponent<TimeGauge>();
 		board.timeGauge.stageModeManager = board.stageModeManager;
+		// it counts seconds
+		board.timeGauge.speed = 1f;
 		Child(root, "LevelMeter").AddComponent<LevelMeter>();
 		board.missionWindowWindow = Child(root, "MissionWindow");
 		board.missionWindowWindow.SetActive(false);

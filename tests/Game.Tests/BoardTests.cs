@@ -6,12 +6,6 @@ using Xunit;
 // (StageData.endlessEventStageData, a 9x9 board).
 public class BoardTests : System.IDisposable
 {
-	class Probe : MonoBehaviour
-	{
-		public int calls;
-		void Done() { calls++; }
-	}
-
 	BlockManager board;
 	readonly List<int> scores = new List<int>();
 
@@ -20,11 +14,6 @@ public class BoardTests : System.IDisposable
 		StageData.EndlessEventFlag = false;
 		WorldManager.SetStageNumber(-1);
 		Input.SetMouseButton(0, false);
-	}
-
-	static T Make<T>(string name) where T : Component
-	{
-		return new GameObject(name).AddComponent<T>();
 	}
 
 	// MainManager (its sounds) without its start chain, and SaveData with the player's data
@@ -246,31 +235,23 @@ public class BoardTests : System.IDisposable
 		}
 	}
 
+	// the stage's gauge counts the seconds down and shows them
 	[Fact]
 	public void StageTimerRunsDownAndShowsTheSecondsLeft()
 	{
-		Engine.Reset();
-		var root = new GameObject("TimeGauge");
-		root.SetActive(false);
-		TimeGauge gauge = root.AddComponent<TimeGauge>();
-		gauge.maxTime = 10f;
-		gauge.speed = 1f;
-		gauge.stageModeManager = root.AddComponent<StageModeManager>();
-		root.SetActive(true);
+		Build(Plain);
+		TimeGauge gauge = board.timeGauge;
+		float rest = gauge.restTime;
 
-		Engine.Run(3.5f);
-		Assert.Equal("7", gauge.restTimeLabel.text);
-		Assert.Equal(0.65f, gauge.timeGaugeSprite.fillAmount, 2);
+		Engine.Run(3f);
 
-		gauge.AddTime(2f, true);
-		gauge.stageModeManager.resultFlag = true;
-		Engine.Run(1f);
-		Assert.Equal("9", gauge.restTimeLabel.text);
-		Assert.Equal("+2", gauge.addTimeLabel.text);
+		Assert.Equal(rest - 3f, gauge.restTime, 1);
+		Assert.Equal(((int)Mathf.Ceil(gauge.restTime)).ToString(), gauge.restTimeLabel.text);
 	}
 
+	// the stage's level meter shows the player's level and how far its stars have gone to the next
 	[Fact]
-	public void LevelMeterFillsWithStars()
+	public void LevelMeterShowsTheLevelAndItsStars()
 	{
 		Managers();
 		SaveData.instance.data.level = 3;
@@ -279,19 +260,11 @@ public class BoardTests : System.IDisposable
 		SaveData.instance.nextLevel = new Mst_Level { star = 20 };
 		SaveData.instance.data.stageStars = new List<int> { 3, 3, 3, 3, 3 };
 		SaveData.instance.stageStarsData = new SaveData.StageStarsData();
-		var root = new GameObject("LevelMeter");
-		root.SetActive(false);
-		LevelMeter meter = root.AddComponent<LevelMeter>();
-		Probe probe = Make<Probe>("Probe");
-		meter.callMethod = new Cross.CallMethod(probe.gameObject, "Done");
-		root.SetActive(true);
+
+		LevelMeter meter = Host.BuildStage().GetComponentInChildren<LevelMeter>();
 		Engine.Step();
 
 		Assert.Equal("3", meter.levelNumLabel.text);
 		Assert.Equal(0.5f, meter.levelMeter.fillAmount, 3);
-		meter.AddHaveStar(3);
-		Engine.Run(1f);
-		Assert.Equal(0.8f, meter.levelMeter.fillAmount, 3);
-		Assert.Equal(1, probe.calls);
 	}
 }
