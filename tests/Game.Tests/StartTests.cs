@@ -107,6 +107,26 @@ public class StartTests : IDisposable
 		Assert.Equal(5, data.chancePoint);
 	}
 
+	// leaving the game schedules the reminders (lives full, the cats lonely); the next start cancels them, their ids read back
+	// from the prefs file
+	[Fact]
+	public void LeavingSchedulesTheRemindersAndTheNextStartCancelsThem()
+	{
+		Launch(true);
+		SaveData.instance.data.chancePoint = 1;
+		int calls = AndroidJavaObject.calls.Count;
+
+		Engine.ApplicationPause(true);
+		Assert.Equal(new object[] { (int)Global.NotificationType.Stamina, (int)Global.NotificationType.RestA, (int)Global.NotificationType.RestB },
+			AndroidJavaObject.calls.Skip(calls).Where(call => call.methodName == "setNotification").Select(call => call.args[0]));
+
+		// a new process
+		typeof(PlayerPrefs).GetField("prefs", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Launch(false);
+		AndroidJavaObject.JavaCall cancel = AndroidJavaObject.calls.Last(call => call.methodName == "cancelNotification");
+		Assert.Equal(new[] { 0, 1, 2 }, cancel.args[0]);
+	}
+
 	[Fact]
 	public void TheNewsAnswersDoWhatTheySay()
 	{
