@@ -87,12 +87,12 @@ public class StageSelectEventTests : MapScene
 				bool failed = false;
 				JsonManager.Create(URL.LoadCurrentEvent, jo => { }, jo => failed = true, null, "device_id", Global.deviceId).Start();
 				Assert.True(ServerTests.Frames(() => failed));
+				Assert.False(EventRankingManager.SaveSuccess);
 			}
 			finally
 			{
 				ServerTests.StartServer();
 			}
-			Assert.False(EventRankingManager.SaveSuccess);
 
 			accumulate();
 			OpenStageSelect(3);
