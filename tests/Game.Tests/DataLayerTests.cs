@@ -7,11 +7,6 @@ using Xunit;
 
 public class DataLayerTests
 {
-	static DataLayerTests()
-	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests");
-	}
-
 	public static ORMAccess NewUserDatabase()
 	{
 		Engine.Reset();

@@ -8,11 +8,6 @@ using Xunit;
 // The start as the host plays it: the Start scene, MainManager's start chain against the server stand-in, and its jobs.
 public class StartTests : IDisposable
 {
-	static StartTests()
-	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests");
-	}
-
 	// a scene change cut short by the test's end leaves loading stopped, which a new process would not
 	public void Dispose()
 	{
