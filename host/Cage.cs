@@ -180,8 +180,9 @@ public static partial class Host
 		Button(header.dressUpButtonLockSprite, bar, "CheckLevel", null).sendObjects[0].stringParam = "4";
 		header.dressUpButton = Button(Child(hideable, "DressUpButton"), bar, "OpenDressUpWindow", null).gameObject;
 		header.dressUpNum = Child(header.dressUpButton, "DressUpNum").AddComponent<UILabel>();
-		header.strokeRankingButton = Child(hideable, "StrokeRankingButton");
-		header.strokeRankingButton.AddComponent<TouchMessage>().nextSceneName = "Ranking";
+		// the rankings, whose back button then returns to the map
+		header.strokeRankingButton = Button(Child(hideable, "StrokeRankingButton"), bar, "SetRankingToStage", null).gameObject;
+		header.strokeRankingButton.GetComponent<TouchMessage>().nextSceneName = "Ranking";
 		return hideable;
 	}
 

@@ -529,6 +529,22 @@ public class CageTests
 		Assert.InRange(Vector2.Distance(cat.transform.localPosition, floor), 0f, 40f);
 	}
 
+	// the top bar's stroke ranking, and the ranking's back button to the map
+	[Fact]
+	public void TheStrokeRankingButtonGoesToTheRankingAndItsBackButtonToTheMap()
+	{
+		RankingManager.stageSelectToRankingFlag = false;
+		new GameObject("SceneManager2").AddComponent<SceneManager2>();
+		Engine.RegisterScene("Ranking", () => Host.BuildRanking());
+		NewCage();
+
+		Click("StrokeRankingButton");
+		Assert.True(ServerTests.Frames(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Ranking" && !SceneManager2.instance.loading.activeSelf));
+		Click("BackButton");
+
+		Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "StageSelect000", 3));
+	}
+
 	[Fact]
 	public void TheBackKeyInTheRoomGoesToTheMap()
 	{

@@ -279,7 +279,7 @@ public class StageSelectTests : MapScene
 
 		Tap("StarRankingPanel");
 		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "Ranking" && !SceneManager2.instance.loading.activeSelf));
-		GameObject.Find("RankingManager").SendMessage("TouchBackButton");
+		Tap("BackButton");
 
 		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "StageSelect000" && Shown("StageMapManager")));
 	}
