@@ -29,11 +29,13 @@ public static partial class Host
 		Button(Child(bar, "LifePlusButton"), bar, "OpenLifePointBuyWindow", null);
 		Button(Child(bar, "DiamondPlusButton"), bar, "OpenDiamondShopWindow", null);
 
-		// the item shop, with Tapjoy's offers
+		// the item shop, with Tapjoy's offers and what the player holds
 		ShopWindow shop = Shop(bar, "ShopWindow", buyWindow, BuyDiamondWindow.Category.None, new List<BuyDiamondButton.ItemType> {
 			BuyDiamondButton.ItemType.LifeUp, BuyDiamondButton.ItemType.Hammer, BuyDiamondButton.ItemType.Rainbow,
 			BuyDiamondButton.ItemType.Bomb, BuyDiamondButton.ItemType.Cross, BuyDiamondButton.ItemType.LifeLimitPlus });
 		header.shopWindow = shop.messageWindow;
+		// what the player holds of each item
+		shop.possessionItemBase = Child(shop.gameObject, "PossessionItem").AddComponent<PossessionItem>();
 		header.normalShopTapJoyObject = Offer(shop.gameObject, "ShopOfferButton", DiamondShop.TapjoyPlace.NormalShop);
 		header.shopButton = Button(Child(bar, "ShopButton"), bar, "OpenShopWindow", null).gameObject;
 

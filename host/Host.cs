@@ -55,16 +55,17 @@ public static partial class Host
 	// the finger of a drag, one touch a frame
 	static readonly Queue<Touch> drag = new Queue<Touch>();
 
-	/// <summary>A player's touch, as Unity would take it: "tap NAME" sends OnClick to the object of that name (as NGUI's camera
-	/// does), "drag X1 Y1 X2 Y2" puts a finger down at one screen point, moves it to the other over the next frames and lifts it
+	/// <summary>A player's touch, as Unity would take it: "tap NAME" sends OnClick to the object of that name or path (as NGUI's
+	/// camera does), "drag X1 Y1 X2 Y2" puts a finger down at one screen point, moves it to the other over the next frames and lifts it
 	/// (the touches and the mouse of Input), "back" presses the back key (Escape).</summary>
 	public static void Command(string line)
 	{
 		string[] words = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
 		float[] xy = new float[4];
-		if (words.Length == 2 && words[0] == "tap" && GameObject.Find(words[1]) != null)
+		string name = words.Length > 1 ? line.Trim().Substring(words[0].Length).Trim() : null;
+		if (name != null && words[0] == "tap" && GameObject.Find(name) != null)
 		{
-			GameObject.Find(words[1]).SendMessage("OnClick");
+			GameObject.Find(name).SendMessage("OnClick");
 		}
 		else if (words.Length == 5 && words[0] == "drag" && float.TryParse(words[1], out xy[0]) && float.TryParse(words[2], out xy[1]) && float.TryParse(words[3], out xy[2]) && float.TryParse(words[4], out xy[3]))
 		{

@@ -35,6 +35,8 @@ public class StageSelectShopTests : MapScene
 		Assert.Equal(20 - BuyDiamondButton.GetPrice(BuyDiamondButton.ItemType.Bomb), saveData.data.diamondPoint);
 		Assert.Equal(1 + 3, saveData.data.bombPoint);
 		Assert.True(header.shopWindow.window.GetComponent<ShopWindow>().buySuccessWindow.openFlag);
+		Engine.Step();
+		Assert.Equal("x4", header.shopWindow.window.GetComponentsInChildren<PossessionItem>().Single(item => item.itemType == BuyDiamondButton.ItemType.Bomb).numLabel.text);
 	}
 
 	// short of diamonds, the shop's buy window and the ready window's item open the diamond shop and take nothing
