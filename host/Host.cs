@@ -62,10 +62,10 @@ public static partial class Host
 	{
 		string[] words = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
 		float[] xy = new float[4];
-		string name = words.Length > 1 ? line.Trim().Substring(words[0].Length).Trim() : null;
-		if (name != null && words[0] == "tap" && GameObject.Find(name) != null)
+		GameObject touched = words.Length > 1 && words[0] == "tap" ? GameObject.Find(line.Trim().Substring(3).Trim()) : null;
+		if (touched != null)
 		{
-			GameObject.Find(name).SendMessage("OnClick");
+			touched.SendMessage("OnClick");
 		}
 		else if (words.Length == 5 && words[0] == "drag" && float.TryParse(words[1], out xy[0]) && float.TryParse(words[2], out xy[1]) && float.TryParse(words[3], out xy[2]) && float.TryParse(words[4], out xy[3]))
 		{

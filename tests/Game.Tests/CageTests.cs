@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -28,15 +27,7 @@ public class CageTests
 		Engine.Reset();
 		saveData = DataLayerTests.NewSaveData(newSave);
 		saveData.data.stageStars = new List<int> { 3 };
-		mainManager = (MainManager)typeof(SaveData).GetField("mainManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(saveData);
-		mainManager.enabled = false;
-		mainManager.catAtlasList = mainManager.gameObject.AddComponent<CatAtlasList>();
-		mainManager.gameObject.SetActive(true);
-		mainManager.catAtlasList.normalSprite.atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
-		foreach (Component part in new Component[] { saveData, mainManager, saveData.oRMAccess, saveData.oRMAccessMst })
-		{
-			UnityEngine.Object.DontDestroyOnLoad(part.gameObject);
-		}
+		mainManager = DataLayerTests.KeepStartObjects(saveData);
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Cage");
 		Engine.Step();
 	}

@@ -32,6 +32,22 @@ public class DataLayerTests
 		return saveData;
 	}
 
+	// The Start scene's objects as a scene's test keeps them while its scene loads: MainManager quiet (no start chain), with the
+	// cat atlas whose normal sprite item icons take their atlas from.
+	public static MainManager KeepStartObjects(SaveData saveData)
+	{
+		MainManager mainManager = (MainManager)typeof(SaveData).GetField("mainManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(saveData);
+		mainManager.enabled = false;
+		mainManager.catAtlasList = mainManager.gameObject.AddComponent<CatAtlasList>();
+		mainManager.gameObject.SetActive(true);
+		mainManager.catAtlasList.normalSprite.atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+		foreach (Component part in new Component[] { saveData, mainManager, saveData.oRMAccess, saveData.oRMAccessMst })
+		{
+			Object.DontDestroyOnLoad(part.gameObject);
+		}
+		return mainManager;
+	}
+
 	[Fact]
 	public void SaveDataSavesThePlayersStateAndANewSaveDataLoadsIt()
 	{

@@ -22,16 +22,8 @@ public abstract class MapScene : IDisposable
 		typeof(JALNEDOR.Purchase.PurchaseManager).GetProperty("IsInitialized").SetValue(null, JALNEDOR.Purchase.PurchaseManager.InitializeStatus.None);
 		ServerTests.StartServer();
 		saveData = DataLayerTests.NewSaveData(true);
-		MainManager mainManager = (MainManager)Field(typeof(SaveData), "mainManager").GetValue(saveData);
-		mainManager.enabled = false;
-		mainManager.catAtlasList = mainManager.gameObject.AddComponent<CatAtlasList>();
-		mainManager.gameObject.SetActive(true);
-		mainManager.catAtlasList.normalSprite.atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+		DataLayerTests.KeepStartObjects(saveData);
 		new GameObject("SceneManager2").AddComponent<SceneManager2>();
-		foreach (Component part in new Component[] { saveData, mainManager, saveData.oRMAccess, saveData.oRMAccessMst })
-		{
-			UnityEngine.Object.DontDestroyOnLoad(part.gameObject);
-		}
 		PlayerPrefs.SetInt(MainManager.settingLanguageKey, MainManager.languageJapanese);
 		Global.country = "JP";
 		// a phone of its own: what the server counts (tweets, scores) starts from nothing
