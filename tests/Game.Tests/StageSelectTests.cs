@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
@@ -304,12 +303,8 @@ public class StageSelectTests : MapScene
 		try
 		{
 			// the game started as the host starts it (the ad managers of the Start scene), to the title, with no life left
-			Engine.Reset();
-			PlayerPrefs.DeleteAll();
-			File.Delete(Path.Combine(Application.persistentDataPath, "user.db"));
-			typeof(SaveData).GetField("initFlag", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-			Host.LoadStart();
-			Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "Title" && SaveData.instance.data.user_id > 0 && DiamondShop.unityAdsType == DiamondShop.UnityAdsType.Daily));
+			StartTests.Title(true);
+			Assert.True(ServerTests.Frames(() => SaveData.instance.data.user_id > 0 && DiamondShop.unityAdsType == DiamondShop.UnityAdsType.Daily));
 			SaveData.instance.data.chancePoint = 0;
 			Tap("TouchToStart");
 			Assert.True(ServerTests.Frames(() => Shown("VideoButton")));
