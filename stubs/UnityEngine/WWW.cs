@@ -36,7 +36,8 @@ namespace UnityEngine
 	/// <summary>GET, or POST when there is data; an HTTP failure status or a failed connection is told in error.</summary>
 	public partial class WWW : CustomYieldInstruction, IDisposable
 	{
-		static readonly HttpClient client = new HttpClient();
+		// a connection a request: none is kept for the next, which a stopped server could still answer on
+		static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { PooledConnectionLifetime = TimeSpan.Zero });
 
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;
