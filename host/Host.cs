@@ -56,16 +56,30 @@ public static partial class Host
 	static readonly Queue<Touch> drag = new Queue<Touch>();
 
 	/// <summary>A player's touch, as Unity would take it: "tap NAME" sends OnClick to the object of that name or path (as NGUI's
-	/// camera does), "drag X1 Y1 X2 Y2" puts a finger down at one screen point, moves it to the other over the next frames and lifts it
-	/// (the touches and the mouse of Input), "back" presses the back key (Escape).</summary>
+	/// camera does), "tap NAME N" to the N-th active object of a name that rows and tabs copied from one template share,
+	/// "drag X1 Y1 X2 Y2" puts a finger down at one screen point, moves it to the other over the next frames and lifts it
+	/// (the touches and the mouse of Input), "back" presses the back key (Escape), "type NAME TEXT" types TEXT into the named
+	/// input and submits it (the phone's keyboard), "dialog yes|neutral|no" presses a button of the phone's dialog that waits.</summary>
 	public static void Command(string line)
 	{
 		string[] words = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
 		float[] xy = new float[4];
-		GameObject touched = words.Length > 1 && words[0] == "tap" ? GameObject.Find(line.Trim().Substring(3).Trim()) : null;
+		GameObject touched = words.Length > 1 && words[0] == "tap" ? Nth(line.Trim().Substring(3).Trim()) : null;
+		UIInput input = words.Length > 1 && words[0] == "type" && GameObject.Find(words[1]) != null ? GameObject.Find(words[1]).GetComponent<UIInput>() : null;
+		int button = words.Length == 2 && words[0] == "dialog" && AndroidJavaObject.lastDialog != null ? System.Array.IndexOf(new[] { "yes", "neutral", "no" }, words[1]) : -1;
 		if (touched != null)
 		{
 			touched.SendMessage("OnClick");
+		}
+		else if (input != null)
+		{
+			input.value = line.Trim().Substring(4).Trim().Substring(words[1].Length).Trim();
+			input.Submit();
+		}
+		else if (button >= 0)
+		{
+			Debug.Log("dialog \"" + AndroidJavaObject.lastDialog.title + "\": pressed " + AndroidJavaObject.lastDialog.buttons[button]);
+			AndroidJavaObject.lastDialog.Press(button);
 		}
 		else if (words.Length == 5 && words[0] == "drag" && float.TryParse(words[1], out xy[0]) && float.TryParse(words[2], out xy[1]) && float.TryParse(words[3], out xy[2]) && float.TryParse(words[4], out xy[3]))
 		{
@@ -81,8 +95,20 @@ public static partial class Host
 		}
 		else
 		{
-			Debug.Log("not taken (no such object, or not tap NAME / drag X1 Y1 X2 Y2 / back): " + line);
+			Debug.Log("not taken (no such object or dialog, or not tap NAME [N] / type NAME TEXT / dialog yes|neutral|no / drag X1 Y1 X2 Y2 / back): " + line);
 		}
+	}
+
+	// the object of a name or path, else the N-th (from 1) active object of the name before the number
+	static GameObject Nth(string name)
+	{
+		int space = name.LastIndexOf(' '), n;
+		if (GameObject.Find(name) != null || space < 0 || !int.TryParse(name.Substring(space + 1), out n))
+		{
+			return GameObject.Find(name);
+		}
+		GameObject[] named = System.Array.FindAll(Object.FindObjectsOfType<GameObject>(), o => o.name == name.Substring(0, space));
+		return n >= 1 && n <= named.Length ? named[n - 1] : null;
 	}
 
 	/// <summary>Registers the scenes and loads Start, as Unity does when the app opens (built at the end of the next frame).</summary>

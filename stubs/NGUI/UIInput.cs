@@ -13,6 +13,8 @@ public class UIInput : MonoBehaviour
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
+	public List<EventDelegate> onSubmit = new List<EventDelegate>();
+
 	string mValue = "";
 	string mDefaultText = "";
 	bool mDoInit = true;
@@ -52,6 +54,14 @@ public class UIInput : MonoBehaviour
 				}
 			}
 		}
+	}
+
+	// The keyboard's return: the input's onSubmit runs with it as current.
+	public void Submit ()
+	{
+		current = this;
+		EventDelegate.Execute(onSubmit);
+		current = null;
 	}
 
 	// The old name of value.
