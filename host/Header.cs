@@ -218,7 +218,8 @@ public static partial class Host
 		Tab(window.window, name + "GiftTab", target, "SwitchTab", "Gift");
 		Set(manager, "informationWindow", Child(window.window, name + "Information"));
 
-		MessageWindow ranking = Window(window.window, name + "RankingWindow", "Window");
+		// the ranking tab's window, shown only while open (the back key's flags follow it)
+		MessageWindow ranking = Panel(window.window, name + "RankingWindow");
 		Set(manager, "rankingWindow", ranking);
 		Set(manager, "indexOriginal", Child(ranking.window, "Index").AddComponent<RankingIndex>());
 		Set(manager, "indexSelf", Child(ranking.window, "IndexSelf").AddComponent<RankingIndex>());

@@ -12,13 +12,14 @@ public static partial class Host
 		GameObject root = new GameObject("RankingManager");
 		root.SetActive(false);
 		RankingManager ranking = root.AddComponent<RankingManager>();
-		ranking.backButton = Child(root, "BackButton");
-		Button(ranking.backButton, root, "TouchBackButton", null);
 		ranking.messageWindow = Child(root, "MessageWindow");
 		ranking.messageText = Child(ranking.messageWindow, "MessageText").AddComponent<UILabel>();
 		ranking.touchFillter = Child(root, "TouchFillter");
 
 		ranking.messageWindowPanel = Panel(root, "RankingWindow");
+		// back closes the list's window (the back key's flag follows it) as the scene is left
+		ranking.backButton = Child(root, "BackButton");
+		Button(ranking.backButton, root, "TouchBackButton", ranking.messageWindowPanel.gameObject);
 		ranking.offsetObject = Child(ranking.messageWindowPanel.gameObject, "Offset");
 		GameObject offset = ranking.offsetObject;
 		Tab(offset, "StarTab", root, "SwitchTab", "Star");

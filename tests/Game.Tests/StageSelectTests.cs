@@ -263,16 +263,21 @@ public class StageSelectTests : MapScene
 		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "Cage" && Shown("CageManager")));
 	}
 
+	// from the title: the map's star ranking, its back button to the map, and the map's back key to the title
 	[Fact]
-	public void TheStarRankingPanelGoesToTheRankingAndItsBackButtonReturns()
+	public void TheRankingsBackButtonReturnsToTheMapWhoseBackKeyReachesTheTitle()
 	{
-		OpenStageSelect(3, 3);
-
+		StartTests.Title(false);
+		Tap("TouchToStart");
+		Assert.True(ServerTests.Frames(() => Shown("StarRankingPanel") && !SceneManager2.instance.loading.activeSelf));
 		Tap("StarRankingPanel");
-		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "Ranking" && !SceneManager2.instance.loading.activeSelf));
+		Assert.True(ServerTests.Frames(() => Shown("RankingWindow") && AndroidBackButtonCustom.NormalRankingFlag));
 		Tap("BackButton");
+		Assert.True(ServerTests.Frames(() => Shown("StageMapManager") && !SceneManager2.instance.loading.activeSelf));
 
-		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "StageSelect000" && Shown("StageMapManager")));
+		Host.Command("back");
+
+		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "Title"));
 	}
 
 	// the no-life window's tweet: a life while the server's count of today's tweets is within the limit
