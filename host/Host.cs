@@ -177,23 +177,34 @@ public static partial class Host
 		mainManager.referrerInterstitial = Child(main, "ReferrerInterstitial").AddComponent<AdController>();
 		Set(mainManager, "specialAd", Child(main, "SpecialAd").AddComponent<AdController>());
 		mainManager.admobVideoMediationManager = Child(main, "AdmobVideoMediationManager").AddComponent<AdmobVideoMediationManager>();
-		mainManager.tapJoyMessageWindow = Window(main, "TapJoyMessage");
+		// Tapjoy's diamonds: the message's title and count, and its close
+		mainManager.tapJoyMessageWindow = Window(main, "TapJoyMessage", "Window");
 		mainManager.tapJoyMessageObject = mainManager.tapJoyMessageWindow.gameObject;
+		mainManager.tapJoyMessageWindowTitle = Child(mainManager.tapJoyMessageWindow.window, "Title").AddComponent<UILabel>();
+		mainManager.tapJoyMessageWindow.textMesh = Child(mainManager.tapJoyMessageWindow.window, "Text").AddComponent<UILabel>();
+		Button(Child(mainManager.tapJoyMessageWindow.window, "TapJoyMessageClose"), main, "FinishTapJoyMessage", null);
 		// the banner, shown or hidden by the server's setting
 		BannerAdCheck bannerAdCheck = Child(main, "BannerAdCheck").AddComponent<BannerAdCheck>();
 		Set(bannerAdCheck, "adBanner", Child(bannerAdCheck.gameObject, "AdBanner"));
 		Set(mainManager, "bannerAdCheck", bannerAdCheck);
 
-		// the title's information dialog: OK (or, for the version check, OK that keeps it open), NG, and "hide for 3 days"
-		mainManager.informationDialog = Window(main, "InformationDialog");
-		GameObject dialog = mainManager.informationDialog.gameObject;
-		mainManager.informationDialogPositiveObject = Child(dialog, "Positive");
+		// the title's information dialog: its title and text, OK (or, for the version check, OK that keeps it open), NG, and
+		// "hide for 3 days" with its check mark
+		mainManager.informationDialog = Window(main, "InformationDialog", "Window");
+		GameObject dialog = mainManager.informationDialog.gameObject, shown = mainManager.informationDialog.window;
+		mainManager.informationDialogTitle = Child(shown, "Title").AddComponent<UILabel>();
+		mainManager.informationDialog.textMesh = Child(shown, "Text").AddComponent<UILabel>();
+		mainManager.informationDialogPositiveObject = Child(shown, "Positive");
+		mainManager.informationDialogPositiveLabel = Child(mainManager.informationDialogPositiveObject, "Label").AddComponent<UILabel>();
 		mainManager.positiveMessage = Button(mainManager.informationDialogPositiveObject, main, "InformationDialogPositive", dialog);
 		mainManager.positiveMessageVerCheck = Button(mainManager.informationDialogPositiveObject, main, "InformationDialogPositive", null);
-		mainManager.informationDialogNegativeObject = Child(dialog, "Negative");
+		mainManager.informationDialogNegativeObject = Child(shown, "Negative");
+		mainManager.informationDialogNegativeLabel = Child(mainManager.informationDialogNegativeObject, "Label").AddComponent<UILabel>();
 		Button(mainManager.informationDialogNegativeObject, main, "InformationDialogNegative", dialog);
-		GameObject check = Child(dialog, "Check");
+		GameObject check = Child(shown, "Check");
 		Set(mainManager, "informationCheckObject", check);
+		Set(mainManager, "informationCheckSprite", Child(check, "CheckMark").AddComponent<UISprite>());
+		Set(mainManager, "informationCheckLabel", Child(check, "Label").AddComponent<UILabel>());
 		Button(check, main, "CheckNewsLater", null);
 
 		SaveData saveData = Child(root, "SaveData").AddComponent<SaveData>();
@@ -232,19 +243,24 @@ public static partial class Host
 		// the takeover: a code issued on this phone (code window), or a code of another phone entered (change window)
 		GameObject takeover = new GameObject("DeviceChangeCode");
 		DeviceChangeCode deviceChangeCode = takeover.AddComponent<DeviceChangeCode>();
-		deviceChangeCode.codeWindow = Window(takeover, "CodeWindow");
-		deviceChangeCode.changeWindow = Window(takeover, "ChangeWindow");
-		deviceChangeCode.errorWindow = Window(takeover, "ErrorWindow");
-		GameObject code = deviceChangeCode.codeWindow.gameObject, change = deviceChangeCode.changeWindow.gameObject;
+		deviceChangeCode.codeWindow = Window(takeover, "CodeWindow", "Window");
+		deviceChangeCode.changeWindow = Window(takeover, "ChangeWindow", "Window");
+		deviceChangeCode.errorWindow = Window(takeover, "ErrorWindow", "Window");
+		GameObject code = deviceChangeCode.codeWindow.window, change = deviceChangeCode.changeWindow.window, error = deviceChangeCode.errorWindow.window;
 		Label(Button(Child(takeover, "TakeoverCodeButton"), takeover, "OpenCodeWindow", null).gameObject, "引き継ぎコード発行", "Get a takeover code");
 		Label(Button(Child(takeover, "TakeoverButton"), takeover, "OpenChangeWindow", null).gameObject, "引き継ぎ", "Takeover");
 		Button(Child(code, "IssueCodeButton"), takeover, "DeviceLoadChangeCode", null);
-		Button(Child(code, "CodeWindowClose"), code, "Close", null);
+		// the issued code, the account's invitation code and the code's expiry, read on this phone and typed on the other
+		deviceChangeCode.changeCodeLabel = Child(code, "ChangeCodeLabel").AddComponent<UILabel>();
+		deviceChangeCode.invitationCodeLabel = Child(code, "InvitationCodeLabel").AddComponent<UILabel>();
+		deviceChangeCode.expirationDateLabel = Child(code, "ExpirationDateLabel").AddComponent<UILabel>();
+		Button(Child(code, "CodeWindowClose"), deviceChangeCode.codeWindow.gameObject, "Close", null);
 		deviceChangeCode.uiInputChangeCode = Child(change, "ChangeCodeInput").AddComponent<UIInput>();
 		deviceChangeCode.uiInputInvitationCode = Child(change, "InvitationCodeInput").AddComponent<UIInput>();
 		Button(Child(change, "ExecuteChangeButton"), takeover, "DeviceExecuteDeviceChange", null);
-		Button(Child(change, "ChangeWindowClose"), change, "Close", null);
-		Button(Child(deviceChangeCode.errorWindow.gameObject, "ErrorWindowClose"), deviceChangeCode.errorWindow.gameObject, "Close", null);
+		Button(Child(change, "ChangeWindowClose"), deviceChangeCode.changeWindow.gameObject, "Close", null);
+		deviceChangeCode.errorLabel = Child(error, "ErrorLabel").AddComponent<UILabel>();
+		Button(Child(error, "ErrorWindowClose"), deviceChangeCode.errorWindow.gameObject, "Close", null);
 
 		// the back key asks "exit?" (the editor's dialogs, whose buttons answer this object by name); yes quits
 		GameObject quit = new GameObject("AndroidButtonDialogQuit");

@@ -32,6 +32,9 @@ public class AdsTests
 		Assert.True(Engine.RunUntil(() => data.diamondPoint == diamonds + 1, 1));
 		Engine.Run(1);
 		Assert.Equal(diamonds + 1, data.diamondPoint);
+		// the message of the diamonds, closed
+		Host.Command("tap TapJoyMessageClose");
+		Assert.False(MainManager.instance.tapJoyMessageObject.activeSelf);
 		// a later offer's points are exchanged too
 		Host.Command("tap StageSelectOfferButton");
 		Assert.True(Engine.RunUntil(() => data.diamondPoint == diamonds + 2, 1));
@@ -39,15 +42,21 @@ public class AdsTests
 	}
 
 	[Fact]
-	public void TheExitDialogsYesQuits()
+	public void TheExitDialogsYesQuitsAndItsNoStays()
 	{
 		StartTests.Title(false);
 		AndroidJavaObject.lastDialog = null;
 
+		// no stays on the title, yes quits
 		Host.Command("back");
 		Engine.Step();
+		Host.Command("dialog no");
+		Engine.Run(1f);
 		Assert.False(Engine.quitRequested);
-		AndroidJavaObject.lastDialog.Press(0);
+		Assert.Equal("Title", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Host.Command("back");
+		Engine.Step();
+		Host.Command("dialog yes");
 
 		Assert.True(Engine.quitRequested);
 	}

@@ -67,11 +67,10 @@ public class ServerJobTests
 
 			AndroidJavaObject.deviceId = "change-to";
 			StartTests.Title(true);
-			GameObject.Find("TakeoverButton").SendMessage("OnClick");
-			screen = GameObject.Find("DeviceChangeCode").GetComponent<DeviceChangeCode>();
-			screen.uiInputChangeCode.value = changeCode;
-			screen.uiInputInvitationCode.value = invitationCode;
-			GameObject.Find("ExecuteChangeButton").SendMessage("OnClick");
+			Host.Command("tap TakeoverButton");
+			Host.Command("type ChangeCodeInput " + changeCode);
+			Host.Command("type InvitationCodeInput " + invitationCode);
+			Host.Command("tap ExecuteChangeButton");
 
 			// restored, then saved under this phone's id with the account's invitation code
 			Assert.True(ServerTests.Frames(() => SaveData.instance.data.resisteredId == invitationCode));

@@ -128,22 +128,25 @@ public class StartTests : IDisposable
 		// NG: nothing granted, and the news comes again
 		MainManager mainManager = News(true);
 		int diamonds = SaveData.instance.data.diamondPoint;
-		mainManager.informationDialogNegativeObject.SendMessage("OnClick");
+		Host.Command("tap Negative");
 		Assert.False(mainManager.informationDialog.openFlag);
 		Assert.Equal(diamonds, SaveData.instance.data.diamondPoint);
 
-		// "hide for 3 days", then NG: not shown at the next start
+		// "hide for 3 days", then NG: not shown at the next start, nor its buttons
 		mainManager = News(false);
 		Assert.True(mainManager.informationDialog.openFlag);
-		GameObject.Find("Check").SendMessage("OnClick");
-		mainManager.informationDialogNegativeObject.SendMessage("OnClick");
+		Host.Command("tap Check");
+		Host.Command("tap Negative");
 		mainManager = News(false);
 		Assert.False(mainManager.informationDialog.openFlag);
+		Assert.Null(GameObject.Find("Positive"));
 
-		// OK: the news's reward and its page
+		// OK: the news's reward and its page, once (the closed dialog's OK is not there to touch again)
 		mainManager = News(true);
 		diamonds = SaveData.instance.data.diamondPoint;
-		mainManager.informationDialogPositiveObject.SendMessage("OnClick");
+		Host.Command("tap Positive");
+		Engine.Run(1f);
+		Host.Command("tap Positive");
 		Assert.Equal(diamonds + 5, SaveData.instance.data.diamondPoint);
 		Assert.Equal("https://app.example/news", Application.openedUrls.Last());
 		Assert.False(mainManager.informationDialog.openFlag);
