@@ -107,8 +107,10 @@ public static partial class Host
 		shop.messageWindow = window;
 		shop.baseCategory = baseCategory;
 		shop.itemTypeList = items;
-		shop.buySuccessWindow = Window(window.gameObject, name + "BuySuccess");
-		Button(Child(window.window, name + "Close"), window.gameObject, "Close", null);
+		shop.buySuccessWindow = Window(window.gameObject, name + "BuySuccess", "Window");
+		Button(Child(shop.buySuccessWindow.window, name + "BuySuccessClose"), shop.buySuccessWindow.gameObject, "Close", null);
+		// the shop's close closes what it says was bought too
+		Button(Child(window.window, name + "Close"), window.gameObject, "Close", shop.buySuccessWindow.gameObject);
 
 		ShopItem row = Child(window.window, "ShopItem").AddComponent<ShopItem>();
 		row.shopWindow = shop;
@@ -176,7 +178,9 @@ public static partial class Host
 		SaleManager sale = Child(parent, "SaleManager").AddComponent<SaleManager>();
 		MessageWindow window = Window(sale.gameObject, "SaleWindow", "Window");
 		Set(sale, "messageWindow", window);
-		Set(sale, "successWindow", Window(sale.gameObject, "SaleSuccessWindow"));
+		MessageWindow success = Window(sale.gameObject, "SaleSuccessWindow", "Window");
+		Set(sale, "successWindow", success);
+		Button(Child(success.window, "SaleSuccessClose"), sale.gameObject, "CloseSale", null);
 		GameObject saleButton = Button(Child(sale.gameObject, "SaleButton"), sale.gameObject, "OpenSale", null).gameObject;
 		saleButton.SetActive(false);
 		Set(sale, "saleButton", saleButton);
@@ -212,7 +216,9 @@ public static partial class Host
 		GameObject target = manager.gameObject;
 		MessageWindow window = Window(target, name + "Window", "Window");
 		Set(manager, "eventWindow", window);
-		Set(manager, "versionUpWindow", Window(target, name + "VersionUpWindow"));
+		MessageWindow versionUp = Window(target, name + "VersionUpWindow", "Window");
+		Set(manager, "versionUpWindow", versionUp);
+		Button(Child(versionUp.window, name + "VersionUpClose"), versionUp.gameObject, "Close", null);
 		Tab(window.window, name + "HowToTab", target, "SwitchTab", "HowTo");
 		Tab(window.window, name + "RankingTab", target, "SwitchTab", "Star");
 		Tab(window.window, name + "GiftTab", target, "SwitchTab", "Gift");

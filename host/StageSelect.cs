@@ -15,31 +15,34 @@ public static partial class Host
 		GameObject root = new GameObject("StageSelectManager");
 		root.SetActive(false);
 		StageSelectManager stageSelect = root.AddComponent<StageSelectManager>();
-		stageSelect.readyWindow = Window(root, "ReadyWindow");
-		stageSelect.playButton = Button(Child(root, "PlayButton"), root, "Play", null).gameObject;
+		stageSelect.readyWindow = Window(root, "ReadyWindow", "Window");
+		GameObject ready = stageSelect.readyWindow.window;
+		stageSelect.playButton = Button(Child(ready, "PlayButton"), root, "Play", null).gameObject;
 		stageSelect.playButtonCollider = stageSelect.playButton.AddComponent<BoxCollider>();
-		Button(Child(root, "ReadyClose"), stageSelect.readyWindow.gameObject, "Close", null);
+		Button(Child(ready, "ReadyClose"), stageSelect.readyWindow.gameObject, "Close", null);
 		// past the play lock's stage the play button gives way to the lock's, whose window holds the ways to open it
-		stageSelect.playLockWindow = Window(root, "PlayLockWindow");
-		stageSelect.playLockTextWindow = Window(root, "PlayLockTextWindow");
-		stageSelect.buyLockStageButton = Button(Child(root, "PlayLockButton"), stageSelect.playLockWindow.gameObject, "Open", null).gameObject.AddComponent<BoxCollider>();
+		stageSelect.playLockWindow = Window(root, "PlayLockWindow", "Window");
+		stageSelect.playLockTextWindow = Window(root, "PlayLockTextWindow", "Window");
+		Button(Child(stageSelect.playLockTextWindow.window, "PlayLockTextClose"), stageSelect.playLockTextWindow.gameObject, "Close", null);
+		stageSelect.buyLockStageButton = Button(Child(ready, "PlayLockButton"), stageSelect.playLockWindow.gameObject, "Open", null).gameObject.AddComponent<BoxCollider>();
 		foreach (string unlock in new[] { "StageUnlockStarButton", "StageUnlockTimeButton", "StageUnlockDiamondButton", "StageUnlockStrokeButton" })
 		{
-			Button(Child(stageSelect.playLockWindow.gameObject, unlock), root, unlock, null);
+			Button(Child(stageSelect.playLockWindow.window, unlock), root, unlock, null);
 		}
+		Button(Child(stageSelect.playLockWindow.window, "PlayLockClose"), stageSelect.playLockWindow.gameObject, "Close", null);
 		stageSelect.noLifeWindow = Child(root, "NoLifeWindow").AddComponent<NoLifeWindow>();
 		stageSelect.noLifeWindow.noLifeWindow = Child(stageSelect.noLifeWindow.gameObject, "NoLife");
 		stageSelect.noLifeWindow.noLifeWindow.SetActive(false);
 		stageSelect.heart = Child(root, "Heart").AddComponent<Heart>();
-		stageSelect.rainbowBlock = Item(root, BuyDiamondButton.ItemType.Rainbow, BuyDiamondButton.ItemType.RainbowOne);
-		stageSelect.bombBlock = Item(root, BuyDiamondButton.ItemType.Bomb, BuyDiamondButton.ItemType.BombOne);
-		stageSelect.crossBlock = Item(root, BuyDiamondButton.ItemType.Cross, BuyDiamondButton.ItemType.CrossOne);
-		stageSelect.slowBlock = Item(root, BuyDiamondButton.ItemType.Slow, BuyDiamondButton.ItemType.SlowOne);
-		stageSelect.movePlus = Item(root, BuyDiamondButton.ItemType.MovePlus, BuyDiamondButton.ItemType.MovePlus);
+		stageSelect.rainbowBlock = Item(ready, BuyDiamondButton.ItemType.Rainbow, BuyDiamondButton.ItemType.RainbowOne);
+		stageSelect.bombBlock = Item(ready, BuyDiamondButton.ItemType.Bomb, BuyDiamondButton.ItemType.BombOne);
+		stageSelect.crossBlock = Item(ready, BuyDiamondButton.ItemType.Cross, BuyDiamondButton.ItemType.CrossOne);
+		stageSelect.slowBlock = Item(ready, BuyDiamondButton.ItemType.Slow, BuyDiamondButton.ItemType.SlowOne);
+		stageSelect.movePlus = Item(ready, BuyDiamondButton.ItemType.MovePlus, BuyDiamondButton.ItemType.MovePlus);
 		List<UISprite> readyStars = new List<UISprite>();
 		for (int i = 0; i < 3; i++)
 		{
-			readyStars.Add(Child(root, "ReadyStar").AddComponent<UISprite>());
+			readyStars.Add(Child(ready, "ReadyStar").AddComponent<UISprite>());
 		}
 		Set(stageSelect, "readyStars", readyStars);
 		// the arrows turn the page: the world number, then the map again
@@ -83,12 +86,15 @@ public static partial class Host
 		GameObject noLife = stageSelect.noLifeWindow.noLifeWindow;
 		Button(Child(noLife, "NoLifeBuyButton"), root, "OpenLifePointBuyWindow", null);
 		Button(Child(noLife, "NoLifeClose"), stageSelect.noLifeWindow.gameObject, "Close", null);
-		UnityAdsButton video = Child(noLife, "VideoButton").AddComponent<UnityAdsButton>();
+		// the video: its button and heart meter show while the server offers one
+		UnityAdsButton video = Child(noLife, "UnityAdsButton").AddComponent<UnityAdsButton>();
 		GameObject shown = Child(video.gameObject, "Video");
 		Set(video, "buttonObject", shown);
 		Set(video, "heartSprite", Child(shown, "VideoHeart").AddComponent<UISprite>());
+		Button(Child(shown, "VideoButton"), video.gameObject, "OnClick", null);
 		Set(video, "infoWindow", Window(noLife, "VideoInfoWindow"));
-		MessageWindow errorWindow = Window(root, "ShareErrorWindow");
+		MessageWindow errorWindow = Window(root, "ShareErrorWindow", "Window");
+		Button(Child(errorWindow.window, "ShareErrorClose"), errorWindow.gameObject, "Close", null);
 		TweetButtonCustom tweet = Child(noLife, "TweetButton").AddComponent<TweetButtonCustom>();
 		tweet.text = "にゃんこパズルであそんでるよ！\nhttp://app.example/share";
 		Set(tweet, "limit", 1);

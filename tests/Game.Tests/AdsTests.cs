@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Reflection;
-using System.Text.Json.Nodes;
 using Cross.Android.Ad;
 using UnityEngine;
 using Xunit;
@@ -61,12 +60,11 @@ public class AdsTests
 		Assert.True(Engine.quitRequested);
 	}
 
-	// the server shows ads from its stage setting on: the title's interstitial waits for the stars before it
+	// the server shows ads from its stage setting on (3): the title's interstitial waits for the stars before it
 	[Fact]
 	public void TheTitleInterstitialShowsOnceTheStarsPassTheServersSetting()
 	{
 		string kept = AndroidJavaObject.deviceId;
-		GameServer.Change(data => data["othersList"].AsArray().Add(new JsonObject { ["id"] = 108, ["volume"] = 3 }));
 		try
 		{
 			AndroidJavaObject.deviceId = "ads-title";
@@ -85,8 +83,6 @@ public class AdsTests
 		finally
 		{
 			AndroidJavaObject.deviceId = kept;
-			GameServer.Change(data => data["othersList"].AsArray().Remove(data["othersList"].AsArray().First(other => (int)other["id"] == 108)));
-			PlayerPrefs.DeleteKey(DiamondShop.AdDispStageKey);
 		}
 	}
 

@@ -37,6 +37,9 @@ public class StageSelectShopTests : MapScene
 		Assert.True(header.shopWindow.window.GetComponent<ShopWindow>().buySuccessWindow.openFlag);
 		Engine.Step();
 		Assert.Equal("x4", header.shopWindow.window.GetComponentsInChildren<PossessionItem>().Single(item => item.itemType == BuyDiamondButton.ItemType.Bomb).numLabel.text);
+		// the shop's close closes the message of what was bought with it
+		Tap("ShopWindowClose");
+		Assert.False(header.shopWindow.window.GetComponent<ShopWindow>().buySuccessWindow.openFlag);
 	}
 
 	// short of diamonds, the shop's buy window and the ready window's item open the diamond shop and take nothing
@@ -109,7 +112,7 @@ public class StageSelectShopTests : MapScene
 		Assert.True(ServerTests.Frames(DiamondShopOpen));
 
 		Tap("ContactButton");
-		GameObject.Find("GmailInput").GetComponent<UIInput>().value = "tama";
+		Host.Command("type GmailInput tama");
 		Tap("ContactSendButton");
 
 		string mail = Application.openedUrls.Last();

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -271,7 +270,7 @@ public class StageSelectTests : MapScene
 		Tap("TouchToStart");
 		Assert.True(ServerTests.Frames(() => Shown("StarRankingPanel") && !SceneManager2.instance.loading.activeSelf));
 		Tap("StarRankingPanel");
-		Assert.True(ServerTests.Frames(() => Shown("RankingWindow") && AndroidBackButtonCustom.NormalRankingFlag));
+		Assert.True(ServerTests.Frames(() => Shown("RankingWindow") && !SceneManager2.instance.loading.activeSelf));
 		Tap("BackButton");
 		Assert.True(ServerTests.Frames(() => Shown("StageMapManager") && !SceneManager2.instance.loading.activeSelf));
 
@@ -300,32 +299,24 @@ public class StageSelectTests : MapScene
 		Assert.Equal(1, saveData.data.chancePoint);
 	}
 
-	// the no-life window's video (the server's daily video on): a video fills the heart, a full heart is a life
+	// the no-life window's video (the server's daily video): a video fills the heart, a full heart is a life
 	[Fact]
 	public void AVideoFillsTheHeartAndAFullHeartGivesALife()
 	{
-		GameServer.Change(data => data["othersList"].AsArray().Add(new JsonObject { ["id"] = 118, ["volume"] = (int)DiamondShop.UnityAdsType.Daily }));
-		try
-		{
-			// the game started as the host starts it (the ad managers of the Start scene), to the title, with no life left
-			StartTests.Title(true);
-			Assert.True(ServerTests.Frames(() => SaveData.instance.data.user_id > 0 && DiamondShop.unityAdsType == DiamondShop.UnityAdsType.Daily));
-			SaveData.instance.data.chancePoint = 0;
-			Tap("TouchToStart");
-			Assert.True(ServerTests.Frames(() => Shown("VideoButton")));
-			UISprite heart = GameObject.Find("VideoHeart").GetComponent<UISprite>();
+		// the game started as the host starts it (the ad managers of the Start scene), to the title, with no life left
+		StartTests.Title(true);
+		Assert.True(ServerTests.Frames(() => SaveData.instance.data.user_id > 0 && DiamondShop.unityAdsType == DiamondShop.UnityAdsType.Daily));
+		SaveData.instance.data.chancePoint = 0;
+		Tap("TouchToStart");
+		Assert.True(ServerTests.Frames(() => Shown("VideoButton")));
+		UISprite heart = GameObject.Find("VideoHeart").GetComponent<UISprite>();
 
-			Tap("VideoButton");
+		Host.Command("tap VideoButton");
 
-			Assert.True(Engine.RunUntil(() => heart.fillAmount > 0.5f, 2));
-			Assert.Equal(0, SaveData.instance.data.chancePoint);
-			Assert.True(Engine.RunUntil(() => SaveData.instance.data.chancePoint == 1, 3));
-			Assert.Equal(0, SaveData.instance.data.unityAdsHeartNum);
-			Assert.True(ServerTests.Frames(() => GameServer.Received("InsertUserAction").Exists(f => f["device_id"] == Global.deviceId && f["action_category"] == "700")));
-		}
-		finally
-		{
-			GameServer.Change(data => data["othersList"].AsArray().Remove(data["othersList"].AsArray().First(other => (int)other["id"] == 118)));
-		}
+		Assert.True(Engine.RunUntil(() => heart.fillAmount > 0.5f, 2));
+		Assert.Equal(0, SaveData.instance.data.chancePoint);
+		Assert.True(Engine.RunUntil(() => SaveData.instance.data.chancePoint == 1, 3));
+		Assert.Equal(0, SaveData.instance.data.unityAdsHeartNum);
+		Assert.True(ServerTests.Frames(() => GameServer.Received("InsertUserAction").Exists(f => f["device_id"] == Global.deviceId && f["action_category"] == "700")));
 	}
 }
