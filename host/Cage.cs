@@ -52,10 +52,10 @@ public static partial class Host
 		BoxCollider floor = cage.emptyCollision.gameObject.AddComponent<BoxCollider>();
 		floor.center = new Vector3(0f, 0f, 10f);
 		floor.size = new Vector3(CageManager.ScaleX, StationaryMove.WallY * 2f, 0f);
-		cage.catOverWindow = Window(root, "CatOverWindow");
+		cage.catOverWindow = Window(root, "CatOverWindow", "CatOver");
 		cage.menuWindow = Window(root, "MenuWindow");
-		cage.userTiredWindow = Window(root, "UserTiredWindow");
-		cage.userTiredMaxWindow = Window(root, "UserTiredMaxWindow");
+		cage.userTiredWindow = RoomWindow(root, "UserTiredWindow", "UserTired");
+		cage.userTiredMaxWindow = RoomWindow(root, "UserTiredMaxWindow", "UserTiredMax");
 		cage.unlockManager = Unlock(root, atlas);
 		Set(cage, "bannerAdBalance", Child(root, "BannerAdBalance").AddComponent<BannerAdBalance>());
 
@@ -78,11 +78,24 @@ public static partial class Host
 		picker.transform.localPosition = new Vector3(0f, 0f, -99f);
 		Button(Child(header.hideDressScene, "CatSelectButton"), root, "OpenCatSelectWindow", null);
 		Button(Child(picker, "CatSelectCloseButton"), select.catSelectWindow.gameObject, "Close", null);
-		select.diamondButton = Child(root, "DiamondButton").AddComponent<BuyDiamondButton>();
+		// a cat's words, with the back button (hidden while the server is asked for the cat) and, for a cat that is sold, its buy
+		// buttons by money and by diamonds, shown only then
+		GameObject catOver = cage.catOverWindow.window;
+		select.catOverBackButton = Button(Child(catOver, "CatOverBackButton"), cage.catOverWindow.gameObject, "Close", null).gameObject;
+		select.catBuyButtonObject = Child(catOver, "CatBuyButtons");
+		select.catBuyButtonObject.SetActive(false);
+		select.catBuyButton = Child(select.catBuyButtonObject, "CatBuyButton").AddComponent<Cross.Android.BillingControllerCustom>();
+		Set(select.catBuyButton, "onClick", true);
+		select.diamondButton = BuyButton(select.catBuyButtonObject, "DiamondButton", buyWindow);
 		// the purchase of one more place, offered when the room is full
 		select.button = BuyButton(root, "CatCapacityButton", buyWindow);
 		// the menu's mix button; below level 3 the top bar's level window says when it opens
 		Button(Child(cage.menuWindow.gameObject, "MixButton"), select.gameObject, "OpenCoupling", cage.menuWindow.gameObject);
+		// the mix: the picker's way to pick a pair and back, and, once two are picked, the button that asks to mix them
+		select.babyButton = Button(Child(picker, "BabyButton"), select.gameObject, "CloseNormalAndOpenCoupling", null).gameObject;
+		select.babyBackButton = Button(Child(picker, "BabyBackButton"), select.gameObject, "CloseCouplingAndOpenNormal", null).gameObject;
+		select.couplingButton = Button(Child(picker, "CouplingButton"), select.gameObject, "OpenCouplingDes", null).gameObject;
+		select.couplingLabel = Child(select.couplingButton, "Label").AddComponent<UILabel>();
 		select.catLeftIcon = Cat(cage, picker, "CatLeft", true);
 		select.catRightIcon = Cat(cage, picker, "CatRight", true);
 		CatIcon icon = Child(picker, "CatIcon").AddComponent<CatIcon>();
@@ -104,13 +117,19 @@ public static partial class Host
 		coupling.window = Window(root, "CouplingWindow", "Coupling");
 		coupling.catLeftIcon = Cat(cage, coupling.window.window, "CouplingLeft", true);
 		coupling.catRightIcon = Cat(cage, coupling.window.window, "CouplingRight", true);
-		coupling.babyIcon = Cat(cage, coupling.window.window, "Baby", true);
+		// the mix asked, waited for and done, then the kitten; its close loads the room again (with the kitten)
+		GameObject mix = coupling.window.window;
+		coupling.startButton = Button(Child(mix, "CouplingStartButton"), select.gameObject, "StartCoupling", null).gameObject;
+		coupling.finishButton = Button(Child(mix, "CouplingFinishButton"), select.gameObject, "FinishCoupling", null).gameObject;
+		Button(Child(mix, "CouplingWindowClose"), select.gameObject, "ReloadScene", null);
+		coupling.babyObject = Child(mix, "BabyObject");
+		coupling.babyIcon = Cat(cage, coupling.babyObject, "Baby", true);
 		select.couplingCheckWindow = coupling;
 
 		CatStatusWindow status = Child(root, "CatStatusWindow").AddComponent<CatStatusWindow>();
 		cage.catStatusWindow = status;
 		status.cageManager = cage;
-		status.catStatusWindow = Window(root, "StatusWindow", "Status");
+		status.catStatusWindow = RoomWindow(root, "StatusWindow", "Status");
 		status.checkWindow = Window(root, "CheckWindow");
 		status.goodByeWindow = Window(root, "GoodByeWindow", "GoodBye");
 		status.iconSprite = Cat(cage, status.catStatusWindow.window, "StatusCat", true);
@@ -238,6 +257,8 @@ public static partial class Host
 		window.frontOffset = Child(content, "FrontOffset");
 		window.frontHamsterParent = Child(content, "FrontHamster");
 		window.draggablePanel = Child(content, "DressUpItems").AddComponent<UIPanel>();
+		// closed, the hamster goes back to its stage
+		Button(Child(content, "DressUpWindowClose"), content, "CloseDressUpWindow", messageWindow.gameObject);
 		window.dressCapacityPlusButton = BuyButton(content, "DressCapacityPlusButton", buyWindow);
 		window.dressCapacityPlusButton.itemType = BuyDiamondButton.ItemType.DressCapacity;
 		List<UISprite> tabs = new List<UISprite>();
@@ -307,8 +328,10 @@ public static partial class Host
 		roulette.getItemSprite = Child(roulette.getItemWindow.window, "ItemSprite").AddComponent<UISprite>();
 		roulette.getItemSprite.atlas = atlas;
 		roulette.getItemNumLabel = Child(roulette.getItemWindow.window, "ItemNum").AddComponent<UILabel>();
+		// the prize's close also folds the board away (and gives a prize of the room, furniture or a cat, then)
+		Button(Child(roulette.getItemWindow.window, "RouletteGetItemWindowClose"), roulette.gameObject, "EndAnime", roulette.getItemWindow.gameObject);
 		roulette.getItemWindowfirst = Window(root, "RouletteGetItemWindowFirst");
-		roulette.loginWindow = Window(root, "RouletteLoginWindow");
+		roulette.loginWindow = RoomWindow(root, "RouletteLoginWindow", "RouletteLogin");
 		roulette.rewardsuccessWindow = Window(root, "RouletteRewardSuccessWindow");
 		return roulette;
 	}
@@ -321,13 +344,13 @@ public static partial class Host
 		cage.achieveManager = achieve;
 		cage.achieveButton = Child(bar, "AchieveButton");
 		Button(cage.achieveButton, achieve.gameObject, "Open", null);
-		achieve.achieveWindow = Window(root, "AchieveWindow", "AchieveList");
+		achieve.achieveWindow = RoomWindow(root, "AchieveWindow", "AchieveList");
 		GameObject list = achieve.achieveWindow.window;
 		UIPanel panel = Child(list, "AchievePanel").AddComponent<UIPanel>();
 		panel.gameObject.AddComponent<UIScrollView>();
 		Set(achieve, "panel", panel);
 		Limits(achieve, list, 95f, 20);
-		achieve.getItemWindow = Window(root, "AchieveGetItemWindow", "AchieveGetItem");
+		achieve.getItemWindow = RoomWindow(root, "AchieveGetItemWindow", "AchieveGetItem");
 		achieve.getItemSprite = Child(achieve.getItemWindow.window, "ItemSprite").AddComponent<UISprite>();
 		achieve.getItemSprite.atlas = atlas;
 
@@ -346,7 +369,7 @@ public static partial class Host
 	static ScreenShotButton ScreenShot(GameObject root, GameObject bar)
 	{
 		ScreenShotButton button = Child(bar, "ScreenShotButton").AddComponent<ScreenShotButton>();
-		MessageWindow window = Window(root, "ScreenShotWindow", "ScreenShot");
+		MessageWindow window = RoomWindow(root, "ScreenShotWindow", "ScreenShot");
 		Set(button, "screenShotWindow", window);
 		UITexture texture = Child(window.window, "ScreenShotTexture").AddComponent<UITexture>();
 		Button(texture.gameObject, button.gameObject, "TextureZoom", null);
@@ -357,6 +380,14 @@ public static partial class Host
 		Set(button, "zoomFilter", zoomFilter);
 		Set(button, "screenShotShareButton", Child(window.window, "ScreenShotShareButton").AddComponent<ScreenShotShareButton>());
 		return button;
+	}
+
+	// a closed window with the object that shows its content, and there the button that closes it (name + "Close")
+	static MessageWindow RoomWindow(GameObject parent, string name, string content)
+	{
+		MessageWindow window = Window(parent, name, content);
+		Button(Child(window.window, name + "Close"), window.gameObject, "Close", null);
+		return window;
 	}
 
 	// a closed window that is its own content: it shows and hides as a whole

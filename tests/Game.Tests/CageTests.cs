@@ -231,13 +231,18 @@ public class CageTests
 		CatSelectWindow select = cage.catSelectWindow;
 		CouplingCheckWindow coupling = select.couplingCheckWindow;
 
-		select.OpenCoupling();
-		Icon(cage, 3).SelectCat();
-		Icon(cage, 5).SelectCat();
-		select.SendMessage("OpenCouplingDes");
+		// the picker, switched to picking a pair
+		Host.Command("tap CatSelectButton");
+		Host.Command("tap BabyButton");
+		Assert.True(Engine.RunUntil(() => select.couplingFlag && GameObject.Find("CatIcon3_0") != null, 2f));
+		Host.Command("tap CatIcon3_0");
+		Host.Command("tap CatIcon5_0");
+		// the pair's mix button shows on the next frame
+		Engine.Step();
+		Host.Command("tap CouplingButton");
 		Assert.True(coupling.startButton.activeSelf);
 		Assert.False(coupling.shorteningButton.activeSelf);
-		select.SendMessage("StartCoupling");
+		Host.Command("tap CouplingStartButton");
 		Assert.Equal((int)ORMAccess.UseFlagType.Coupling, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 5, 0).use_flag);
 
 		Assert.True(Engine.RunUntil(() => coupling.window.openFlag, 2f));
@@ -249,7 +254,7 @@ public class CageTests
 		Engine.Step();
 		Assert.True(coupling.finishButton.activeSelf);
 
-		select.SendMessage("FinishCoupling");
+		Host.Command("tap CouplingFinishButton");
 
 		List<Tbl_User_Item> cats = saveData.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Cat);
 		Tbl_User_Item kitten = cats.Last();
@@ -272,7 +277,7 @@ public class CageTests
 		Assert.True(cage.catStatusWindow.catStatusWindow.openFlag);
 		Click("CatNameButton");
 		// NGUI runs the input's onChange as the player types: '&' and '_' are taken out at once
-		cage.catStatusWindow.catNameInputWindow.inputName.value = "Ta_m&a";
+		Host.Command("type CatNameInput Ta_m&a");
 		Click("CatNameOkButton");
 
 		Load(false);
@@ -333,7 +338,7 @@ public class CageTests
 		help.endObject.SendMessage("OnClick");
 		Assert.False(help.helpPaper.activeSelf);
 		Assert.True(cage.nameInputMessageWindowPanel.openFlag);
-		cage.nameInputWindow.inputName.value = "たまのおうち";
+		Host.Command("type HouseNameInput たまのおうち");
 		Click("HouseNameOkButton");
 
 		Load(false);
@@ -473,6 +478,9 @@ public class CageTests
 		RouletteManager.Category prize = roulette.categoryList[roulette.targetNo];
 		Assert.Equal(held[roulette.targetNo] + prize.itemNum, Held(saveData.data, prize.category));
 		Assert.True(roulette.getItemWindow.openFlag);
+		// closed, the prize takes the board away with it
+		Host.Command("tap RouletteGetItemWindowClose");
+		Assert.True(Engine.RunUntil(() => !roulette.activeFalseObject.activeSelf, 2f));
 		Assert.Equal(1, RouletteManager.RouletteBonusCount);
 		Assert.Equal(5 * 3600f, RouletteManager.RouletteTimer);
 		Click("RouletteButton");
