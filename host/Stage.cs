@@ -4,7 +4,8 @@ using UnityEngine;
 
 public static partial class Host
 {
-	/// <summary>Stage: the board (BlockManager with its block prefab, effects and camera) of the stage WorldManager holds, its StageModeManager, time gauge and the level meter.</summary>
+	/// <summary>Stage: the board (BlockManager with its block prefab, effects and camera) of the stage WorldManager holds, its StageModeManager
+	/// (score, moves, the result window and the level-up popup), time gauge and the level meter.</summary>
 	public static BlockManager BuildStage()
 	{
 		new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
@@ -44,11 +45,30 @@ public static partial class Host
 		board.eyeCamera.transform.position = new Vector3(0f, 0f, -100f);
 		board.eyeCamera.gameObject.AddComponent<Cross.AdjustAspect>().target = board.eyeCamera;
 
-		board.stageModeManager = root.AddComponent<StageModeManager>();
+		// the stage's score, moves and time; its result window, whose OK goes back to the map; the level-up popup over it
+		StageModeManager stageMode = board.stageModeManager = root.AddComponent<StageModeManager>();
+		stageMode.scoreLabel = Child(root, "Score").AddComponent<UILabel>();
+		stageMode.restTouchLabel = Child(root, "RestTouch").AddComponent<UILabel>();
 		board.timeGauge = Child(root, "TimeGauge").AddComponent<TimeGauge>();
 		board.timeGauge.stageModeManager = board.stageModeManager;
+		board.timeGauge.restTimeLabel = Child(board.timeGauge.gameObject, "RestTime").AddComponent<UILabel>();
 		// it counts seconds
 		board.timeGauge.speed = 1f;
+		stageMode.resultWindow = Window(root, "ResultWindow", "Window");
+		GameObject result = stageMode.resultWindow.window;
+		stageMode.resultLabel = Child(result, "Result").AddComponent<UILabel>();
+		stageMode.resultScoreLabel = Child(result, "ResultScore").AddComponent<UILabel>();
+		stageMode.resultStarLabel = Child(result, "ResultStar").AddComponent<UILabel>();
+		Child(result, "ResultOkButton").AddComponent<TouchMessage>().nextSceneName = "StageSelect000";
+		LevelUpManager levelUp = stageMode.levelUpManager = Child(root, "LevelUpManager").AddComponent<LevelUpManager>();
+		levelUp.activeFalsePanel = Child(levelUp.gameObject, "LevelUpFilter");
+		levelUp.activeFalsePanel.SetActive(false);
+		levelUp.levelUpWindow = Window(levelUp.gameObject, "LevelUpWindow", "Window");
+		levelUp.levelText = Child(levelUp.levelUpWindow.window, "Level").AddComponent<UILabel>();
+		levelUp.itemNumText = Child(levelUp.levelUpWindow.window, "ItemNum").AddComponent<UILabel>();
+		levelUp.itemSprite = Child(levelUp.levelUpWindow.window, "Item").AddComponent<UISprite>();
+		Button(Child(levelUp.levelUpWindow.window, "LevelUpClose"), levelUp.gameObject, "Close", null);
+		levelUp.levelUpWindow.closeFinishMethodList.Add(new Cross.CallMethod(levelUp.gameObject, "Finish"));
 		Child(root, "LevelMeter").AddComponent<LevelMeter>();
 		board.missionWindowWindow = Child(root, "MissionWindow");
 		board.missionWindowWindow.SetActive(false);

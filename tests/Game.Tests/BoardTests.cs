@@ -260,6 +260,7 @@ public class BoardTests : System.IDisposable
 		SaveData.instance.nextLevel = new Mst_Level { star = 20 };
 		SaveData.instance.data.stageStars = new List<int> { 3, 3, 3, 3, 3 };
 		SaveData.instance.stageStarsData = new SaveData.StageStarsData();
+		WorldManager.SetStageNumber(1);
 
 		LevelMeter meter = Host.BuildStage().GetComponentInChildren<LevelMeter>();
 		Engine.Step();

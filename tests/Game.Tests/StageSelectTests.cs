@@ -39,6 +39,7 @@ public abstract class MapScene : IDisposable
 			Engine.RegisterScene("StageMap" + n, Host.BuildStageMap);
 		}
 		Engine.RegisterScene("StageMapOld", Host.BuildStageMap);
+		Engine.RegisterScene("Stage", () => Host.BuildStage());
 		Engine.RegisterScene("Cage", () => Host.BuildCage());
 		Engine.RegisterScene("Ranking", () => Host.BuildRanking());
 	}

@@ -1,0 +1,97 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// A stage played from the map (Host.BuildStage): its time runs down, the board settles and the result saves what it gave.
+public class StageTests : MapScene
+{
+	public override void Dispose()
+	{
+		base.Dispose();
+		StageData.EndlessEventFlag = false;
+		StageModeManager.WeeklyEvent = false;
+		StageMapManager.autoNextStageOpen = false;
+		Input.SetMouseButton(0, false);
+	}
+
+	// the Stage scene, loaded by the map's play button, and its stage's manager
+	static StageModeManager Play()
+	{
+		Host.Command("tap PlayButton");
+		Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Stage" && GameObject.Find("BlockManager") != null, 5f));
+		return GameObject.Find("BlockManager").GetComponent<StageModeManager>();
+	}
+
+	// the stage's time runs out; the result waits for the board to settle
+	static void RunOut(StageModeManager stage)
+	{
+		Assert.True(Engine.RunUntil(() => stage.resultFlag, 70f));
+		Engine.Run(1f);
+	}
+
+	[Fact]
+	public void Stage1PlayedToItsEndSavesItsStarAndTheMapOpensStage2()
+	{
+		saveData.data.chancePoint = 5;
+		OpenStageSelect();
+		Host.Command("tap StageIcon1");
+		StageModeManager stage = Play();
+
+		RunOut(stage);
+
+		Assert.Equal("★☆☆", stage.resultStarLabel.text);
+		Assert.Equal(new[] { 1 }, saveData.data.stageStars);
+		Assert.Equal(1, saveData.oRMAccess.GetStage().Single(row => row.game_mode == 0 && row.stage == 1).data);
+		Assert.Equal(1, saveData.data.stageClearTotal);
+		// stage 1's cat joins on its first clear
+		Assert.NotNull(saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 1, 0));
+
+		Host.Command("tap ResultOkButton");
+
+		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "StageSelect000" && stageSelect.readyWindow.openFlag));
+		Assert.Equal("STAGE:2", ((UILabel)Field(typeof(StageSelectManager), "stageNumLabel").GetValue(stageSelect)).text);
+	}
+
+	[Fact]
+	public void AStageWithAPlateLeftEndsWithoutAStar()
+	{
+		WorldManager.worldMode = WorldManager.Mode.Difficult;
+		WorldManager.SetStageNumber(1);
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Stage");
+		Engine.Step();
+		StageModeManager stage = GameObject.Find("BlockManager").GetComponent<StageModeManager>();
+
+		RunOut(stage);
+
+		Assert.True(stage.GetComponent<BlockManager>().plateTotal > 0);
+		Assert.Equal("☆☆☆", stage.resultStarLabel.text);
+		Assert.Empty(saveData.stageStarsData.difficult);
+	}
+
+	[Fact]
+	public void AWeeklyEventsScoreReachesTheServer()
+	{
+		saveData.data.chancePoint = 5;
+		OpenStageSelect(Enumerable.Repeat(3, 20).ToArray());
+		Assert.True(ServerTests.Frames(() => header.weeklyEventRankingManager.eventButtonCollider));
+		Host.Command("tap WeeklyEventButton");
+		Host.Command("tap WeeklyPlayButton");
+		StageModeManager stage = Play();
+		BlockManager board = stage.GetComponent<BlockManager>();
+
+		// the player follows the board's hint: a drag from one block to the other
+		Assert.True(Engine.RunUntil(() => board.hintBlockA != null, 10f));
+		Input.mousePosition = board.eyeCamera.WorldToScreenPoint(board.hintBlockA.transform.position);
+		Input.SetMouseButton(0, true);
+		Engine.Step();
+		Input.mousePosition = board.eyeCamera.WorldToScreenPoint(board.hintBlockB.transform.position);
+		Engine.Step();
+		Input.SetMouseButton(0, false);
+		RunOut(stage);
+
+		Assert.True(stage.score > 0);
+		Assert.True(ServerTests.Frames(() => WeeklyEventRankingManager.SaveSuccess));
+		Assert.Equal(stage.score.ToString(), GameServer.Received("WInsertUserScore").Last(form => form["device_id"] == Global.deviceId)["user_value01"]);
+	}
+}
