@@ -53,6 +53,24 @@ public class StageTests : MapScene
 		Assert.Equal("STAGE:2", ((UILabel)Field(typeof(StageSelectManager), "stageNumLabel").GetValue(stageSelect)).text);
 	}
 
+	// a stage cleared before: its best stars stay, and the map opens no stage after it
+	[Fact]
+	public void AStagePlayedAgainKeepsItsBestStars()
+	{
+		saveData.data.chancePoint = 5;
+		OpenStageSelect(3, 2);
+		Host.Command("tap StageIcon1");
+		StageModeManager stage = Play();
+
+		RunOut(stage);
+		Host.Command("tap ResultOkButton");
+
+		Assert.Equal(new[] { 3, 2 }, saveData.data.stageStars);
+		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "StageSelect000" && GameObject.Find("StageMapManager") != null));
+		Engine.Step();
+		Assert.False(stageSelect.readyWindow.openFlag);
+	}
+
 	[Fact]
 	public void AStageWithAPlateLeftEndsWithoutAStar()
 	{
