@@ -18,7 +18,11 @@ public static partial class Host
 		header.diamondNum = Child(bar, "DiamondNum").AddComponent<UILabel>();
 		header.diamondNumDummy = Child(bar, "DiamondNumDummy").AddComponent<UILabel>();
 		header.catNum = Child(bar, "CatNum").AddComponent<UILabel>();
-		Set(header, "levelShortageWindow", Window(bar, "LevelShortageWindow"));
+		// the level a locked part waits for, with its close
+		MessageWindow levelShortage = Window(bar, "LevelShortageWindow", "Window");
+		levelShortage.textMesh = Child(levelShortage.window, "Text").AddComponent<UILabel>();
+		Button(Child(levelShortage.window, "LevelShortageClose"), levelShortage.gameObject, "Close", null);
+		Set(header, "levelShortageWindow", levelShortage);
 
 		// the diamond shop, and the buy window of lives and items whose "+" opens it when the diamonds are short
 		header.diamondShopWindow = DiamondShopWindow(bar);
