@@ -101,6 +101,8 @@ public class StageTests : MapScene
 		// the player follows the board's hint: a drag from one block to the other
 		Assert.True(Engine.RunUntil(() => board.hintBlockA != null, 10f));
 		Input.mousePosition = board.eyeCamera.WorldToScreenPoint(board.hintBlockA.transform.position);
+		// a finger an earlier test left down is lifted first
+		Input.SetMouseButton(0, false);
 		Input.SetMouseButton(0, true);
 		Engine.Step();
 		Input.mousePosition = board.eyeCamera.WorldToScreenPoint(board.hintBlockB.transform.position);
