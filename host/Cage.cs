@@ -54,8 +54,8 @@ public static partial class Host
 		floor.size = new Vector3(CageManager.ScaleX, StationaryMove.WallY * 2f, 0f);
 		cage.catOverWindow = Window(root, "CatOverWindow", "CatOver");
 		cage.menuWindow = Window(root, "MenuWindow");
-		cage.userTiredWindow = RoomWindow(root, "UserTiredWindow", "UserTired");
-		cage.userTiredMaxWindow = RoomWindow(root, "UserTiredMaxWindow", "UserTiredMax");
+		cage.userTiredWindow = Window(root, "UserTiredWindow", "UserTired", "UserTiredWindowClose");
+		cage.userTiredMaxWindow = Window(root, "UserTiredMaxWindow", "UserTiredMax", "UserTiredMaxWindowClose");
 		cage.unlockManager = Unlock(root, atlas);
 		Set(cage, "bannerAdBalance", Child(root, "BannerAdBalance").AddComponent<BannerAdBalance>());
 
@@ -129,7 +129,7 @@ public static partial class Host
 		CatStatusWindow status = Child(root, "CatStatusWindow").AddComponent<CatStatusWindow>();
 		cage.catStatusWindow = status;
 		status.cageManager = cage;
-		status.catStatusWindow = RoomWindow(root, "StatusWindow", "Status");
+		status.catStatusWindow = Window(root, "StatusWindow", "Status", "StatusWindowClose");
 		status.checkWindow = Window(root, "CheckWindow");
 		status.goodByeWindow = Window(root, "GoodByeWindow", "GoodBye");
 		status.iconSprite = Cat(cage, status.catStatusWindow.window, "StatusCat", true);
@@ -331,7 +331,7 @@ public static partial class Host
 		// the prize's close also folds the board away (and gives a prize of the room, furniture or a cat, then)
 		Button(Child(roulette.getItemWindow.window, "RouletteGetItemWindowClose"), roulette.gameObject, "EndAnime", roulette.getItemWindow.gameObject);
 		roulette.getItemWindowfirst = Window(root, "RouletteGetItemWindowFirst");
-		roulette.loginWindow = RoomWindow(root, "RouletteLoginWindow", "RouletteLogin");
+		roulette.loginWindow = Window(root, "RouletteLoginWindow", "RouletteLogin", "RouletteLoginWindowClose");
 		roulette.rewardsuccessWindow = Window(root, "RouletteRewardSuccessWindow");
 		return roulette;
 	}
@@ -344,13 +344,13 @@ public static partial class Host
 		cage.achieveManager = achieve;
 		cage.achieveButton = Child(bar, "AchieveButton");
 		Button(cage.achieveButton, achieve.gameObject, "Open", null);
-		achieve.achieveWindow = RoomWindow(root, "AchieveWindow", "AchieveList");
+		achieve.achieveWindow = Window(root, "AchieveWindow", "AchieveList", "AchieveWindowClose");
 		GameObject list = achieve.achieveWindow.window;
 		UIPanel panel = Child(list, "AchievePanel").AddComponent<UIPanel>();
 		panel.gameObject.AddComponent<UIScrollView>();
 		Set(achieve, "panel", panel);
 		Limits(achieve, list, 95f, 20);
-		achieve.getItemWindow = RoomWindow(root, "AchieveGetItemWindow", "AchieveGetItem");
+		achieve.getItemWindow = Window(root, "AchieveGetItemWindow", "AchieveGetItem", "AchieveGetItemWindowClose");
 		achieve.getItemSprite = Child(achieve.getItemWindow.window, "ItemSprite").AddComponent<UISprite>();
 		achieve.getItemSprite.atlas = atlas;
 
@@ -369,7 +369,7 @@ public static partial class Host
 	static ScreenShotButton ScreenShot(GameObject root, GameObject bar)
 	{
 		ScreenShotButton button = Child(bar, "ScreenShotButton").AddComponent<ScreenShotButton>();
-		MessageWindow window = RoomWindow(root, "ScreenShotWindow", "ScreenShot");
+		MessageWindow window = Window(root, "ScreenShotWindow", "ScreenShot", "ScreenShotWindowClose");
 		Set(button, "screenShotWindow", window);
 		UITexture texture = Child(window.window, "ScreenShotTexture").AddComponent<UITexture>();
 		Button(texture.gameObject, button.gameObject, "TextureZoom", null);
@@ -380,14 +380,6 @@ public static partial class Host
 		Set(button, "zoomFilter", zoomFilter);
 		Set(button, "screenShotShareButton", Child(window.window, "ScreenShotShareButton").AddComponent<ScreenShotShareButton>());
 		return button;
-	}
-
-	// a closed window with the object that shows its content, and there the button that closes it (name + "Close")
-	static MessageWindow RoomWindow(GameObject parent, string name, string content)
-	{
-		MessageWindow window = Window(parent, name, content);
-		Button(Child(window.window, name + "Close"), window.gameObject, "Close", null);
-		return window;
 	}
 
 	// a closed window that is its own content: it shows and hides as a whole

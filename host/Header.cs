@@ -19,9 +19,8 @@ public static partial class Host
 		header.diamondNumDummy = Child(bar, "DiamondNumDummy").AddComponent<UILabel>();
 		header.catNum = Child(bar, "CatNum").AddComponent<UILabel>();
 		// the level a locked part waits for, with its close
-		MessageWindow levelShortage = Window(bar, "LevelShortageWindow", "Window");
+		MessageWindow levelShortage = Window(bar, "LevelShortageWindow", "Window", "LevelShortageClose");
 		levelShortage.textMesh = Child(levelShortage.window, "Text").AddComponent<UILabel>();
-		Button(Child(levelShortage.window, "LevelShortageClose"), levelShortage.gameObject, "Close", null);
 		Set(header, "levelShortageWindow", levelShortage);
 
 		// the diamond shop, and the buy window of lives and items whose "+" opens it when the diamonds are short
@@ -111,8 +110,7 @@ public static partial class Host
 		shop.messageWindow = window;
 		shop.baseCategory = baseCategory;
 		shop.itemTypeList = items;
-		shop.buySuccessWindow = Window(window.gameObject, name + "BuySuccess", "Window");
-		Button(Child(shop.buySuccessWindow.window, name + "BuySuccessClose"), shop.buySuccessWindow.gameObject, "Close", null);
+		shop.buySuccessWindow = Window(window.gameObject, name + "BuySuccess", "Window", name + "BuySuccessClose");
 		// the shop's close closes what it says was bought too
 		Button(Child(window.window, name + "Close"), window.gameObject, "Close", shop.buySuccessWindow.gameObject);
 
@@ -220,9 +218,7 @@ public static partial class Host
 		GameObject target = manager.gameObject;
 		MessageWindow window = Window(target, name + "Window", "Window");
 		Set(manager, "eventWindow", window);
-		MessageWindow versionUp = Window(target, name + "VersionUpWindow", "Window");
-		Set(manager, "versionUpWindow", versionUp);
-		Button(Child(versionUp.window, name + "VersionUpClose"), versionUp.gameObject, "Close", null);
+		Set(manager, "versionUpWindow", Window(target, name + "VersionUpWindow", "Window", name + "VersionUpClose"));
 		Tab(window.window, name + "HowToTab", target, "SwitchTab", "HowTo");
 		Tab(window.window, name + "RankingTab", target, "SwitchTab", "Star");
 		Tab(window.window, name + "GiftTab", target, "SwitchTab", "Gift");

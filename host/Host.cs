@@ -65,7 +65,7 @@ public static partial class Host
 		string[] words = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
 		float[] xy = new float[4];
 		GameObject touched = words.Length > 1 && words[0] == "tap" ? Nth(line.Trim().Substring(3).Trim()) : null;
-		UIInput input = words.Length > 1 && words[0] == "type" && GameObject.Find(words[1]) != null ? GameObject.Find(words[1]).GetComponent<UIInput>() : null;
+		UIInput input = words.Length > 1 && words[0] == "type" ? GameObject.Find(words[1])?.GetComponent<UIInput>() : null;
 		int button = words.Length == 2 && words[0] == "dialog" && AndroidJavaObject.lastDialog != null ? System.Array.IndexOf(new[] { "yes", "neutral", "no" }, words[1]) : -1;
 		if (touched != null)
 		{
@@ -103,9 +103,10 @@ public static partial class Host
 	static GameObject Nth(string name)
 	{
 		int space = name.LastIndexOf(' '), n;
-		if (GameObject.Find(name) != null || space < 0 || !int.TryParse(name.Substring(space + 1), out n))
+		GameObject found = GameObject.Find(name);
+		if (found != null || space < 0 || !int.TryParse(name.Substring(space + 1), out n))
 		{
-			return GameObject.Find(name);
+			return found;
 		}
 		GameObject[] named = System.Array.FindAll(Object.FindObjectsOfType<GameObject>(), o => o.name == name.Substring(0, space));
 		return n >= 1 && n <= named.Length ? named[n - 1] : null;
@@ -243,9 +244,9 @@ public static partial class Host
 		// the takeover: a code issued on this phone (code window), or a code of another phone entered (change window)
 		GameObject takeover = new GameObject("DeviceChangeCode");
 		DeviceChangeCode deviceChangeCode = takeover.AddComponent<DeviceChangeCode>();
-		deviceChangeCode.codeWindow = Window(takeover, "CodeWindow", "Window");
-		deviceChangeCode.changeWindow = Window(takeover, "ChangeWindow", "Window");
-		deviceChangeCode.errorWindow = Window(takeover, "ErrorWindow", "Window");
+		deviceChangeCode.codeWindow = Window(takeover, "CodeWindow", "Window", "CodeWindowClose");
+		deviceChangeCode.changeWindow = Window(takeover, "ChangeWindow", "Window", "ChangeWindowClose");
+		deviceChangeCode.errorWindow = Window(takeover, "ErrorWindow", "Window", "ErrorWindowClose");
 		GameObject code = deviceChangeCode.codeWindow.window, change = deviceChangeCode.changeWindow.window, error = deviceChangeCode.errorWindow.window;
 		Label(Button(Child(takeover, "TakeoverCodeButton"), takeover, "OpenCodeWindow", null).gameObject, "引き継ぎコード発行", "Get a takeover code");
 		Label(Button(Child(takeover, "TakeoverButton"), takeover, "OpenChangeWindow", null).gameObject, "引き継ぎ", "Takeover");
@@ -254,13 +255,10 @@ public static partial class Host
 		deviceChangeCode.changeCodeLabel = Child(code, "ChangeCodeLabel").AddComponent<UILabel>();
 		deviceChangeCode.invitationCodeLabel = Child(code, "InvitationCodeLabel").AddComponent<UILabel>();
 		deviceChangeCode.expirationDateLabel = Child(code, "ExpirationDateLabel").AddComponent<UILabel>();
-		Button(Child(code, "CodeWindowClose"), deviceChangeCode.codeWindow.gameObject, "Close", null);
 		deviceChangeCode.uiInputChangeCode = Child(change, "ChangeCodeInput").AddComponent<UIInput>();
 		deviceChangeCode.uiInputInvitationCode = Child(change, "InvitationCodeInput").AddComponent<UIInput>();
 		Button(Child(change, "ExecuteChangeButton"), takeover, "DeviceExecuteDeviceChange", null);
-		Button(Child(change, "ChangeWindowClose"), deviceChangeCode.changeWindow.gameObject, "Close", null);
 		deviceChangeCode.errorLabel = Child(error, "ErrorLabel").AddComponent<UILabel>();
-		Button(Child(error, "ErrorWindowClose"), deviceChangeCode.errorWindow.gameObject, "Close", null);
 
 		// the back key asks "exit?" (the editor's dialogs, whose buttons answer this object by name); yes quits
 		GameObject quit = new GameObject("AndroidButtonDialogQuit");
@@ -313,6 +311,14 @@ public static partial class Host
 		MessageWindow messageWindow = Child(parent, name).AddComponent<MessageWindow>();
 		messageWindow.window = Child(messageWindow.gameObject, content);
 		messageWindow.window.SetActive(false);
+		return messageWindow;
+	}
+
+	// a closed window with the object that shows its content, and there the button (named close) that closes it
+	static MessageWindow Window(GameObject parent, string name, string content, string close)
+	{
+		MessageWindow messageWindow = Window(parent, name, content);
+		Button(Child(messageWindow.window, close), messageWindow.gameObject, "Close", null);
 		return messageWindow;
 	}
 

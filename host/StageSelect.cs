@@ -21,15 +21,13 @@ public static partial class Host
 		stageSelect.playButtonCollider = stageSelect.playButton.AddComponent<BoxCollider>();
 		Button(Child(ready, "ReadyClose"), stageSelect.readyWindow.gameObject, "Close", null);
 		// past the play lock's stage the play button gives way to the lock's, whose window holds the ways to open it
-		stageSelect.playLockWindow = Window(root, "PlayLockWindow", "Window");
-		stageSelect.playLockTextWindow = Window(root, "PlayLockTextWindow", "Window");
-		Button(Child(stageSelect.playLockTextWindow.window, "PlayLockTextClose"), stageSelect.playLockTextWindow.gameObject, "Close", null);
+		stageSelect.playLockWindow = Window(root, "PlayLockWindow", "Window", "PlayLockClose");
+		stageSelect.playLockTextWindow = Window(root, "PlayLockTextWindow", "Window", "PlayLockTextClose");
 		stageSelect.buyLockStageButton = Button(Child(ready, "PlayLockButton"), stageSelect.playLockWindow.gameObject, "Open", null).gameObject.AddComponent<BoxCollider>();
 		foreach (string unlock in new[] { "StageUnlockStarButton", "StageUnlockTimeButton", "StageUnlockDiamondButton", "StageUnlockStrokeButton" })
 		{
 			Button(Child(stageSelect.playLockWindow.window, unlock), root, unlock, null);
 		}
-		Button(Child(stageSelect.playLockWindow.window, "PlayLockClose"), stageSelect.playLockWindow.gameObject, "Close", null);
 		stageSelect.noLifeWindow = Child(root, "NoLifeWindow").AddComponent<NoLifeWindow>();
 		stageSelect.noLifeWindow.noLifeWindow = Child(stageSelect.noLifeWindow.gameObject, "NoLife");
 		stageSelect.noLifeWindow.noLifeWindow.SetActive(false);
@@ -93,8 +91,7 @@ public static partial class Host
 		Set(video, "heartSprite", Child(shown, "VideoHeart").AddComponent<UISprite>());
 		Button(Child(shown, "VideoButton"), video.gameObject, "OnClick", null);
 		Set(video, "infoWindow", Window(noLife, "VideoInfoWindow"));
-		MessageWindow errorWindow = Window(root, "ShareErrorWindow", "Window");
-		Button(Child(errorWindow.window, "ShareErrorClose"), errorWindow.gameObject, "Close", null);
+		MessageWindow errorWindow = Window(root, "ShareErrorWindow", "Window", "ShareErrorClose");
 		TweetButtonCustom tweet = Child(noLife, "TweetButton").AddComponent<TweetButtonCustom>();
 		tweet.text = "にゃんこパズルであそんでるよ！\nhttp://app.example/share";
 		Set(tweet, "limit", 1);
