@@ -332,7 +332,16 @@ public static partial class Host
 		Button(Child(roulette.getItemWindow.window, "RouletteGetItemWindowClose"), roulette.gameObject, "EndAnime", roulette.getItemWindow.gameObject);
 		roulette.getItemWindowfirst = Window(root, "RouletteGetItemWindowFirst");
 		roulette.loginWindow = Window(root, "RouletteLoginWindow", "RouletteLogin", "RouletteLoginWindowClose");
-		roulette.rewardsuccessWindow = Window(root, "RouletteRewardSuccessWindow");
+		// the wait's video: its reward ends the wait (the roulette's UnityAdsResult), which the reward window tells
+		UnityAdsButton video = Child(roulette.loginWindow.window, "UnityAdsButton").AddComponent<UnityAdsButton>();
+		Button(Child(video.gameObject, "RouletteVideoButton"), video.gameObject, "OnClick", null);
+		GameObject videoResult = Child(video.gameObject, "VideoResult");
+		videoResult.SetActive(false);
+		Set(video, "resultTouchMessage", Button(videoResult, roulette.gameObject, "UnityAdsResult", null));
+		Set(video, "resultTouchMessageOnly", true);
+		Set(video, "rouletteFlag", true);
+		roulette.rewardsuccessWindow = Window(root, "RouletteRewardSuccessWindow", "RouletteRewardSuccess", "RouletteRewardSuccessClose");
+		roulette.rewardsuccessWindow.textMesh = Child(roulette.rewardsuccessWindow.window, "Text").AddComponent<UILabel>();
 		return roulette;
 	}
 

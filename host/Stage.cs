@@ -70,6 +70,11 @@ public static partial class Host
 		Button(Child(levelUp.levelUpWindow.window, "LevelUpClose"), levelUp.gameObject, "Close", null);
 		levelUp.levelUpWindow.closeFinishMethodList.Add(new Cross.CallMethod(levelUp.gameObject, "Finish"));
 		Child(root, "LevelMeter").AddComponent<LevelMeter>();
+		// "5 moves left": it grows and fades in, and is put away at the end
+		board.Moves5Left = Child(root, "Moves5Left");
+		board.Moves5Left.SetActive(false);
+		board.Moves5Left.AddComponent<TweenScale>();
+		board.Moves5Left.AddComponent<TweenAlpha>().onFinished.Add(new EventDelegate(board, "FinishMoves5Left"));
 		board.missionWindowWindow = Child(root, "MissionWindow");
 		board.missionWindowWindow.SetActive(false);
 		board.bossGaugeOriginal = Child(root, "BossGauge").AddComponent<BossGauge>();

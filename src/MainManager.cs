@@ -1507,6 +1507,17 @@ public class MainManager : MonoBehaviour,IPurchaseListener {
     #region ログイン
     void InitFirstLogin() {
         NoLifeWindow.NoLifeFlag = false;
+        // 最後に離れた日が今日より前なら、その日はじめてのログイン
+        DateTime logout = new DateTime(SaveData.instance.data.logoutTime);
+        if ( logout.Date < DateTime.Today ) {
+            SaveData.instance.data.totalLoginDay++;
+            SaveData.instance.data.continueLoginTotal = (logout.Date == DateTime.Today.AddDays(-1) ? SaveData.instance.data.continueLoginTotal + 1 : 1);
+            if ( NewsLaterDay > 0 ) {
+                NewsLaterDay--;
+            }
+            RouletteManager.RouletteBonusCount = 2;
+            RouletteManager.RouletteBonusFlag = true;
+        }
     }
 
     public int startTime { get; private set; }

@@ -76,6 +76,9 @@ public class StageModeManager : MonoBehaviour {
 
 	void UseTouch(string num){
 		restTouch -= int.Parse (num);
+		if (restTouchTotal > 0 && restTouch == 5) {
+			blockManager.SetMoves5Left ();
+		}
 	}
 
 	void AddReleaseScore(){
@@ -113,6 +116,8 @@ public class StageModeManager : MonoBehaviour {
 			}
 		} else if (clear) {
 			StageClear (stars);
+		} else {
+			SaveData.instance.data.stageGameOverTotal++;
 		}
 		SaveData.instance.Save ();
 		bool jp = MainManager.instance.GetLanguageIsJapanese (false);
@@ -123,7 +128,7 @@ public class StageModeManager : MonoBehaviour {
 		MainManager.instance.OpenInformationDialog ((int)MainManager.IncentiveParamsType.StageResultRate);
 	}
 
-	// ★はモードごとに良いほうを残す。初クリアならネコと宝箱、マップは次のステージの準備画面を開く
+	// ★はモードごとに良いほうを残す。初クリアならネコと宝箱、マップは次のステージのページでその準備画面を開く
 	void StageClear(int stars){
 		int stageNo = WorldManager.GetStageNumber ();
 		List<int> stageStars = WorldManager.GetStageStars ();
@@ -161,6 +166,7 @@ public class StageModeManager : MonoBehaviour {
 		}
 		if (stageNo < WorldManager.GetStageTotal ()) {
 			WorldManager.SetStageNumber (stageNo + 1);
+			WorldManager.SetWorldNumber (stageNo / StageMapManager.CurrentStageMap.stageMax);
 			StageMapManager.autoNextStageOpen = true;
 		}
 	}

@@ -446,7 +446,7 @@ public class CageTests
 		Assert.Equal("02:05", header.timerLabel.text);
 	}
 
-	static int Held(SaveData.Data data, BuyDiamondWindow.Category category)
+	internal static int Held(SaveData.Data data, BuyDiamondWindow.Category category)
 	{
 		switch (category)
 		{
@@ -457,34 +457,6 @@ public class CageTests
 			case BuyDiamondWindow.Category.Bomb: return data.bombPoint;
 		}
 		throw new ArgumentException(category.ToString());
-	}
-
-	[Fact]
-	public void ARouletteSpinGivesItsPrizeAndStartsTheWait()
-	{
-		RouletteManager.roulette_list = new List<RouletteManager.RouletteList>();
-		GachaTest.LoadCollectionRoulette();
-		Assert.True(ServerTests.Frames(() => RouletteManager.roulette_list.Count > 0));
-		RouletteManager.RouletteBonusCount = 2;
-		RouletteManager.RouletteTimer = 0f;
-		RouletteManager roulette = NewCage().GetComponentInChildren<RouletteManager>();
-
-		Click("RouletteButton");
-		Assert.True(Engine.RunUntil(() => roulette.rouletteOkFlag, 5f));
-		int[] held = roulette.categoryList.Select(slot => Held(saveData.data, slot.category)).ToArray();
-		Click("RouletteStartButton");
-		Assert.True(Engine.RunUntil(() => !roulette.rouletteFlag, 30f));
-
-		RouletteManager.Category prize = roulette.categoryList[roulette.targetNo];
-		Assert.Equal(held[roulette.targetNo] + prize.itemNum, Held(saveData.data, prize.category));
-		Assert.True(roulette.getItemWindow.openFlag);
-		// closed, the prize takes the board away with it
-		Host.Command("tap RouletteGetItemWindowClose");
-		Assert.True(Engine.RunUntil(() => !roulette.activeFalseObject.activeSelf, 2f));
-		Assert.Equal(1, RouletteManager.RouletteBonusCount);
-		Assert.Equal(5 * 3600f, RouletteManager.RouletteTimer);
-		Click("RouletteButton");
-		Assert.True(roulette.loginWindow.openFlag);
 	}
 
 	[Fact]

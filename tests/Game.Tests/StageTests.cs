@@ -30,6 +30,31 @@ public class StageTests : MapScene
 		Engine.Run(1f);
 	}
 
+	// the player follows the board's hint: a drag from one block to the other
+	static void FollowHint(BlockManager board)
+	{
+		Assert.True(Engine.RunUntil(() => board.hintBlockA != null, 10f));
+		Input.mousePosition = board.eyeCamera.WorldToScreenPoint(board.hintBlockA.transform.position);
+		// a finger an earlier test left down is lifted first
+		Input.SetMouseButton(0, false);
+		Input.SetMouseButton(0, true);
+		Engine.Step();
+		Input.mousePosition = board.eyeCamera.WorldToScreenPoint(board.hintBlockB.transform.position);
+		Engine.Step();
+		Input.SetMouseButton(0, false);
+	}
+
+	// the stage of that number, loaded as the map's play button loads it, after its first frame
+	static StageModeManager Load(WorldManager.Mode mode, int stageNumber)
+	{
+		WorldManager.worldMode = mode;
+		WorldManager.SetStageNumber(stageNumber);
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Stage");
+		Engine.Step();
+		Engine.Step();
+		return GameObject.Find("BlockManager").GetComponent<StageModeManager>();
+	}
+
 	[Fact]
 	public void Stage1PlayedToItsEndSavesItsStarAndTheMapOpensStage2()
 	{
@@ -74,17 +99,49 @@ public class StageTests : MapScene
 	[Fact]
 	public void AStageWithAPlateLeftEndsWithoutAStar()
 	{
-		WorldManager.worldMode = WorldManager.Mode.Difficult;
-		WorldManager.SetStageNumber(1);
-		UnityEngine.SceneManagement.SceneManager.LoadScene("Stage");
-		Engine.Step();
-		StageModeManager stage = GameObject.Find("BlockManager").GetComponent<StageModeManager>();
+		StageModeManager stage = Load(WorldManager.Mode.Difficult, 1);
 
 		RunOut(stage);
 
 		Assert.True(stage.GetComponent<BlockManager>().plateTotal > 0);
 		Assert.Equal("☆☆☆", stage.resultStarLabel.text);
 		Assert.Empty(saveData.stageStarsData.difficult);
+		// a lost stage counts toward its achievement
+		Assert.Equal(1, saveData.data.stageGameOverTotal);
+	}
+
+	// stage 22 has 25 moves: the swap that leaves 5 shows the notice, which puts itself away
+	[Fact]
+	public void AMoveLimitedStageShowsTheNoticeAtFiveMovesLeft()
+	{
+		StageModeManager stage = Load(WorldManager.Mode.Normal, 22);
+		BlockManager board = stage.GetComponent<BlockManager>();
+		Assert.Equal(25, stage.restTouch);
+		stage.restTouch = 6;
+
+		FollowHint(board);
+
+		Assert.True(Engine.RunUntil(() => board.Moves5Left.activeSelf, 2f));
+		Assert.Equal(5, stage.restTouch);
+		Assert.True(Engine.RunUntil(() => !board.Moves5Left.activeSelf, 3f));
+	}
+
+	// the last stage of the map's first page: the map opens on the next page, at stage 21's ready window
+	[Fact]
+	public void ClearingAPagesLastStageOpensTheNextPageAtItsStage()
+	{
+		saveData.data.chancePoint = 5;
+		OpenStageSelect(Enumerable.Repeat(3, 19).ToArray());
+		Host.Command("tap StageIcon20");
+		StageModeManager stage = Play();
+
+		RunOut(stage);
+		Host.Command("tap ResultOkButton");
+
+		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "StageSelect000" && stageSelect.readyWindow.openFlag));
+		Assert.Equal(1, WorldManager.GetWorldNumber());
+		Assert.Equal("STAGE:21", ((UILabel)Field(typeof(StageSelectManager), "stageNumLabel").GetValue(stageSelect)).text);
+		Assert.Equal(21, stageSelect.stageIcon.stageIndex);
 	}
 
 	[Fact]
@@ -98,16 +155,7 @@ public class StageTests : MapScene
 		StageModeManager stage = Play();
 		BlockManager board = stage.GetComponent<BlockManager>();
 
-		// the player follows the board's hint: a drag from one block to the other
-		Assert.True(Engine.RunUntil(() => board.hintBlockA != null, 10f));
-		Input.mousePosition = board.eyeCamera.WorldToScreenPoint(board.hintBlockA.transform.position);
-		// a finger an earlier test left down is lifted first
-		Input.SetMouseButton(0, false);
-		Input.SetMouseButton(0, true);
-		Engine.Step();
-		Input.mousePosition = board.eyeCamera.WorldToScreenPoint(board.hintBlockB.transform.position);
-		Engine.Step();
-		Input.SetMouseButton(0, false);
+		FollowHint(board);
 		RunOut(stage);
 
 		Assert.True(stage.score > 0);

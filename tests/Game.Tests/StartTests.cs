@@ -152,6 +152,57 @@ public class StartTests : IDisposable
 		Assert.False(mainManager.informationDialog.openFlag);
 	}
 
+	static int[] LoginDays()
+	{
+		return new[] { SaveData.instance.data.totalLoginDay, SaveData.instance.data.continueLoginTotal, RouletteManager.RouletteBonusCount };
+	}
+
+	// a new day's first start counts the day (in a row after a leave yesterday), counts down the news's hidden days and gives the
+	// day's two roulette spins, which the room's roulette spends; after a spin the next waits five hours, or a video; a start later
+	// that day gives nothing more
+	[Fact]
+	public void ANewDaysStartCountsTheDayAndGivesTheDaysRoulette()
+	{
+		Launch(true);
+		Assert.Equal(2, RouletteManager.RouletteBonusCount);
+		PlayerPrefs.SetInt("CatTutorialFlagKey", 1);
+		PlayerPrefs.SetInt("HelpFlagKey", 1);
+		PlayerPrefs.SetInt("AlreadyNameInputFlag", 1);
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Cage");
+		Assert.True(ServerTests.Frames(() => GameObject.Find("RouletteButton") != null && RouletteManager.roulette_list.Count > 0));
+		RouletteManager roulette = GameObject.Find("RouletteManager").GetComponent<RouletteManager>();
+
+		Host.Command("tap RouletteButton");
+		Assert.True(Engine.RunUntil(() => roulette.rouletteOkFlag, 5f));
+		int[] held = roulette.categoryList.Select(slot => CageTests.Held(SaveData.instance.data, slot.category)).ToArray();
+		Host.Command("tap RouletteStartButton");
+		Assert.True(Engine.RunUntil(() => !roulette.rouletteFlag, 30f));
+		RouletteManager.Category prize = roulette.categoryList[roulette.targetNo];
+		Assert.Equal(held[roulette.targetNo] + prize.itemNum, CageTests.Held(SaveData.instance.data, prize.category));
+		// closed, the prize takes the board away with it
+		Host.Command("tap RouletteGetItemWindowClose");
+		Assert.True(Engine.RunUntil(() => !roulette.activeFalseObject.activeSelf, 2f));
+		Assert.Equal(1, RouletteManager.RouletteBonusCount);
+		Assert.InRange(RouletteManager.RouletteTimer, 5 * 3600f - 10f, 5 * 3600f);
+		Host.Command("tap RouletteButton");
+		Host.Command("tap RouletteVideoButton");
+		Assert.True(Engine.RunUntil(() => roulette.rewardsuccessWindow.openFlag, 10f));
+		Assert.Equal(0f, RouletteManager.RouletteTimer);
+
+		// left, and opened again the same day
+		Engine.ApplicationPause(true);
+		int[] days = LoginDays();
+		Launch(false);
+		Assert.Equal(days, LoginDays());
+
+		// the next day, after a leave yesterday (what the last save stored), the last of the news's hidden days
+		SaveData.instance.oRMAccess.UpdateDataStr2((int)SaveData.tbl_data_str_index.logoutTime, DateTime.Today.AddHours(-1).Ticks.ToString());
+		MainManager.NewsLaterDay = 1;
+		Launch(false);
+		Assert.Equal(new[] { days[0] + 1, days[1] + 1, 2 }, LoginDays());
+		Assert.Equal(0, MainManager.NewsLaterDay);
+	}
+
 	[Fact]
 	public void SoundVolumesAndMuteAreKeptForTheNextStart()
 	{
