@@ -167,6 +167,11 @@ public static partial class Host
 		UIPopupList kind = Child(form.window, "ContactKind").AddComponent<UIPopupList>();
 		Set(contact, "popupList", kind);
 		Set(contact, "popupLabel", Child(kind.gameObject, "Label").AddComponent<UILabel>());
+		// its description, and in its place the error (with its tween) when the address is left empty
+		Set(contact, "desLabel", Child(form.window, "ContactDescription").AddComponent<UILabel>());
+		UILabel error = Child(form.window, "ContactError").AddComponent<UILabel>();
+		Set(contact, "errorLabel", error);
+		Set(contact, "errorTween", error.gameObject.AddComponent<TweenScale>());
 		GameObject send = Button(Child(form.window, "ContactSendButton"), contact.gameObject, "OpenMailer", null).gameObject;
 		Set(contact, "yesCollider", send.AddComponent<BoxCollider>());
 		Button(Child(form.window, "ContactWindowClose"), form.gameObject, "Close", null);

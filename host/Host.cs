@@ -20,7 +20,14 @@ public static partial class Host
 	static void Main(string[] args)
 	{
 		double seconds = args.Length > 0 ? double.Parse(args[0], CultureInfo.InvariantCulture) : double.MaxValue;
-		GameServer.Start(new System.Uri(URL.UpdateUserStatus).Port);
+		try
+		{
+			GameServer.Start(new System.Uri(URL.UpdateUserStatus).Port);
+		}
+		catch (System.Net.HttpListenerException)
+		{
+			// the server stand-in already listens there (started alone, or by another phone's host): this phone uses it
+		}
 		ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
 		new Thread(() => { for (string line; (line = System.Console.ReadLine()) != null; ) lines.Enqueue(line); }) { IsBackground = true }.Start();
 		LoadStart();
@@ -29,13 +36,9 @@ public static partial class Host
 		for (int frame = 1; !Engine.quitRequested && clock.Elapsed.TotalSeconds < seconds; frame++)
 		{
 			string line;
-			if (drag.Count == 0 && lines.TryDequeue(out line))
+			if (lines.TryDequeue(out line))
 			{
 				Command(line);
-			}
-			if (drag.Count > 0)
-			{
-				Input.SetTouches(drag.Dequeue());
 			}
 			Engine.Step();
 			if (scene != UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)
@@ -50,24 +53,29 @@ public static partial class Host
 				Thread.Sleep(wait);
 			}
 		}
+		// the seconds are up: the player goes Home, and the game saves what a phone sent to the background saves
+		if (!Engine.quitRequested)
+		{
+			Engine.ApplicationPause(true);
+			Engine.Step();
+		}
 	}
 
-	// the finger of a drag, one touch a frame
-	static readonly Queue<Touch> drag = new Queue<Touch>();
-
 	/// <summary>A player's touch, as Unity would take it: "tap NAME" sends OnClick to the object of that name or path (as NGUI's
-	/// camera does), "tap NAME N" to the N-th active object of a name that rows and tabs copied from one template share,
-	/// "drag X1 Y1 X2 Y2" puts a finger down at one screen point, moves it to the other over the next frames and lifts it
-	/// (the touches and the mouse of Input), "back" presses the back key (Escape), "type NAME TEXT" types TEXT into the named
-	/// input and submits it (the phone's keyboard), "dialog yes|neutral|no" presses a button of the phone's dialog that waits.</summary>
+	/// camera does, so not to one whose collider is off), "tap NAME N" to the N-th active object of a name that rows and tabs
+	/// copied from one template share, "drag X1 Y1 X2 Y2 [SECONDS]" puts a finger down at one screen point, rests it there the
+	/// seconds given (a long press), moves it to the other over the next frames and lifts it (the touches and the mouse of
+	/// Input, one frame each), "back" presses the back key (Escape), "type NAME TEXT" types TEXT into the named input and
+	/// submits it (the phone's keyboard), "dialog yes|neutral|no" presses a button of the phone's dialog that waits; "look"
+	/// logs what the screen shows as text: each active label's name and text in the scene's order, and the board's hint.</summary>
 	public static void Command(string line)
 	{
 		string[] words = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
-		float[] xy = new float[4];
+		float[] xy = new float[5];
 		GameObject touched = words.Length > 1 && words[0] == "tap" ? Nth(line.Trim().Substring(3).Trim()) : null;
 		UIInput input = words.Length > 1 && words[0] == "type" ? GameObject.Find(words[1])?.GetComponent<UIInput>() : null;
 		int button = words.Length == 2 && words[0] == "dialog" && AndroidJavaObject.lastDialog != null ? System.Array.IndexOf(new[] { "yes", "neutral", "no" }, words[1]) : -1;
-		if (touched != null)
+		if (touched != null && touched.GetComponent<Collider>()?.enabled != false)
 		{
 			touched.SendMessage("OnClick");
 		}
@@ -81,22 +89,47 @@ public static partial class Host
 			Debug.Log("dialog \"" + AndroidJavaObject.lastDialog.title + "\": pressed " + AndroidJavaObject.lastDialog.buttons[button]);
 			AndroidJavaObject.lastDialog.Press(button);
 		}
-		else if (words.Length == 5 && words[0] == "drag" && float.TryParse(words[1], out xy[0]) && float.TryParse(words[2], out xy[1]) && float.TryParse(words[3], out xy[2]) && float.TryParse(words[4], out xy[3]))
+		else if ((words.Length == 5 || words.Length == 6 && float.TryParse(words[5], NumberStyles.Float, CultureInfo.InvariantCulture, out xy[4])) && words[0] == "drag" && float.TryParse(words[1], out xy[0]) && float.TryParse(words[2], out xy[1]) && float.TryParse(words[3], out xy[2]) && float.TryParse(words[4], out xy[3]))
 		{
 			Vector2 from = new Vector2(xy[0], xy[1]), to = new Vector2(xy[2], xy[3]);
-			for (int i = 0; i <= 10; i++)
+			// the frames that the finger rests where it went down, of 1/60 s as the host's
+			int rest = (int)System.Math.Round(xy[4] * 60);
+			for (int i = -rest; i <= 10; i++)
 			{
-				drag.Enqueue(new Touch { position = from + (to - from) * (i / 10f), phase = i == 0 ? TouchPhase.Began : i == 10 ? TouchPhase.Ended : TouchPhase.Moved });
+				Input.SetTouches(new Touch { position = from + (to - from) * (Mathf.Max(i, 0) / 10f), phase = i == -rest ? TouchPhase.Began : i <= 0 ? TouchPhase.Stationary : i == 10 ? TouchPhase.Ended : TouchPhase.Moved });
+				Engine.Step();
 			}
 		}
 		else if (line.Trim() == "back")
 		{
 			Input.PressKey(KeyCode.Escape);
 		}
+		else if (line.Trim() == "look")
+		{
+			foreach (GameObject root in System.Array.FindAll(Object.FindObjectsOfType<GameObject>(), o => o.transform.parent == null))
+			{
+				foreach (UILabel label in root.GetComponentsInChildren<UILabel>())
+				{
+					Debug.Log(label.name + ": " + label.text);
+				}
+			}
+			BlockManager board = Object.FindObjectOfType<BlockManager>();
+			if (board != null && board.hintBlockA != null)
+			{
+				Debug.Log("hint: " + Hint(board));
+			}
+		}
 		else
 		{
-			Debug.Log("not taken (no such object or dialog, or not tap NAME [N] / type NAME TEXT / dialog yes|neutral|no / drag X1 Y1 X2 Y2 / back): " + line);
+			Debug.Log("not taken (no such object or dialog, its collider is off, or not tap NAME [N] / type NAME TEXT / dialog yes|neutral|no / drag X1 Y1 X2 Y2 [SECONDS] / back / look): " + line);
 		}
+	}
+
+	/// <summary>The board's hint as the drag that follows it: "drag X1 Y1 X2 Y2" from hintBlockA to hintBlockB, as the eye camera sees them.</summary>
+	public static string Hint(BlockManager board)
+	{
+		Vector3 a = board.eyeCamera.WorldToScreenPoint(board.hintBlockA.transform.position), b = board.eyeCamera.WorldToScreenPoint(board.hintBlockB.transform.position);
+		return string.Format(CultureInfo.InvariantCulture, "drag {0:0} {1:0} {2:0} {3:0}", a.x, a.y, b.x, b.y);
 	}
 
 	// the object of a name or path, else the N-th (from 1) active object of the name before the number

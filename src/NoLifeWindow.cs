@@ -7,7 +7,8 @@ public class NoLifeWindow : MonoBehaviour {
 	public GameObject noLifeWindow;
 
 	void Update(){
-		if (NoLifeFlag || SaveData.instance.data.chancePoint > 0) {
+		// 最後のライフでプレイした直後（ハートの演出・読み込み中）は出さず、マップに戻ってから出す
+		if (NoLifeFlag || SaveData.instance.data.chancePoint > 0 || SceneManager2.instance.loading.activeSelf || StageSelectManager.ReadyActive) {
 			return;
 		}
 		NoLifeFlag = true;

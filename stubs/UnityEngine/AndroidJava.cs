@@ -65,9 +65,18 @@ namespace UnityEngine
 		public static int referrerType;
 		public static readonly List<string> installedPackages = new List<string>();
 
-		/// <summary>This machine's id (/etc/machine-id), as the phone's ANDROID_ID: 16 hex digits; tests may set another.</summary>
-		public static string deviceId = File.Exists("/etc/machine-id") ? File.ReadAllText("/etc/machine-id").Trim().PadRight(16, '0').Substring(0, 16)
-			: ((uint)Environment.MachineName.GetHashCode()).ToString("x8") + ((uint)Environment.UserName.GetHashCode()).ToString("x8");
+		/// <summary>The phone's ANDROID_ID: 16 hex digits made once for a phone and kept in its data folder (persistentDataPath), so
+		/// two data folders are two phones; tests may set another.</summary>
+		public static string deviceId = DeviceId(Path.Combine(Application.persistentDataPath, "android_id"));
+
+		static string DeviceId(string file)
+		{
+			if (!File.Exists(file))
+			{
+				File.WriteAllText(file, Guid.NewGuid().ToString("N").Substring(0, 16));
+			}
+			return File.ReadAllText(file).Trim();
+		}
 
 		static readonly string[] classes = {
 			"com.obveza.utility.UserData", "com.obveza.utility.Dialog", "com.obveza.utility.ProgressDialog", "com.obveza.utility.UrlScheme",

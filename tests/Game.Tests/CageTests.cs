@@ -265,20 +265,21 @@ public class CageTests
 		Assert.All(cats.Take(2), parent => Assert.Equal((int)ORMAccess.UseFlagType.Get, parent.use_flag));
 	}
 
+	// a long press on a cat's icon in the picker opens its profile, where the cat is named
 	[Fact]
 	public void ARenamedCatKeepsItsNameAfterReload()
 	{
 		Own(3, 0, 100, ORMAccess.UseFlagType.Get);
 		CageManager cage = NewCage();
-		CatManager iconCat = Icon(cage, 3).catManager;
-		Click("CatSelectButton");
+		Vector2 icon = At(Icon(cage, 3).catManager.transform.position);
+		Host.Command("tap CatSelectButton");
 
-		Hold(At(iconCat.transform.position), 0.6f);
+		Host.Command(string.Format("drag {0:0} {1:0} {0:0} {1:0} 0.6", icon.x, icon.y));
 		Assert.True(cage.catStatusWindow.catStatusWindow.openFlag);
-		Click("CatNameButton");
+		Host.Command("tap CatNameButton");
 		// NGUI runs the input's onChange as the player types: '&' and '_' are taken out at once
 		Host.Command("type CatNameInput Ta_m&a");
-		Click("CatNameOkButton");
+		Host.Command("tap CatNameOkButton");
 
 		Load(false);
 		Assert.Equal("Tama", Icon(NewCage(), 3).nameLabel.text);

@@ -30,17 +30,23 @@ public class StageTests : MapScene
 		Engine.Run(1f);
 	}
 
+	// stage 1 played with the last life: its result shows (and "look" reads it), and back on the map the no-life window
 	[Fact]
-	public void Stage1PlayedToItsEndSavesItsStarAndTheMapOpensStage2()
+	public void Stage1PlayedWithTheLastLifeSavesItsStarAndTheMapOpensStage2ThenTheNoLifeWindow()
 	{
-		saveData.data.chancePoint = 5;
+		saveData.data.chancePoint = 1;
 		OpenStageSelect();
 		Host.Command("tap StageIcon1");
 		StageModeManager stage = Play();
 
 		RunOut(stage);
+		string shown = "";
+		Application.LogCallback look = (text, stackTrace, type) => shown += text + "\n";
+		Application.logMessageReceived += look;
+		Host.Command("look");
+		Application.logMessageReceived -= look;
 
-		Assert.Equal("★☆☆", stage.resultStarLabel.text);
+		Assert.Contains("\nResult: クリア！\nResultScore: " + stage.score + "\nResultStar: ★☆☆\n", shown);
 		Assert.Equal(new[] { 1 }, saveData.data.stageStars);
 		Assert.Equal(1, saveData.oRMAccess.GetStage().Single(row => row.game_mode == 0 && row.stage == 1).data);
 		Assert.Equal(1, saveData.data.stageClearTotal);
@@ -51,6 +57,9 @@ public class StageTests : MapScene
 
 		Assert.True(ServerTests.Frames(() => SceneManager.GetActiveScene().name == "StageSelect000" && stageSelect.readyWindow.openFlag));
 		Assert.Equal("STAGE:2", ((UILabel)Field(typeof(StageSelectManager), "stageNumLabel").GetValue(stageSelect)).text);
+		// the no-life window waits for the ready window to close
+		Host.Command("tap ReadyClose");
+		Assert.True(Engine.RunUntil(() => stageSelect.noLifeWindow.noLifeWindow.activeSelf, 2f));
 	}
 
 	// a stage cleared before: its best stars stay, and the map opens no stage after it
@@ -100,14 +109,9 @@ public class StageTests : MapScene
 
 		// the player follows the board's hint: a drag from one block to the other
 		Assert.True(Engine.RunUntil(() => board.hintBlockA != null, 10f));
-		Input.mousePosition = board.eyeCamera.WorldToScreenPoint(board.hintBlockA.transform.position);
 		// a finger an earlier test left down is lifted first
 		Input.SetMouseButton(0, false);
-		Input.SetMouseButton(0, true);
-		Engine.Step();
-		Input.mousePosition = board.eyeCamera.WorldToScreenPoint(board.hintBlockB.transform.position);
-		Engine.Step();
-		Input.SetMouseButton(0, false);
+		Host.Command(Host.Hint(board));
 		RunOut(stage);
 
 		Assert.True(stage.score > 0);
