@@ -173,7 +173,7 @@ public class StartTests : IDisposable
 		RouletteManager roulette = GameObject.Find("RouletteManager").GetComponent<RouletteManager>();
 
 		Host.Command("tap RouletteButton");
-		Assert.True(Engine.RunUntil(() => roulette.rouletteOkFlag, 5f));
+		Assert.True(Engine.RunUntil(() => roulette.startButtonCollider.enabled, 5f));
 		int[] held = roulette.categoryList.Select(slot => CageTests.Held(SaveData.instance.data, slot.category)).ToArray();
 		Host.Command("tap RouletteStartButton");
 		Assert.True(Engine.RunUntil(() => !roulette.rouletteFlag, 30f));
