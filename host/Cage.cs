@@ -340,6 +340,8 @@ public static partial class Host
 		Set(video, "resultTouchMessage", Button(videoResult, roulette.gameObject, "UnityAdsResult", null));
 		Set(video, "resultTouchMessageOnly", true);
 		Set(video, "rouletteFlag", true);
+		// no heart meter here: a video ends the wait and counts toward no life
+		Set(video, "heartSprite", null);
 		roulette.rewardsuccessWindow = Window(root, "RouletteRewardSuccessWindow", "RouletteRewardSuccess", "RouletteRewardSuccessClose");
 		roulette.rewardsuccessWindow.textMesh = Child(roulette.rewardsuccessWindow.window, "Text").AddComponent<UILabel>();
 		return roulette;
