@@ -130,11 +130,35 @@ public static partial class Host
 		cage.catStatusWindow = status;
 		status.cageManager = cage;
 		status.catStatusWindow = Window(root, "StatusWindow", "Status", "StatusWindowClose");
-		status.checkWindow = Window(root, "CheckWindow");
+		GameObject profile = status.catStatusWindow.window;
+		status.iconSprite = Cat(cage, profile, "StatusCat", true);
+		// the profile's labels (the name's prompt and the love's "max" show only then) and love bar, on its background
+		status.background = profile.AddComponent<UISprite>();
+		foreach (string label in new[] { "titleLabel", "catNameDesLabel", "strokeNumDesLabel", "eatNumDesLabel", "catNameLabel", "strokeNumLabel",
+			"eatNumLabel", "noNameLabel", "loveDesLabel", "loveMaxLabel" })
+		{
+			typeof(CatStatusWindow).GetField(label).SetValue(status, Child(profile, label).AddComponent<UILabel>());
+		}
+		status.loveBarSprite = Child(profile, "LoveBar").AddComponent<UISprite>();
+		Button(Child(profile, "CatNameButton"), status.gameObject, "OpenCatNameInputWindow", null);
+		// a kitten's give-away, asked first: the kitten walks from its house to the other, then the room is loaded again without it
+		status.sellButton = Button(Child(profile, "GoodByeButton"), status.gameObject, "OpenCheckWindow", null).gameObject;
+		status.desLabel = Child(status.sellButton, "Label").AddComponent<UILabel>();
+		status.numLabel = Child(status.sellButton, "Num").AddComponent<UILabel>();
+		status.checkWindow = Window(root, "CheckWindow", "Check", "GoodByeNoButton");
+		status.checkWindow.textMesh = Child(status.checkWindow.window, "Text").AddComponent<UILabel>();
+		Button(Child(status.checkWindow.window, "GoodByeYesButton"), status.gameObject, "OepnGoodByeWindow", null);
 		status.goodByeWindow = Window(root, "GoodByeWindow", "GoodBye");
-		status.iconSprite = Cat(cage, status.catStatusWindow.window, "StatusCat", true);
-		status.babySprite = Cat(cage, status.goodByeWindow.window, "GoodByeCat", true);
-		Button(Child(status.catStatusWindow.window, "CatNameButton"), status.gameObject, "OpenCatNameInputWindow", null);
+		GameObject goodBye = status.goodByeWindow.window;
+		status.babyMove = Child(goodBye, "BabyMove");
+		status.babyScale = Child(status.babyMove, "BabyScale");
+		status.babySprite = Cat(cage, status.babyScale, "GoodByeCat", true);
+		status.myHouseSprite = Child(goodBye, "MyHouse").AddComponent<UISprite>();
+		status.otherHouseSprite = Child(goodBye, "OtherHouse").AddComponent<UISprite>();
+		status.heartObject = Child(goodBye, "GoodByeHeart");
+		status.heartObject.SetActive(false);
+		// the walk starts once the window has faded in
+		goodBye.AddComponent<TweenAlpha>().onFinished.Add(new EventDelegate(status, "StartGoodByeAnimation"));
 		status.catNameInputWindow = NameInput(root, "CatName", Window(root, "CatNameWindow", "CatName"));
 		status.catNameInputWindow.catNameFlag = true;
 		// the house name, asked once the help was read: the room watches its panel show and hide
@@ -371,6 +395,10 @@ public static partial class Host
 		row.itemSprite.atlas = atlas;
 		row.getButton = Child(row.gameObject, "GetButton");
 		Button(row.getButton, row.gameObject, "GetItem", null);
+		row.itemLabel = Child(row.gameObject, "ItemNum").AddComponent<UILabel>();
+		row.conditionLabel = Child(row.gameObject, "Condition").AddComponent<UILabel>();
+		row.conditionNumLabel = Child(row.gameObject, "ConditionNum").AddComponent<UILabel>();
+		row.getButtonLabel = Child(row.getButton, "Label").AddComponent<UILabel>();
 		row.clearLabel = Child(row.gameObject, "Clear").AddComponent<UILabel>();
 		achieve.achieveBase = row;
 		return cage.achieveButton;

@@ -69,7 +69,9 @@ public static partial class Host
 		levelUp.itemSprite = Child(levelUp.levelUpWindow.window, "Item").AddComponent<UISprite>();
 		Button(Child(levelUp.levelUpWindow.window, "LevelUpClose"), levelUp.gameObject, "Close", null);
 		levelUp.levelUpWindow.closeFinishMethodList.Add(new Cross.CallMethod(levelUp.gameObject, "Finish"));
-		Child(root, "LevelMeter").AddComponent<LevelMeter>();
+		LevelMeter levelMeter = Child(root, "LevelMeter").AddComponent<LevelMeter>();
+		levelMeter.levelNumLabel = Child(levelMeter.gameObject, "LevelNum").AddComponent<UILabel>();
+		levelMeter.levelMaxLabel = Child(levelMeter.gameObject, "LevelMax").AddComponent<UILabel>();
 		// "5 moves left": it grows and fades in, and is put away at the end
 		board.Moves5Left = Child(root, "Moves5Left");
 		board.Moves5Left.SetActive(false);

@@ -99,10 +99,10 @@ public class StageModeManager : MonoBehaviour {
 		}
 		resultFlag = true;
 		blockManager.ResultAction (true);
-		Result (blockManager.plateTotal <= 0 && blockManager.loopPlateTotal <= 0);
+		Result (blockManager.plateTotal <= 0 && blockManager.loopPlateTotal <= 0 && (!BattleFlag || score > EnemyScore));
 	}
 
-	// プレートが残っていなければクリア
+	// プレートが残っていなければクリア（対戦はライバルのスコアを超えたときだけ）
 	void Result(bool clear){
 		int stars = !clear ? 0 : score >= Star3Score ? 3 : score >= Star2Score ? 2 : 1;
 		MainManager.instance.PlaySound (clear ? MainManager.SoundType.StageClear : MainManager.SoundType.GameOver);

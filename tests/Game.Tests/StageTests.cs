@@ -148,6 +148,24 @@ public class StageTests : MapScene
 		Assert.Equal(21, stageSelect.stageIcon.stageIndex);
 	}
 
+	// a battle's board has no plates: it is won only above the rival's score, so one that scores nothing is lost
+	[Fact]
+	public void ABattleEndedBelowTheRivalsScoreIsLost()
+	{
+		saveData.data.chancePoint = 5;
+		OpenStageSelect(Enumerable.Repeat(3, 20).ToArray());
+		Assert.True(ServerTests.Frames(() => header.battleEventRankingManager.eventButtonCollider));
+		Host.Command("tap BattleEventButton");
+		Host.Command("tap BattlePlayButton");
+		StageModeManager stage = Play();
+
+		RunOut(stage);
+
+		Assert.Equal(0, stage.score);
+		Assert.Equal("ざんねん…", stage.resultLabel.text);
+		Assert.Equal("☆☆☆", stage.resultStarLabel.text);
+	}
+
 	[Fact]
 	public void AWeeklyEventsScoreReachesTheServer()
 	{
