@@ -301,11 +301,7 @@ public class CageTests
 		Vector2 icon = At(Icon(first, 3).catManager.transform.position);
 		Host.Command("tap CatSelectButton");
 		Host.Command(string.Format("drag {0:0} {1:0} {0:0} {1:0} 0.6", icon.x, icon.y));
-		string shown = "";
-		Application.LogCallback look = (text, stackTrace, type) => shown += text + "\n";
-		Application.logMessageReceived += look;
-		Host.Command("look");
-		Application.logMessageReceived -= look;
+		string shown = StageTests.Look();
 		Assert.Contains("\ncatNameLabel: Mike\n", shown);
 		Assert.Contains("\nstrokeNumLabel: 7\n", shown);
 

@@ -30,6 +30,17 @@ public class StageTests : MapScene
 		Engine.Run(1f);
 	}
 
+	// an event's stage, played from the map's top bar once the server's event is in (ready): its button, then its window's play
+	StageModeManager PlayEvent(string name, System.Func<bool> ready)
+	{
+		saveData.data.chancePoint = 5;
+		OpenStageSelect(Enumerable.Repeat(3, 20).ToArray());
+		Assert.True(ServerTests.Frames(ready));
+		Host.Command("tap " + name + "EventButton");
+		Host.Command("tap " + name + "PlayButton");
+		return Play();
+	}
+
 	// the player follows the board's hint: a drag from one block to the other
 	static void FollowHint(BlockManager board)
 	{
@@ -50,6 +61,17 @@ public class StageTests : MapScene
 		return GameObject.Find("BlockManager").GetComponent<StageModeManager>();
 	}
 
+	// what the host's "look" logs, a line each
+	internal static string Look()
+	{
+		string shown = "";
+		Application.LogCallback look = (text, stackTrace, type) => shown += text + "\n";
+		Application.logMessageReceived += look;
+		Host.Command("look");
+		Application.logMessageReceived -= look;
+		return shown;
+	}
+
 	// stage 1 played with the last life: its result shows (and "look" reads it), and back on the map the no-life window
 	[Fact]
 	public void Stage1PlayedWithTheLastLifeSavesItsStarAndTheMapOpensStage2ThenTheNoLifeWindow()
@@ -60,11 +82,7 @@ public class StageTests : MapScene
 		StageModeManager stage = Play();
 
 		RunOut(stage);
-		string shown = "";
-		Application.LogCallback look = (text, stackTrace, type) => shown += text + "\n";
-		Application.logMessageReceived += look;
-		Host.Command("look");
-		Application.logMessageReceived -= look;
+		string shown = Look();
 
 		Assert.Contains("\nResult: クリア！\nResultScore: " + stage.score + "\nResultStar: ★☆☆\n", shown);
 		Assert.Equal(new[] { 1 }, saveData.data.stageStars);
@@ -152,12 +170,7 @@ public class StageTests : MapScene
 	[Fact]
 	public void ABattleEndedBelowTheRivalsScoreIsLost()
 	{
-		saveData.data.chancePoint = 5;
-		OpenStageSelect(Enumerable.Repeat(3, 20).ToArray());
-		Assert.True(ServerTests.Frames(() => header.battleEventRankingManager.eventButtonCollider));
-		Host.Command("tap BattleEventButton");
-		Host.Command("tap BattlePlayButton");
-		StageModeManager stage = Play();
+		StageModeManager stage = PlayEvent("Battle", () => header.battleEventRankingManager.eventButtonCollider);
 
 		RunOut(stage);
 
@@ -169,12 +182,7 @@ public class StageTests : MapScene
 	[Fact]
 	public void AWeeklyEventsScoreReachesTheServer()
 	{
-		saveData.data.chancePoint = 5;
-		OpenStageSelect(Enumerable.Repeat(3, 20).ToArray());
-		Assert.True(ServerTests.Frames(() => header.weeklyEventRankingManager.eventButtonCollider));
-		Host.Command("tap WeeklyEventButton");
-		Host.Command("tap WeeklyPlayButton");
-		StageModeManager stage = Play();
+		StageModeManager stage = PlayEvent("Weekly", () => header.weeklyEventRankingManager.eventButtonCollider);
 		BlockManager board = stage.GetComponent<BlockManager>();
 
 		FollowHint(board);
