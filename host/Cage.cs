@@ -72,10 +72,9 @@ public static partial class Host
 		cage.catSelectWindow = select;
 		select.cageManager = cage;
 		select.header = header;
-		// the picker, in front of the room: its icons (and the pair being mixed) show, and catch touches, only while it is open
+		// the picker: its icons (and the pair being mixed) show, and catch touches, only while it is open
 		select.catSelectWindow = Window(root, "CatSelect", "CatSelectList");
 		GameObject picker = select.catSelectWindow.window;
-		picker.transform.localPosition = new Vector3(0f, 0f, -99f);
 		Button(Child(header.hideDressScene, "CatSelectButton"), root, "OpenCatSelectWindow", null);
 		Button(Child(picker, "CatSelectCloseButton"), select.catSelectWindow.gameObject, "Close", null);
 		// a cat's words, with the back button (hidden while the server is asked for the cat) and, for a cat that is sold, its buy
@@ -96,8 +95,12 @@ public static partial class Host
 		select.babyBackButton = Button(Child(picker, "BabyBackButton"), select.gameObject, "CloseCouplingAndOpenNormal", null).gameObject;
 		select.couplingButton = Button(Child(picker, "CouplingButton"), select.gameObject, "OpenCouplingDes", null).gameObject;
 		select.couplingLabel = Child(select.couplingButton, "Label").AddComponent<UILabel>();
-		select.catLeftIcon = Cat(cage, picker, "CatLeft", true);
-		select.catRightIcon = Cat(cage, picker, "CatRight", true);
+		// the pair being mixed, shown only while the picker picks a pair
+		select.coupleInfo = Child(picker, "CoupleInfo");
+		select.catLeftObject = Child(select.coupleInfo, "CatLeftObject");
+		select.catRightObject = Child(select.coupleInfo, "CatRightObject");
+		select.catLeftIcon = Cat(cage, select.catLeftObject, "CatLeft", true);
+		select.catRightIcon = Cat(cage, select.catRightObject, "CatRight", true);
 		CatIcon icon = Child(picker, "CatIcon").AddComponent<CatIcon>();
 		icon.cageManager = cage;
 		icon.catManager = Cat(cage, icon.gameObject, "IconCat", true);
@@ -113,6 +116,8 @@ public static partial class Host
 		icon.nameLabel = Child(icon.gameObject, "Name").AddComponent<UILabel>();
 		Button(icon.gameObject, icon.gameObject, "SelectCat", null);
 		select.catIconBase = icon;
+		// in front of the room, with all it holds (a child keeps its place in the world when it is put under the picker)
+		picker.transform.localPosition = new Vector3(0f, 0f, -99f);
 		CouplingCheckWindow coupling = Child(root, "CouplingCheckWindow").AddComponent<CouplingCheckWindow>();
 		coupling.window = Window(root, "CouplingWindow", "Coupling");
 		coupling.catLeftIcon = Cat(cage, coupling.window.window, "CouplingLeft", true);

@@ -285,20 +285,22 @@ public class CageTests
 		Assert.Equal("Tama", Icon(NewCage(), 3).nameLabel.text);
 	}
 
-	// a kitten's profile (a long press on its icon) reads its name and strokes, and offers a give-away that is asked: "no" keeps
-	// the kitten; "yes" walks it to the other house, gives it away for a diamond and loads the room again
+	// a kitten's profile (a long press at the centre of its icon, the second in the picker) reads its name and strokes, and offers
+	// a give-away that is asked: "no" keeps the kitten; "yes" walks it to the other house, gives it away for a diamond and loads
+	// the room again
 	[Fact]
 	public void AKittenGivenAwayLeavesForADiamond()
 	{
-		saveData.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, 3, 7, 0, 0, 50, 0, ORMAccess.UseFlagType.Get);
-		saveData.oRMAccess.UpdateName(ORMAccess.CategoryType.Cat, 3, 0, "Mike");
+		Own(1, 0, 100, ORMAccess.UseFlagType.Get);
+		saveData.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, 2, 7, 0, 0, 50, 0, ORMAccess.UseFlagType.Get);
+		saveData.oRMAccess.UpdateName(ORMAccess.CategoryType.Cat, 2, 0, "Mike");
 		saveData.LoadUserCat();
 		int diamonds = saveData.data.diamondPoint;
 		new GameObject("SceneManager2").AddComponent<SceneManager2>();
 		CageManager cage = null;
 		Engine.RegisterScene("Cage", () => cage = Host.BuildCage());
 		CageManager first = NewCage();
-		Vector2 icon = At(Icon(first, 3).catManager.transform.position);
+		Vector2 icon = At(Icon(first, 2).catManager.transform.position);
 		Host.Command("tap CatSelectButton");
 		Host.Command(string.Format("drag {0:0} {1:0} {0:0} {1:0} 0.6", icon.x, icon.y));
 		string shown = StageTests.Look();
@@ -308,12 +310,12 @@ public class CageTests
 		Host.Command("tap GoodByeButton");
 		Host.Command("tap GoodByeNoButton");
 		Assert.True(Engine.RunUntil(() => GameObject.Find("GoodByeYesButton") == null, 2f));
-		Assert.Equal((int)ORMAccess.UseFlagType.Get, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 3, 0).use_flag);
+		Assert.Equal((int)ORMAccess.UseFlagType.Get, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 2, 0).use_flag);
 		Host.Command("tap GoodByeButton");
 		Host.Command("tap GoodByeYesButton");
 
 		Assert.True(Engine.RunUntil(() => cage != null, 15f));
-		Assert.Equal((int)ORMAccess.UseFlagType.Sell, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 3, 0).use_flag);
+		Assert.Equal((int)ORMAccess.UseFlagType.Sell, saveData.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 2, 0).use_flag);
 		Assert.Equal(diamonds + 1, saveData.data.diamondPoint);
 	}
 
