@@ -714,6 +714,14 @@ public class AchieveManager : MonoBehaviour
         // Vector3.back * 100 is (0, 0, -100), which returns the panel to y 0.
         panel.transform.localPosition = Vector3.back * 100;
         panel.clipRange = clipRange;
+        for (int i = 0, max = achieveFrameList.Count; i < max; i++)
+        {
+            if (achieveFrameList[i] == null) continue;
+            pos = achieveBase.transform.localPosition;
+            pos.y += DistanceY * i;
+            achieveFrameList[i].transform.localPosition = pos;
+        }
+        Switch(true);
     }
 
     public void Open()
