@@ -61,6 +61,7 @@ public class AnimationTest : MonoBehaviour
 			catdiagonal.gameObject.SetActive(true);
 			catFront.gameObject.SetActive(false);
 			catSide.gameObject.SetActive(false);
+			catStandUp.gameObject.SetActive(false);
 			catdiagonal.SetTrigger("Sleep");
 		}
 		else if (Input.GetKey(KeyCode.E))
