@@ -7,6 +7,8 @@ public class BackgroundLoader : MonoBehaviour
     public int bgNo;
     public string bgName;
     public Material material;
+    private Material instancedMaterial;
+    private Texture loadedTexture;
 
     void Start()
     {
@@ -25,8 +27,11 @@ public class BackgroundLoader : MonoBehaviour
         if (loadTexture != null)
         {
             // A fresh copy keeps the texture change off the material shared with other renderers.
-            GetComponent<Renderer>().sharedMaterial = Instantiate(material) as Material;
-            GetComponent<Renderer>().sharedMaterial.mainTexture = loadTexture.ToTexture2D(FilterMode.Bilinear);
+            ReleaseLoaded();
+            instancedMaterial = Instantiate(material) as Material;
+            loadedTexture = loadTexture.ToTexture2D(FilterMode.Bilinear);
+            GetComponent<Renderer>().sharedMaterial = instancedMaterial;
+            GetComponent<Renderer>().sharedMaterial.mainTexture = loadedTexture;
             gameObject.SetActive(true);
         }
         else
@@ -39,5 +44,18 @@ public class BackgroundLoader : MonoBehaviour
     {
         this.bgNo = bgNo;
         Set();
+    }
+
+    void OnDestroy()
+    {
+        ReleaseLoaded();
+    }
+
+    private void ReleaseLoaded()
+    {
+        if (instancedMaterial != null) Destroy(instancedMaterial);
+        if (loadedTexture != null) Destroy(loadedTexture);
+        instancedMaterial = null;
+        loadedTexture = null;
     }
 }
