@@ -302,24 +302,25 @@ public class BattleEventRankingManager : MonoBehaviour
 			tempGameObject.transform.parent = indexOriginal.transform.parent;
 			tempGameObject.transform.localPosition = indexOriginal.transform.localPosition;
 			tempGameObject.transform.localScale = indexOriginal.transform.localScale;
+			int row = indexList.Count;
 			indexList.Add (tempGameObject.GetComponent<RankingIndex>());
 
 			if (tempRankList.eventRankList[i] != null)
 			{
-				indexList[i].name = "Index_" + i;
-				indexList[i].playerName.text = tempRankList.eventRankList[i].userName;
-				indexList[i].rank.text = (i + 1).ToString() + "th";
-				indexList[i].date.text = tempRankList.eventRankList[i].updateDatetime;
-				indexList[i].point.text = tempRankList.eventRankList[i].userValue.ToString() + tempWinString;
-				indexList[i].country.text = tempRankList.eventRankList[i].countryCode;
-				indexList[i].countrySprite.spriteName = tempRankList.eventRankList [i].countryCode.ToUpper ();
+				indexList[row].name = "Index_" + i;
+				indexList[row].playerName.text = tempRankList.eventRankList[i].userName;
+				indexList[row].rank.text = (i + 1).ToString() + "th";
+				indexList[row].date.text = tempRankList.eventRankList[i].updateDatetime;
+				indexList[row].point.text = tempRankList.eventRankList[i].userValue.ToString() + tempWinString;
+				indexList[row].country.text = tempRankList.eventRankList[i].countryCode;
+				indexList[row].countrySprite.spriteName = tempRankList.eventRankList [i].countryCode.ToUpper ();
 			}
 
-			vecTemp = indexList[i].transform.localPosition;
+			vecTemp = indexList[row].transform.localPosition;
 			// Rows are spaced 90 units downward. i = 2, the third rank, sits 180 below the
 			// template.
 			vecTemp.y = indexOriginal.transform.localPosition.y + (i * indexHeight);
-			indexList[i].transform.localPosition = vecTemp;
+			indexList[row].transform.localPosition = vecTemp;
 		}
 
 		if (tempRankList.selfRankDto != null && tempRankList.selfRankDto.deviceId != null) {
@@ -366,6 +367,8 @@ public class BattleEventRankingManager : MonoBehaviour
 		case "Star":
 			// ランキング・ランキング、切換
 			if (tabMode != TabMode.Star) {
+				tabMode = TabMode.Star;
+				hideOtherTab(rankTabSprite.gameObject);
 				InitPanel ();
 				LoadWebDataStar ();
 			}
@@ -461,6 +464,7 @@ public class BattleEventRankingManager : MonoBehaviour
 
 		if (rankList == null)
 		{
+			LoadWebDataFailure (jo);
 			return;
 		}
 
@@ -641,6 +645,7 @@ public class BattleEventRankingManager : MonoBehaviour
 
 		if (eventReward == null)
 		{
+			CloseMessageWindow();
 			return;
 		}
 
@@ -807,27 +812,32 @@ public class BattleEventRankingManager : MonoBehaviour
 			clearText = MainManager.instance.GetLanguageIsJapanese (false) ? "位" : string.Empty;
 		}
 
+		int dataIndex = -1;
 		for (int i = 0, length = rewardIndexList.Count; i < length; i++) {
+			do {
+				dataIndex++;
+			} while (dataIndex < data.eventRewardList.Length && data.eventRewardList [dataIndex] == null);
+
 			if (rewardIndexList [i] == null) {
 				continue;
 			}
 
-			if (data.eventRewardList.Length <= i || data.eventRewardList [i] == null) {
+			if (data.eventRewardList.Length <= dataIndex || data.eventRewardList [dataIndex] == null) {
 				continue;
 			}
 
 			if (stageEventFlag) {
-				rewardIndexList [i].getRankLabel.text = stageText + data.eventRewardList [i].ptNeededEnd + clearText;
+				rewardIndexList [i].getRankLabel.text = stageText + data.eventRewardList [dataIndex].ptNeededEnd + clearText;
 			} else {
 				// For ranking events the label is a range: ptNeededStart 4 and ptNeededEnd 10
 				// gives "Rank.4 ～ 10" in English and "4位 ～ 10位" in Japanese. Stage events show
 				// only the end value.
-				rewardIndexList [i].getRankLabel.text = stageText + data.eventRewardList [i].ptNeededStart + clearText + " ～ " + data.eventRewardList [i].ptNeededEnd + clearText;
+				rewardIndexList [i].getRankLabel.text = stageText + data.eventRewardList [dataIndex].ptNeededStart + clearText + " ～ " + data.eventRewardList [dataIndex].ptNeededEnd + clearText;
 			}
 			if (MainManager.instance.GetLanguageIsJapanese (false)) {
-				rewardIndexList[i].itemNameLabel.text = data.eventRewardList [i].description;
+				rewardIndexList[i].itemNameLabel.text = data.eventRewardList [dataIndex].description;
 			} else {
-				rewardIndexList[i].itemNameLabel.text = data.eventRewardList [i].descriptionEn;
+				rewardIndexList[i].itemNameLabel.text = data.eventRewardList [dataIndex].descriptionEn;
 			}
 		}
 	}
