@@ -3657,7 +3657,7 @@ public class BlockManager : MonoBehaviour
 					}
 					if (blockAttributeList[blocks[y, x].type].autoColorChangeFlag && blocks[y, x].status == Block.Status.Wait)
 					{
-						blocks[y, x].ChangeBlockColor(UnityEngine.Random.Range(0, blockAttributeList[blocks[y, x].type].spriteNames.Count));
+						blocks[y, x].ChangeBlockColor(UnityEngine.Random.Range(0, Mathf.Min(blockAttributeList[blocks[y, x].type].spriteNames.Count, blockColorTotal)));
 						blocks[y, x].UpdateParticle();
 						blocks[y, x].bonusParticle.GetComponent<Renderer>().material = blockAttributeList[blocks[y, x].type].bonusParticleMaterialList[blocks[y, x].blockColor];
 						blocks[y, x].particle.Play();
@@ -4328,6 +4328,8 @@ public class BlockManager : MonoBehaviour
 				temp2Block.ChangeBlockColor(colorBkup);
 				return true;
 			}
+			temp2Block.blockColor = temp2;
+			temp1Block.blockColor = temp1;
 		}
 
 		return false;
@@ -4508,6 +4510,7 @@ public class BlockManager : MonoBehaviour
 			{
 				bossGauges[n].transform.localPosition = Vector3.right * n * bossGaugeSpanX;
 			}
+			gauge.transform.localPosition = Vector3.right * bossGauges.Count * bossGaugeSpanX;
 		}
 		gauge.face.spriteName = faceSpriteName;
 		bossGauges.Add(gauge);
@@ -4591,14 +4594,14 @@ public class BlockManager : MonoBehaviour
 			List<Block> blockList = new List<Block>();
 			for (int n=0; n<num; n++)
 			{
-                for (int n2=0, nMax=tempNormalBlock.Count; n2<nMax; n2++)
+                for (int n2=0, nMax=tempNormalBlock.Count; n2<nMax && tempNormalBlock.Count > 0; n2++)
                 {
-					if (tempNormalBlock[n2] == null)
+					normalBlock = tempNormalBlock[UnityEngine.Random.Range(0, tempNormalBlock.Count)];
+					tempNormalBlock.Remove(normalBlock);
+					if (normalBlock == null)
 					{
 						continue;
 					}
-					normalBlock = tempNormalBlock[UnityEngine.Random.Range(0, tempNormalBlock.Count)];
-					tempNormalBlock.Remove(normalBlock);
 					loopFlag = false;
 					if (xCheck)
 					{
@@ -5319,6 +5322,7 @@ public class BlockManager : MonoBehaviour
 		this.blackHoleAnimeNum = 0;
 		List<Block> blockListTemp = new List<Block>();
 		List<Block> targetList = new List<Block>();
+		List<BlackHole> targetHoleList = new List<BlackHole>();
 		int breakNum = this.blackHoleNum;
 		for (int y=0; y<this.blockTotalY; y++)
 		{
@@ -5352,6 +5356,7 @@ public class BlockManager : MonoBehaviour
 				
 				// Each block is taken by at most one hole.
 				targetList.Add(blockListTemp[randomNo]);
+				targetHoleList.Add(this.blackHoleList[n]);
 				blockListTemp.RemoveAt(randomNo);
 				break;
 			}
@@ -5359,12 +5364,12 @@ public class BlockManager : MonoBehaviour
 
 		for (int n=0, nMax=targetList.Count; n<nMax; n++)
 		{
-			if (targetList[n] == null || blackHoleList == null || blackHoleList.Count <= n || blackHoleList[n] == null)
+			if (targetList[n] == null || targetHoleList[n] == null)
 			{
 				continue;
 			}
 
-			targetList[n].StartBlackHoleTween(blackHoleList[n].gameObject, blackHoleList[n].changeType);
+			targetList[n].StartBlackHoleTween(targetHoleList[n].gameObject, targetHoleList[n].changeType);
 		}
 	}
 	
