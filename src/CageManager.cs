@@ -1086,8 +1086,8 @@ public class CageManager : MonoBehaviour
         }
 
         // Steps 0 to 2 point at releasing and tapping the first cat. They are ignored once the
-        // bowl part of the tutorial has started, or while the stroke step 9 is active, so a late
-        // cat event cannot pull the finger back.
+        // bowl part of the tutorial has started, or while the stroke step 9 is active and the
+        // first cat is shown, so a late cat event cannot pull the finger back.
         if((index == 0 || index == 1 || index == 2))
         {
             if (trainingTutorialFlag)
@@ -1095,7 +1095,7 @@ public class CageManager : MonoBehaviour
                 return;
             }
 
-            if (fingerIndex == 9)
+            if (fingerIndex == 9 && catList[0].gameObject.activeInHierarchy)
             {
                 return;
             }
