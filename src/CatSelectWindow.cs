@@ -412,7 +412,7 @@ public class CatSelectWindow : MonoBehaviour {
             if (catIconList[i].catManager.catNo != catNo) continue;
             for (int j = 0, jcnt = SaveData.instance.tbl_user_catList.Count; j < jcnt; j++)
             {
-                if (SaveData.instance.tbl_user_catList[j].item_id == (i + 1))
+                if (SaveData.instance.tbl_user_catList[j].item_id == catNo)
                 {
                     catIconList[i].useFlag = -1;
                     catIconList[i].iconSprite.color = Color.white;
