@@ -240,7 +240,7 @@ public class CircleRotation : MonoBehaviour
 					// values, from -2π to 2π in π/2 steps.
 					for (int i = 0, max = count * 2 + 1; i < max; i++)
 					{
-						targetList.Add( angle * (i - itemList.Count) );
+						targetList.Add( angle * (i - count) );
 					}
 					// moving target from list
 					for (int i = 0, max = targetList.Count; i < max; i++)
