@@ -205,7 +205,7 @@ public static bool ContactFlag;
             if (PopupList[i] == null) continue;
             // The chosen category is found by its label in the current language list. Its index
             // picks the description, and no match leaves the instruction empty.
-            if (PopupList[i] == popupLabel.text)
+            if (popupLabel != null && PopupList[i] == popupLabel.text)
             {
                 instruction = MainManager.Japanese(false) ? DescriptionJP[i] : DescriptionEN[i];
                 break;
