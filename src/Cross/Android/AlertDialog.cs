@@ -135,16 +135,17 @@ namespace Cross.Android {
                 return;
             }
 
-            // Params are flattened into one string joined with "_". A null entry adds only the
-            // separator, and a non-null first entry gets no leading separator, so { 1, null, 3 }
-            // becomes "1__3".
+            // Params are flattened into one string joined with "_", a null entry leaving its slot
+            // empty, so { 1, null, 3 } becomes "1__3" and { null, 3 } "_3".
             var addParams = string.Empty;
             if (@params != null && @params.Length > 0) {
                 for (int i = 0, imax = @params.Length; i < imax; i++) {
                     if (@params[i] == null) {
-                        addParams += "_";
+                        if (i > 0) {
+                            addParams += "_";
+                        }
                     } else {
-                        if (string.IsNullOrEmpty(addParams)) {
+                        if (i == 0) {
                             addParams += @params[i].ToString();
                         } else {
                             addParams += "_" + @params[i].ToString();
