@@ -73,7 +73,7 @@ namespace Cross.Android.Analytics
 
         public static void MeasureTransaction(string productId, string productName, double price, string transactionId)
         {
-            GoogleAnalyticsV3.instance.LogTransaction(productId, productName, price/*value*/, 0/*tax*/, 0/*shipping*/, "JPY"/*cur*/);
+            GoogleAnalyticsV3.instance.LogTransaction(transactionId, productName, price/*value*/, 0/*tax*/, 0/*shipping*/, "JPY"/*cur*/);
         }
 
         #endregion
