@@ -31,9 +31,9 @@ namespace Cross.Android {
             try {
                 // Only add is escaped, and url is appended as given. EscapeUriString leaves "#"
                 // untouched, hence the extra replace: "a b#c" becomes "a%20b%23c". A null add
-                // makes EscapeUriString throw, which is caught, so nothing opens.
+                // is treated as empty, so url opens as given.
                 CallStatic("open",
-                    url + Uri.EscapeUriString(add).Replace(" ", "%20").Replace("#", "%23"),
+                    url + Uri.EscapeUriString(add ?? string.Empty).Replace(" ", "%20").Replace("#", "%23"),
                     gameObject ? gameObject.name : string.Empty,
                     methodName);
             } catch {
