@@ -28,7 +28,7 @@ namespace Cross
             }
             // The 1 by 1 size is only a placeholder. LoadImage resizes the texture to the decoded
             // image.
-            var tex = new Texture2D(1, 1, TextureFormat.ARGB32, false);
+            var tex = new Texture2D(1, 1, textureFormat, false);
             tex.LoadImage(bytes);
             tex.filterMode = filterMode;
             return tex;
