@@ -66,6 +66,7 @@ public class DeviceChangeCode : MonoBehaviour {
 	void SaveUserStatusFailure (JsonOperation jo) {
 		MainManager.instance.SaveUserStatusFailure (jo);
 		Debug.Log ("セーブ失敗");
+		load = false;
 	}
 
 	void DeviceLoadChangeCodeSuccess (JsonOperation jo) {
