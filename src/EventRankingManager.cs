@@ -286,22 +286,23 @@ public class EventRankingManager : MonoBehaviour
 			obj.transform.parent = indexOriginal.transform.parent;
 			obj.transform.localPosition = indexOriginal.transform.localPosition;
 			obj.transform.localScale = indexOriginal.transform.localScale;
-			indexList.Add(obj.GetComponent<RankingIndex>());
+			var index = obj.GetComponent<RankingIndex>();
+			indexList.Add(index);
 			if (eventRankList.EventUserRankDtoList[i] != null)
 			{
-				indexList[i].name = "Index_" + i;
-				indexList[i].playerName.text = eventRankList.EventUserRankDtoList[i].userName;
-				indexList[i].rank.text = (i+1).ToString() + "th";
-				indexList[i].date.text = eventRankList.EventUserRankDtoList[i].updateDatetime;
-				indexList[i].point.text = eventRankList.EventUserRankDtoList[i].userValue.ToString() + "";
-				indexList[i].country.text = eventRankList.EventUserRankDtoList[i].countryCode;
-				indexList[i].countrySprite.spriteName = eventRankList.EventUserRankDtoList[i].countryCode.ToUpper();
+				index.name = "Index_" + i;
+				index.playerName.text = eventRankList.EventUserRankDtoList[i].userName;
+				index.rank.text = (i+1).ToString() + "th";
+				index.date.text = eventRankList.EventUserRankDtoList[i].updateDatetime;
+				index.point.text = eventRankList.EventUserRankDtoList[i].userValue.ToString() + "";
+				index.country.text = eventRankList.EventUserRankDtoList[i].countryCode;
+				index.countrySprite.spriteName = eventRankList.EventUserRankDtoList[i].countryCode.ToUpper();
 			}
-			vecTemp = indexList[i].transform.localPosition;
+			vecTemp = index.transform.localPosition;
 			// Row y equals the template y plus -90 times i. For example, i = 3 places the row 270
 			// below the template.
 			vecTemp.y = indexOriginal.transform.localPosition.y + indexHeight * i;
-			indexList[i].transform.localPosition = vecTemp;
+			index.transform.localPosition = vecTemp;
 		}
 
 		if (eventRankList.SelfUserRankDto != null && eventRankList.SelfUserRankDto.deviceId != null)
@@ -355,6 +356,8 @@ public class EventRankingManager : MonoBehaviour
 			{
 				return;
 			}
+			tabMode = TabMode.Star;
+			hideOtherTab(rankTabSprite.gameObject);
 			InitPanel();
 			LoadWebDataStar();
 			break;
@@ -436,6 +439,7 @@ public class EventRankingManager : MonoBehaviour
 		eventRankList = jo.GetJson<RankListEvent>();
 		if (eventRankList == null)
 		{
+			LoadWebDataFailure(jo);
 			return;
 		}
 		successTime = DateTime.Now;
@@ -627,6 +631,7 @@ public class EventRankingManager : MonoBehaviour
 		eventReward = jo.GetJson<EventReward>();
 		if (eventReward == null)
 		{
+			CloseMessageWindow();
 			return;
 		}
 
@@ -803,14 +808,18 @@ public class EventRankingManager : MonoBehaviour
 			rankClearString = (MainManager.instance.GetLanguageIsJapanese(false) ? "位" : "");
 		}
 
-		for (int i = 0, iLen = rewardIndexList.Count; i < iLen; i ++)
+		for (int i = 0, j = 0, iLen = rewardIndexList.Count; i < iLen; i ++, j ++)
 		{
+			while (j < data.EventRewardBeanList.Length && data.EventRewardBeanList[j] == null)
+			{
+				j ++;
+			}
 			if (rewardIndexList[i] == null)
 			{
 				continue;
 			}
-			// Labels pair row i with reward entry i.
-			if (data.EventRewardBeanList.Length <= i || data.EventRewardBeanList[i] == null)
+			// Labels pair row i with reward entry j, skipping null entries as CreateRewardIndex does.
+			if (data.EventRewardBeanList.Length <= j || data.EventRewardBeanList[j] == null)
 			{
 				continue;
 			}
@@ -818,21 +827,21 @@ public class EventRankingManager : MonoBehaviour
 			// for example "Rank.1 ～ Rank.10".
 			if (stageEventFlag)
 			{
-				rewardIndexList[i].getRankLabel.text = rankString + data.EventRewardBeanList[i].ptNeededEnd + rankClearString;
+				rewardIndexList[i].getRankLabel.text = rankString + data.EventRewardBeanList[j].ptNeededEnd + rankClearString;
 			}
 			else
 			{
-				rewardIndexList[i].getRankLabel.text = rankString + data.EventRewardBeanList[i].ptNeededStart + rankClearString
+				rewardIndexList[i].getRankLabel.text = rankString + data.EventRewardBeanList[j].ptNeededStart + rankClearString
 					+ " ～ " 
-					+ rankString + data.EventRewardBeanList[i].ptNeededEnd + rankClearString;
+					+ rankString + data.EventRewardBeanList[j].ptNeededEnd + rankClearString;
 			}
 			if (MainManager.instance.GetLanguageIsJapanese(false))
 			{
-				rewardIndexList[i].itemNameLabel.text = data.EventRewardBeanList[i].description;
+				rewardIndexList[i].itemNameLabel.text = data.EventRewardBeanList[j].description;
 			}
 			else
 			{
-				rewardIndexList[i].itemNameLabel.text = data.EventRewardBeanList[i].descriptionEn;
+				rewardIndexList[i].itemNameLabel.text = data.EventRewardBeanList[j].descriptionEn;
 			}
 			
 		}
