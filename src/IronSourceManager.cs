@@ -122,6 +122,18 @@ public class IronSourceManager : MonoBehaviour
         IronSource.Agent.onApplicationPause(isPaused);
     }
 
+    private void OnDestroy()
+    {
+        IronSourceEvents.onInterstitialAdReadyEvent -= InterstitialAdReadyEvent;
+        IronSourceEvents.onInterstitialAdLoadFailedEvent -= InterstitialAdLoadFailedEvent;
+        IronSourceEvents.onInterstitialAdShowSucceededEvent -= InterstitialAdShowSucceededEvent;
+        IronSourceEvents.onInterstitialAdShowFailedEvent -= InterstitialAdShowFailedEvent;
+        IronSourceEvents.onInterstitialAdClickedEvent -= InterstitialAdClickedEvent;
+        IronSourceEvents.onInterstitialAdOpenedEvent -= InterstitialAdOpenedEvent;
+        IronSourceEvents.onInterstitialAdClosedEvent -= InterstitialAdClosedEvent;
+        IronSourceEvents.onInterstitialAdRewardedEvent -= InterstitialAdRewardedEvent;
+    }
+
     #region RewardedVideo
 
     public bool HasVideo
