@@ -62,6 +62,7 @@ public class LevelUpManager : MonoBehaviour {
 			itemSprite.gameObject.SetActive(false);
 		}
 		SaveData.instance.data.level++;
+		SaveData.instance.Save();
 		SaveData.instance.LoadLevel();
 	}
 
