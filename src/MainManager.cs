@@ -1033,7 +1033,7 @@ public class MainManager : MonoBehaviour,IPurchaseListener {
                     SaveData.instance.oRMAccess.UpdateDataState(ORMAccess.CategoryType.Cat, catNo, identityNo, (int)Cat.StateType.Stroke, strokeNum);
                 }
                 if ( eatNum > data.state02 ) {
-                    SaveData.instance.oRMAccess.AddDataState(ORMAccess.CategoryType.Cat, catNo, identityNo, (int)Cat.StateType.Eat, eatNum);
+                    SaveData.instance.oRMAccess.UpdateDataState(ORMAccess.CategoryType.Cat, catNo, identityNo, (int)Cat.StateType.Eat, eatNum);
                 }
                 SaveData.instance.oRMAccess.UpdateDataState(ORMAccess.CategoryType.Cat, catNo, identityNo, (int)Cat.StateType.Scale, scale);
                 SaveData.instance.oRMAccess.UpdateDataState(ORMAccess.CategoryType.Cat, catNo, identityNo, (int)Cat.StateType.CoupleTime, coupleTime);
@@ -1117,7 +1117,7 @@ public class MainManager : MonoBehaviour,IPurchaseListener {
             List<Tbl_User_Item> dataList = SaveData.instance.oRMAccess.GetDataItemList(category, itemNo);
             if ( dataList == null || dataList.Count <= 0 ) {
                 SaveData.instance.oRMAccess.InsertDataItem(category, itemNo, 0, 0, 0, scale, 0, ORMAccess.UseFlagType.Waiting);
-                SaveData.instance.SendGetCatData(itemNo, 0, 0, category);
+                SaveData.instance.SendGetCatData(itemNo, 0, scale, category);
             }
             else {
                 int maxNo = 0;
