@@ -166,7 +166,7 @@ namespace ObveZa.MonoBehaviour.Touch
             //指をおろした場合のみ移動量の計算をする
             if (admit)
             {
-                amount = Vector2.Distance(Input.mousePosition, oldScreenPosition);
+                amount = Vector2.Distance(touch.position, oldScreenPosition);
             }
 
             //静止
