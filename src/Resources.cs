@@ -23,10 +23,12 @@ public static class Resources
 
 	public static Object Load(string path , System.Type systemTypeInstance, bool checkLoadStop = true)
 	{
-		if (!Cache.ContainsKey(path))
+		if (!Cache.ContainsKey(path) || !systemTypeInstance.IsInstanceOfType(Cache[path]))
 		{
 			if (checkLoadStop == true && LoadStop == true) return null;
-			Cache[path] = UnityEngine.Resources.Load(path, systemTypeInstance);
+			Object loaded = UnityEngine.Resources.Load(path, systemTypeInstance);
+			if (loaded == null && Cache.ContainsKey(path)) return null;
+			Cache[path] = loaded;
 		}
 
 		return Cache[path];
