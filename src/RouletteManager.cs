@@ -486,6 +486,7 @@ public class RouletteManager : MonoBehaviour {
 			activeFalseObject.transform.localScale = Vector3.one;
 			fillterPanelObject.SetActive(true);
 			board.transform.eulerAngles = Vector3.zero;
+			createFlag = false;
 			CreateTarget(1);
 		}
 		else {
