@@ -176,6 +176,7 @@ public class SaleManager : MonoBehaviour {
 		userSaleList = SaveData.instance.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Sale);
 		saleRestTime = null;
 		for (int i = 0, im = mstSaleList.Count; i < im; i++) {
+			saleRestTime = null;
 			// マスター情報がない時
 			if (mstSaleList[i] == null) {
 				continue;
