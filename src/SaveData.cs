@@ -1990,7 +1990,10 @@ public class SaveData : MonoBehaviour
 		InsertAndUpdateStr(ref updateStrList, (int)tbl_data_str_index.faceDress, instance.data.faceDress);
 		InsertAndUpdateStr(ref updateStrList, (int)tbl_data_str_index.tailDress, instance.data.tailDress);
 		InsertAndUpdateStr(ref updateStrList, (int)tbl_data_str_index.StarterTimer, instance.data.StarterTimer.ToString());
-		oRMAccess.dbManager.Commit();
+		if(commitFlag)
+		{
+			oRMAccess.dbManager.Commit();
+		}
 	}
 
 	public void Commit()
