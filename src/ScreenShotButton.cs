@@ -35,6 +35,10 @@ public class ScreenShotButton : MonoBehaviour {
     {
         get
         {
+            if (Application.platform != RuntimePlatform.Android)
+            {
+                return Application.persistentDataPath + "/" + fileName;
+            }
             return AbsoluteFolderPath + "/" + fileName;
         }
     }
@@ -99,9 +103,11 @@ public class ScreenShotButton : MonoBehaviour {
                     {
                         DirectoryInfo info = Directory.CreateDirectory(AbsoluteFolderPath);
                     }
-                    catch
+                    catch (Exception e)
                     {
-
+                        Debug.LogError("Failed to create screenshot folder: " + e.Message);
+                        click = false;
+                        return;
                     }
                 }
 
@@ -167,7 +173,10 @@ public class ScreenShotButton : MonoBehaviour {
             frontPanel.transform.localPosition += Vector3.up * PanelOffsetY;
         }
 
-        ScanMedia(folderPath + "/" + fileName);
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            ScanMedia(folderPath + "/" + fileName);
+        }
 
         byte[] bytes = File.ReadAllBytes(AbsolutePath);
         Texture2D texture = new Texture2D(0, 0, TextureFormat.RGB24, false);
