@@ -229,6 +229,7 @@ public class StageSelectManager : MonoBehaviour
 		// Switching mode resets firstFlag so that StartDragCamera refocuses on the first unplayed
 		// stage of the new mode.
 		firstFlag = true;
+		difficultFirstFlag = true;
 	}
 	void SetSundayWorld(){
 		if (!animeFilter.activeSelf) {
@@ -278,6 +279,7 @@ public class StageSelectManager : MonoBehaviour
 		}
 		WorldManager.worldMode = WorldManager.Mode.Event1;
 		firstFlag = true;
+		eventFirstFlag = true;
 	}
 	public void OpenReadyWindow(StageIcon stageIcon){
 		if (stageIcon != null) {
