@@ -171,6 +171,7 @@ public class StationaryMove : MonoBehaviour
             this.gameObject.transform.position = camera.ScreenToWorldPoint(pos);
 
             velocity = gameObject.transform.localPosition - position;
+            velocity.z = 0f;
 
             if (deltaPositionList.Count < DeltaPositionNum)// 最大10上のやつ
             {
@@ -325,6 +326,7 @@ public class StationaryMove : MonoBehaviour
 	{
 		// Reached through TouchEventCamera's "TouchEventDown" message; ignored while a window is
 		// open.
+		count = 0;
 		if (cageManager.CheckWindowOpen())
 		{
 			return;
