@@ -3,6 +3,8 @@ using UnityEngine;
 public class UnlockManager : MonoBehaviour {
 
 	private Vector3 vecTemp;
+	private bool okButtonBaseSaved;
+	private Vector3 okButtonBasePos;
 
 	public MessageWindow unlockWindow;
 	public UISprite unlockTitleSprite;
@@ -193,8 +195,12 @@ public class UnlockManager : MonoBehaviour {
 
 	public void UnlockCat(int catNo) {
 		strokeButton.SetActive (true);
-		// The shift is relative, so each call moves the OK button a further 94 units left.
-		okButton.transform.localPosition += Vector3.left * 94;
+		// The shift is taken from the OK button's first position, so repeated calls place it the same.
+		if (!okButtonBaseSaved) {
+			okButtonBasePos = okButton.transform.localPosition;
+			okButtonBaseSaved = true;
+		}
+		okButton.transform.localPosition = okButtonBasePos + Vector3.left * 94;
 		string itemName = string.Empty;
 		string message = string.Empty;
 		if (MainManager.instance.GetLanguageIsJapanese (false)) {
