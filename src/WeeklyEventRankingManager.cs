@@ -204,21 +204,22 @@ public class WeeklyEventRankingManager : MonoBehaviour{
 			obj.transform.parent = indexOriginal.transform.parent;
 			obj.transform.localPosition = indexOriginal.transform.localPosition;
 			obj.transform.localScale = indexOriginal.transform.localScale;
+			int row = indexList.Count;
 			indexList.Add (obj.GetComponent<RankingIndex> ());
 			if (tempRankList.eventRankList [i] != null) {
-				indexList [i].name = ("Index_" + i);
-				indexList [i].playerName.text = tempRankList.eventRankList [i].userName;
-				indexList [i].rank.text = (i + 1) + "th";
-				indexList [i].date.text = tempRankList.eventRankList [i].updateDatetime;
-				indexList [i].point.text = tempRankList.eventRankList[i].userValue + "";
-				indexList [i].country.text = tempRankList.eventRankList[i].countryCode;
-				indexList [i].countrySprite.spriteName = tempRankList.eventRankList [i].countryCode.ToUpper ();
+				indexList [row].name = ("Index_" + i);
+				indexList [row].playerName.text = tempRankList.eventRankList [i].userName;
+				indexList [row].rank.text = (i + 1) + "th";
+				indexList [row].date.text = tempRankList.eventRankList [i].updateDatetime;
+				indexList [row].point.text = tempRankList.eventRankList[i].userValue + "";
+				indexList [row].country.text = tempRankList.eventRankList[i].countryCode;
+				indexList [row].countrySprite.spriteName = tempRankList.eventRankList [i].countryCode.ToUpper ();
 			}
-			vecTemp = indexList [i].transform.localPosition;
+			vecTemp = indexList [row].transform.localPosition;
 			// Each row sits indexHeight (-90) lower per index. Example: i = 3 sits 270 below the
 			// template.
 			vecTemp.y = indexOriginal.transform.localPosition.y + (i*indexHeight);
-			indexList [i].transform.localPosition = vecTemp;
+			indexList [row].transform.localPosition = vecTemp;
 		}
 		if (tempRankList.selfRankDto != null && tempRankList.selfRankDto.deviceId != null) {
 			indexSelf.playerName.text = tempRankList.selfRankDto.userName;
@@ -259,6 +260,8 @@ public class WeeklyEventRankingManager : MonoBehaviour{
 			break;
 		case "Star":
 			if (tabMode == TabMode.Star) return;
+			tabMode = TabMode.Star;
+			hideOtherTab(rankTabSprite.gameObject);
 			InitPanel();
 			LoadWebDataStar();
 			break;
@@ -325,7 +328,10 @@ public class WeeklyEventRankingManager : MonoBehaviour{
 
 	private void LoadWebDataSuccess(JsonOperation jo){
 		rankList = jo.GetJson<RankListEvent>();
-		if (rankList == null) return;
+		if (rankList == null) {
+			LoadWebDataFailure(jo);
+			return;
+		}
 		successTime = DateTime.Now;
 		SetRankingData();
 	}
@@ -489,7 +495,10 @@ public class WeeklyEventRankingManager : MonoBehaviour{
 
 	private void LoadWebDataRewardSuccess(JsonOperation jo){
 		eventReward = jo.GetJson<EventReward>();
-		if (eventReward == null)	return;
+		if (eventReward == null) {
+			LoadWebDataRewardFailure(jo);
+			return;
+		}
 		CreateRewardIndex(eventReward);
 		SetGiftTab();
 	}
@@ -612,23 +621,24 @@ public class WeeklyEventRankingManager : MonoBehaviour{
 			getRankCount_FirstLabel = MainManager.instance.GetLanguageIsJapanese() ? string.Empty : "Rank.";
 			getRankCount_LastLabel = MainManager.instance.GetLanguageIsJapanese() ? "位" : string.Empty;
 		}
-		for (int i = 0, iLength = rewardIndexList.Count; i < iLength; i++) {
+		for (int i = 0, j = 0, iLength = rewardIndexList.Count; i < iLength; i++, j++) {
+			while (j < data.eventRewardList.Length && data.eventRewardList[j] == null) j++;
 			if(rewardIndexList[i] == null)continue;
-			// Rows are matched to rewards by position, and rows without a matching entry are
-			// skipped.
-			if(data.eventRewardList.Length <= i || data.eventRewardList[i] == null)continue;
+			// Row i shows reward entry j, null entries skipped as CreateRewardIndex does, and rows
+			// without a matching entry are skipped.
+			if(data.eventRewardList.Length <= j || data.eventRewardList[j] == null)continue;
 			// Stage events label only ptNeededEnd, as "Stage 3 Clear". Ranked events show a span,
 			// as "Rank.1 ～ 10" or "1位 ～ 10位".
 			if (stageEventFlag) {
-				rewardIndexList[i].getRankLabel.text = getRankCount_FirstLabel + data.eventRewardList [i].ptNeededEnd + getRankCount_LastLabel;
+				rewardIndexList[i].getRankLabel.text = getRankCount_FirstLabel + data.eventRewardList [j].ptNeededEnd + getRankCount_LastLabel;
 			} else {
-				rewardIndexList[i].getRankLabel.text = getRankCount_FirstLabel + data.eventRewardList [i].ptNeededStart + getRankCount_LastLabel + " ～ " + data.eventRewardList [i].ptNeededEnd + getRankCount_LastLabel;
+				rewardIndexList[i].getRankLabel.text = getRankCount_FirstLabel + data.eventRewardList [j].ptNeededStart + getRankCount_LastLabel + " ～ " + data.eventRewardList [j].ptNeededEnd + getRankCount_LastLabel;
 			}
 
 			if (MainManager.instance.GetLanguageIsJapanese()) {
-					rewardIndexList[i].itemNameLabel.text = data.eventRewardList [i].description;
+					rewardIndexList[i].itemNameLabel.text = data.eventRewardList [j].description;
 				}else{
-					rewardIndexList[i].itemNameLabel.text = data.eventRewardList [i].descriptionEn;
+					rewardIndexList[i].itemNameLabel.text = data.eventRewardList [j].descriptionEn;
 				}
 
 		}
