@@ -31,6 +31,8 @@ public class TapjoyPlacement : MonoBehaviour
 	
 	void OnDisable()
 	{
+		Tapjoy.OnConnectSuccess -= HandleOnConnectSuccess;
+		Tapjoy.OnConnectFailure -= HandleOnConnectFailure;
 		Tapjoy.OnGetCurrencyBalanceResponse -= HandleGetCurrencyBalanceResponse;
 		Tapjoy.OnGetCurrencyBalanceResponseFailure -= HandleGetCurrencyBalanceResponseFailure;
 		Tapjoy.OnSpendCurrencyResponse -= HandleSpendCurrencyResponse;
