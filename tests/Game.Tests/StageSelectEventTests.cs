@@ -16,7 +16,7 @@ public class StageSelectEventTests : MapScene
 	}
 
 	// The window opens on the server's event; the ranking tab lists the player, who sent a score (as a stage of the event ends),
-	// and the gift tab the server's rewards.
+	// and the gift tab the server's rewards, also after the ranking.
 	[Theory]
 	[InlineData("Event", "EventButton", "にふだ,コイン")]
 	[InlineData("Weekly", "WeeklyEventButton", "ハンマー")]
@@ -43,6 +43,10 @@ public class StageSelectEventTests : MapScene
 		UILabel selfRank = (UILabel)manager.GetType().GetField("selfRankLabel").GetValue(manager);
 		Assert.Contains("位", selfRank.text);
 		Assert.DoesNotContain("圏外", selfRank.text);
+		// the ranking puts the gifts away, and the gift tab brings them back
+		Assert.False(Shown(name + "Rewards"));
+		Tap(name + "GiftTab");
+		Assert.True(Shown(name + "Rewards"));
 	}
 
 	[Fact]
