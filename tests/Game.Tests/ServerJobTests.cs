@@ -60,6 +60,21 @@ public class ServerJobTests
 			StartTests.Title(true);
 			SaveData.instance.data.stageStars.AddRange(new[] { 3, 3 });
 			GameObject.Find("TakeoverCodeButton").SendMessage("OnClick");
+			// asked for while the server is away, the code can be asked for again
+			bool failed = false;
+			Application.LogCallback saveFailed = (text, stackTrace, type) => failed |= text == "セーブ失敗";
+			Application.logMessageReceived += saveFailed;
+			GameServer.Stop();
+			try
+			{
+				GameObject.Find("IssueCodeButton").SendMessage("OnClick");
+				Assert.True(ServerTests.Frames(() => failed));
+			}
+			finally
+			{
+				ServerTests.StartServer();
+				Application.logMessageReceived -= saveFailed;
+			}
 			GameObject.Find("IssueCodeButton").SendMessage("OnClick");
 			DeviceChangeCode screen = GameObject.Find("DeviceChangeCode").GetComponent<DeviceChangeCode>();
 			Assert.True(ServerTests.Frames(() => screen.codeWindow.openFlag && !string.IsNullOrEmpty(screen.changeCodeLabel.text)));
