@@ -35,11 +35,13 @@ public class ServerJobTests
 		MainManager device = Device("cloud-save");
 		SaveData.instance.data.stageStars.AddRange(new[] { 3, 2, 1 });
 		SaveData.instance.data.diamondPoint = 42;
-		SaveData.instance.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, 5, 7, 0, 0, 100, 0, ORMAccess.UseFlagType.Cage1);
+		SaveData.instance.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, 5, 7, 4, 0, 100, 0, ORMAccess.UseFlagType.Cage1);
 		device.SaveUserStatus();
 		Assert.True(ServerTests.Frames(() => GameServer.Received("UpdateJoinStatus").Exists(f => f["device_id"] == "cloud-save")));
 
 		device = Device("cloud-save");
+		// the wiped phone has fed that cat once before the restore: the server's count replaces its own
+		SaveData.instance.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, 5, 0, 1, 0, 100, 0, ORMAccess.UseFlagType.Cage1);
 		device.LoadUserStatusFirst = true;
 		device.InitUserStatus();
 		Assert.True(ServerTests.Frames(() => !device.LoadUserStatusFirst));
@@ -47,6 +49,7 @@ public class ServerJobTests
 		Assert.Equal(new[] { 3, 2, 1 }, SaveData.instance.data.stageStars);
 		Assert.Equal(42, SaveData.instance.data.diamondPoint);
 		Assert.Equal(7, SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 5, 0).state01);
+		Assert.Equal(4, SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 5, 0).state02);
 	}
 
 	// the title's takeover windows: a code issued on one phone, entered on another, wiped one
