@@ -812,11 +812,10 @@ public class BattleEventRankingManager : MonoBehaviour
 			clearText = MainManager.instance.GetLanguageIsJapanese (false) ? "位" : string.Empty;
 		}
 
-		int dataIndex = -1;
-		for (int i = 0, length = rewardIndexList.Count; i < length; i++) {
-			do {
+		for (int i = 0, dataIndex = 0, length = rewardIndexList.Count; i < length; i++, dataIndex++) {
+			while (dataIndex < data.eventRewardList.Length && data.eventRewardList [dataIndex] == null) {
 				dataIndex++;
-			} while (dataIndex < data.eventRewardList.Length && data.eventRewardList [dataIndex] == null);
+			}
 
 			if (rewardIndexList [i] == null) {
 				continue;
