@@ -163,7 +163,7 @@ public class StartTests : IDisposable
 	[Fact]
 	public void ANewDaysStartCountsTheDayAndGivesTheDaysRoulette()
 	{
-		Launch(true);
+		Title(true);
 		Assert.Equal(2, RouletteManager.RouletteBonusCount);
 		PlayerPrefs.SetInt("CatTutorialFlagKey", 1);
 		PlayerPrefs.SetInt("HelpFlagKey", 1);
@@ -173,7 +173,7 @@ public class StartTests : IDisposable
 		RouletteManager roulette = GameObject.Find("RouletteManager").GetComponent<RouletteManager>();
 
 		Host.Command("tap RouletteButton");
-		Assert.True(Engine.RunUntil(() => roulette.startButtonCollider.enabled, 5f));
+		Assert.True(Engine.RunUntil(() => roulette.rouletteOkFlag && roulette.startButtonCollider.enabled, 5f));
 		int[] held = roulette.categoryList.Select(slot => CageTests.Held(SaveData.instance.data, slot.category)).ToArray();
 		Host.Command("tap RouletteStartButton");
 		Assert.True(Engine.RunUntil(() => !roulette.rouletteFlag, 30f));
