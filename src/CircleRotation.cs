@@ -55,6 +55,7 @@ public class CircleRotation : MonoBehaviour
 
 	public bool onlyMode; // mode: only object
 	public int onlyIndex = -1; // if mpde is only
+	private bool autoOnlyMode; // onlyMode set by Update, as only one item was usable
 
 	private const float TwoPI = 2 * Mathf.PI;
 	private Vector3 pos;// pos
@@ -111,6 +112,13 @@ public class CircleRotation : MonoBehaviour
 		{
 			onlyMode = true;
 			onlyIndex = onlyId;
+			autoOnlyMode = true;
+		}
+		// more items are usable again
+		else if(autoOnlyMode)
+		{
+			onlyMode = false;
+			autoOnlyMode = false;
 		}
 		// A pending index from SetAngleFromIndexLater is given in whole-list terms; it is
 		// converted to the position among usable items before use.

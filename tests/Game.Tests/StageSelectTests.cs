@@ -145,6 +145,32 @@ public class StageSelectTests : MapScene
 		Assert.True(GameObject.Find("TouchParticle").GetComponent<TouchParticle>().particle.isPlaying);
 	}
 
+	// the top bar's carousel shows the one button left usable alone, and all of them again once the others are back; the
+	// difficult world's map shows its button alone
+	[Fact]
+	public void TheCarouselShowsItsButtonsAgainOnceMoreThanOneIsUsable()
+	{
+		OpenStageSelect(3);
+		Assert.True(Shown("WeeklyEventButton") && Shown("BattleEventButton"));
+
+		GameObject difficult = (GameObject)Field(typeof(Header), "difficultButton").GetValue(header);
+		Assert.True(difficult.activeSelf);
+		header.battleEventButton.SetActive(false);
+		difficult.SetActive(false);
+		Engine.Step();
+		Assert.False(Shown("BattleEventButtonPanel"));
+		header.battleEventButton.SetActive(true);
+		difficult.SetActive(true);
+		Engine.Step();
+
+		Assert.True(Shown("WeeklyEventButton") && Shown("BattleEventButton"));
+		// the difficult world's map keeps its way back alone on the carousel
+		Tap("DifficultButton");
+		Assert.True(ServerTests.Frames(() => GameObject.Find("DifficultButton")?.GetComponent<UISprite>().spriteName.StartsWith("normal") == true));
+		Engine.Step();
+		Assert.False(Shown("WeeklyEventButton") || Shown("BattleEventButton"));
+	}
+
 	[Fact]
 	public void PlaySpendsALifeAndLoadsTheStage()
 	{
