@@ -35,7 +35,7 @@ public static class Utility
 	{
 		get
 		{
-			return Cross.Android.UserData.DeviceModel;
+			return Cross.Android.UserData.AdvertisingId;
 		}
 	}
 
